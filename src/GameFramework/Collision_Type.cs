@@ -1,0 +1,8 @@
+namespace GameFramework
+{
+    public enum Collision_Type
+    {
+        Circular = 0,       //圆形
+        Rect,               //矩形
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameFramework
+{
+	public interface ICashePool
+	{
+		void ClearPool();
+	}
+}

@@ -1,0 +1,7 @@
+namespace GameFramework
+{
+	public interface ITimerBehaviour
+	{
+		void TimerUpdate();
+	}
+}

@@ -1,0 +1,8 @@
+using BehaviorDesigner.Runtime.Tasks;
+using LANVAZA;
+
+[TaskCategory("LANVAZA")]
+public class HasBloodVial : CharacterBehaviorConditional<Aircraft>
+{
+
+}

@@ -1,0 +1,6 @@
+using GameFramework;
+
+public interface IView
+{
+	void OnMessage(IMessage message);
+}

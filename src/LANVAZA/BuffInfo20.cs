@@ -1,0 +1,40 @@
+namespace LANVAZA
+{
+    public class BuffInfo20 : BuffInfoLANVAZA
+    {
+        public BattleAttribute attribute;
+
+        public BuffInfo20(lanvaza_buff buffConfig, BattleAttribute attribute) : base(buffConfig)
+        {
+            this.attribute = attribute;
+        }
+
+        protected override void CheckEcecuteDot(int lockstepTurnLength)
+        {
+            if (buffDot == null)
+            {
+                return;
+            }
+            var characters = buffWorkOn.GetWorkOnCharacters(character);
+            if (characters == null)
+            {
+                return;
+            }
+            buffDot.OnUpdateTime(lockstepTurnLength, characters, character, attribute, currplies);
+        }
+
+        protected override void EcecuteDot()
+        {
+            if (buffDot == null)
+            {
+                return;
+            }
+            var characters = buffWorkOn.GetWorkOnCharacters(character);
+            if (characters == null)
+            {
+                return;
+            }
+            buffDot.EcecuteDot(characters, character, attribute, currplies);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+using GameFramework;
+
+namespace LANVAZA.UI
+{
+    /// <summary>
+    /// 多杀提示
+    /// </summary>
+    public class BattleMultiKillsTipViewScript : BattleTipViewScriptBase
+    {
+        Text text;
+
+        public BattleMultiKillsTipViewScript()
+        {
+            
+        }
+
+        public override void Awake(CustomView view)
+        {
+            base.Awake(view);
+            stepInfo = new CharacterStepInfo("Assets/LANVAZA/UI/Battle/Resources/Battle/Tips/UI_Battle_MultiKillTip.prefab", OnStepUpdate);
+            stepInfo.Init();
+
+            text = view.transform.Find("Top/Text").GetComponent<Text>();
+        }
+
+        private void OnStepUpdate(int stepTime, int timeSinceInit, int accumulatedTime)
+        {
+            if (infosQueue.Count > 0)
+            {
+                var info = infosQueue.Dequeue();
+                List<object> param = info as List<object>;
+
+                //[玩家名字，连击目前的次数]
+                string format = string.Format(param[0] as string, param[1] as string, param[2] as string);
+                text.text = format;
+
+                deltaTime = 0;
+
+                if (!uiGameObject.activeSelf)
+                {
+                    uiGameObject.SetActive(true);
+                }
+            }
+
+            if (uiGameObject.activeSelf)
+            {
+                uiAction(stepTime);
+            }
+        }
+
+        protected override void uiAction(long delta)
+        {
+            deltaTime += delta;
+            if (deltaTime >= durationTime)
+            {
+                uiGameObject.SetActive(false);
+                deltaTime = 0;
+            }
+        }
+
+        public void OnTrigger_MultiKillTriggerInfo(CustomView view, IMessage message)
+        {
+            AddInfoToList(message.Body);
+        }
+
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using GameFramework;
+using LANVAZA.GameState;
+
+namespace LANVAZA
+{
+    public class s2c_aircraft_profile : TcpReceiveMsgLANVAZA
+    {
+        public ProfileAircraft[] args;
+
+        public s2c_aircraft_profile()
+        {
+        }
+
+        public override bool ProcessAction()
+        {
+            if (args == null)
+            {
+                Debug.Log("s2c_aircraft_profile has no args : args == null");
+                return false;
+            }
+
+            SingletonPtr<ProfileData>.Instance.ProfileAircrafts = args;
+
+            if (Singleton<GameStateManager>.Instance.CurrState.StateName == typeof(GameStateLogin).Name && SingletonPtr<ProfileData>.Instance.IsInitComplete())
+            {
+                Singleton<GameStateManager>.Instance.SetNextState(typeof(GameStateMainMenu).Name);
+            }
+            return true;
+        }
+    }
+}

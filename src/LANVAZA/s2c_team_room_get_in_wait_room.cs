@@ -1,0 +1,23 @@
+using UnityEngine;
+using GameFramework;
+
+namespace LANVAZA
+{
+    public class s2c_team_room_get_in_wait_room : TcpReceiveMsgLANVAZA
+    {
+        public int code;
+
+        public s2c_team_room_get_in_wait_room()
+        {
+        }
+
+        public override bool ProcessAction()
+        {
+            if (code == 200)
+            {
+                Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_BattleWait.prefab");
+            }
+            return true;
+        }
+    }
+}

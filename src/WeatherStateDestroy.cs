@@ -1,0 +1,7 @@
+using UnityEngine;
+using GameFramework;
+
+public  class WeatherStateDestroy :CharacterStateBase
+{
+
+}
