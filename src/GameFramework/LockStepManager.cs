@@ -9,7 +9,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using LANVAZA.GameData;
+using static LANVAZA.GameData;
 using System.Diagnostics;
 
 namespace GameFramework

@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using BehaviorDesigner.Runtime.Tasks.Unity.Math;
 using GameFramework;
 using UnityEngine;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityTransform; // required for generic variables
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityVector3;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject;
 using System.Collections.Generic;
 using UnityEngine; // required for generic variables
 

@@ -1,7 +1,6 @@
 namespace LANVAZA
 {
 	using UnityEngine;
-	using LANVAZA.Data;
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine.UI;

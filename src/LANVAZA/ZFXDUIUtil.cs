@@ -2,7 +2,6 @@ namespace LANVAZA
 {
 	using UnityEngine;
 	using System.Collections.Generic;
-	using LANVAZA.Data;
 	using UnityEngine.UI;
 
 	public static class ZFXDUIUtil

@@ -17,7 +17,7 @@ namespace LANVAZA
             if (code == 200)
             {
                 Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_BattleWait.prefab");
-                GameFramework.GameData.BattleStateData.SelfSeatId = seat_id;
+                GameData.BattleStateData.SelfSeatId = seat_id;
             }
 
             return true;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameFramework;
-using GameFramework.GameState;
 using LANVAZA.GameState;
 
 namespace LANVAZA

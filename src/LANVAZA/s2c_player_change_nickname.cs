@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameFramework;
-using GameFramework.GameState;
 
 namespace LANVAZA
 {

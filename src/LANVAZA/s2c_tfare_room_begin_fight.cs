@@ -3,20 +3,12 @@
  * ProcessAction runs. Only a success code drives the UI, lockstep, voice and analytics steps, in
  * that order, and every code ends as handled.
  */
-using GameProto;
-using GameData;
-using GameEvent;
 using GameFramework;
-using Lockstep.Game;
 using System.Collections.Generic;
 using System;
 using System.Net.Sockets;
 using System.IO.Compression;
-using Lockstep.Math;
-using Lockstep.Logging;
-using ProtoBuf;
 using UnityEngine;
-using CaldeRex.X3;
 
 namespace LANVAZA
 {

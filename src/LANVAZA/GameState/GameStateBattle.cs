@@ -1,7 +1,6 @@
 using GameFramework;
 using System.Collections;
 using System.Collections.Generic;
-using Msg;
 using UnityEngine;
 
 namespace LANVAZA.GameState
@@ -305,7 +304,7 @@ namespace LANVAZA.GameState
         {
             battleRoot = GameObject.Instantiate(prefab) as GameObject;
             GameData.BattleStateData.BattleRoot = battleRoot;
-            battleRoot.AddComponent(typeof(LANVAZA.GameState.BattleInfoController));
+            battleRoot.AddComponent(typeof(LANVAZA.BattleInfoController));
             battleCanvas = battleRoot.transform.Find("BattleCanvas");
             InitBackground(battleCanvas);
         }

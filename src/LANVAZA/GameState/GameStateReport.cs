@@ -16,7 +16,7 @@ namespace LANVAZA.GameState
 
             UIManager.Instance.PushUIInfoCacheAsync(uiNames, (uiInfos) =>
             {
-                if (GameData.BattleStateData.BattleMode == BattleMode.TeamElimination)
+                if (GameData.BattleStateData.BattleMode == BattleMode.Team)
                 {
                             UIManager.Instance.OpenUI(LANVAZAConst.UI_ReportTeamMode);
                 }

@@ -34,7 +34,7 @@ namespace LANVAZA.UI
                     {
                         TcpSendMsgFunc.SendChaosRoomGetOut();
                     }
-                    else if(GameData.MainMenuStateData.MacthingBattleMode == BattleMode.TeamSkirmish)
+                    else if(GameData.MainMenuStateData.MacthingBattleMode == BattleMode.Team)
                     {
                         TcpSendMsgFunc.SendTeamRoomGetOutWaitingRoom();
                     }

@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using GameFramework;
-using ProtoBuf;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Check;
 using GameFramework;
 using CYNOVIA.CenterService;
 using System;

@@ -1,7 +1,6 @@
 namespace LANVAZA.UI
 {
 	using UnityEngine;
-	using LANVAZA.Data;
 
 	public class MainmenuTaskPanelInfo
 	{

@@ -1,13 +1,9 @@
-using Fight.MessageSender;
-using GameData;
 using GameFramework;
-using GameFramework.GameStructure;
 using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using LANVAZA.GameState;
-using LANVAZA.SystemOption;
 
 namespace LANVAZA.UI
 {

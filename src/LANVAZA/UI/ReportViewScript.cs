@@ -4,10 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using GameFramework;
-using GameFramework.GameStateMachine;
 using LANVAZA.GameState;
-using UnityEngine.SceneManagement;
-using Cs;
 namespace LANVAZA.UI
 {
     [Serializable]

@@ -19,7 +19,7 @@ namespace LANVAZA.UI {
         /// Shared by every instance and seeded once from the clock; the cast keeps only the low 32
         /// bits of the file time.
         /// </summary>
-        static Random _rnd = new Random((int)(DateTime.Now.ToFileTimeUtc()));
+        static System.Random _rnd = new System.Random((int)(DateTime.Now.ToFileTimeUtc()));
 
         InputField nickNameInput;
         List<Button> aircraftSelectButtons = new List<Button>();

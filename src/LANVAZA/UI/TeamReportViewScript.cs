@@ -1,20 +1,17 @@
 using BehaviorDesigner.Runtime.Tasks;
 using DG.Tweening;
-using GameData;
 using GameFramework;
-using GameFramework.GameStructure;
-using I2.Loc;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using LANVAZA.GameState;
 using Random = UnityEngine.Random;
 
 namespace LANVAZA.UI
 {
+    using static LANVAZA.GameData;
     /* Class: TeamReportViewScript */
     public class TeamReportViewScript
     {

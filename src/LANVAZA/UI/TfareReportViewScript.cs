@@ -1,16 +1,13 @@
-using Fight.Player;
-using GameData;
 using GameFramework;
-using GameFramework.GameStructure;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using LANVAZA.GameState;
 
 namespace LANVAZA.UI
 {
+    using static LANVAZA.GameData;
     /* Class: TfareReportViewScript */
     public class TfareReportViewScript
     {

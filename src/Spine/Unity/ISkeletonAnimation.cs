@@ -3,7 +3,6 @@
  * ISkeletonAnimation; the interface also has LateUpdate and a Skeleton getter.
  */
 using UnityEngine;
-using UnityEngine.Rendering;
 
 namespace Spine.Unity {
 	public delegate void UpdateBonesDelegate (ISkeletonAnimation animated);

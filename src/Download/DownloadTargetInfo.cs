@@ -1,0 +1,7 @@
+// One file to download, as the download callbacks (DownloadCommon.cs) name it; nothing here calls those callbacks.
+namespace Download
+{
+    public class DownloadTargetInfo
+    {
+    }
+}

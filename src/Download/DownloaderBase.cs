@@ -1,0 +1,7 @@
+// A downloader, as the download callbacks (DownloadCommon.cs) name it; nothing here calls those callbacks.
+namespace Download
+{
+    public class DownloaderBase
+    {
+    }
+}

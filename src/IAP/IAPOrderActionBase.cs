@@ -1,0 +1,48 @@
+/*
+ * The order step of a purchase: init takes (int item id, string product id, int quantity); Run sends
+ * the subclass's request, whose answer (code, order id) goes to OnActionOrdered. A code other than 0
+ * fails the step when it enters Executed.
+ */
+using System;
+
+namespace IAP
+{
+    public delegate void OrderResponseCallBack(int iCode, string iOrderID);
+
+    public abstract class IAPOrderActionBase : IAPActionBase
+    {
+        public int IAPItemID { get; private set; }
+        public string ProductID { get; private set; }
+        public int Quantity { get; private set; }
+        public string OrderID { get; set; }
+        public OrderResponseCallBack OnActionOrdered { get; set; }
+
+        public override bool init(params object[] iParams)
+        {
+            if (iParams == null || iParams.Length != 3 || !(iParams[0] is int) || !(iParams[1] is string) || !(iParams[2] is int)) return false;
+            IAPItemID = (int)iParams[0];
+            ProductID = (string)iParams[1];
+            Quantity = (int)iParams[2];
+            return !string.IsNullOrEmpty(ProductID) && Quantity > 0;
+        }
+
+        protected abstract void SendRequest(Action<int, string> iOnResponsedCallback);
+
+        protected override void RunExecute()
+        {
+            SendRequest(OnResponsed);
+        }
+
+        private void OnResponsed(int iCode, string iOrderID)
+        {
+            ErrorCode = iCode;
+            if (OnActionOrdered != null) OnActionOrdered(iCode, iOrderID);
+        }
+
+        protected override bool OnExecuted(params object[] iParams) { return ErrorCode == 0; }
+
+        protected override void OnFailed(params object[] iParams) { }
+
+        protected override void Release() { OnActionOrdered = null; }
+    }
+}

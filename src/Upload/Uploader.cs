@@ -1,0 +1,7 @@
+// An uploader, as the upload callbacks (UploadEnum.cs) name it; nothing here calls those callbacks.
+namespace Upload
+{
+    public class Uploader
+    {
+    }
+}

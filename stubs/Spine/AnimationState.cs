@@ -1,0 +1,68 @@
+// Stand-in for spine-csharp's AnimationState: keeps each track's current entry and its queue and
+// advances them in Update (an entry ends when its animation's duration plus the next entry's delay is reached).
+using System.Collections.Generic;
+
+namespace Spine
+{
+    public class AnimationState
+    {
+        private readonly List<TrackEntry> tracks = new List<TrackEntry>();
+
+        public event TrackEntryEventDelegate Event;
+
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            TrackEntry entry = NewEntry(animationName, loop, 0);
+            while (tracks.Count <= trackIndex)
+            {
+                tracks.Add(null);
+            }
+            tracks[trackIndex] = entry;
+            return entry;
+        }
+
+        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
+        {
+            TrackEntry last = trackIndex < tracks.Count ? tracks[trackIndex] : null;
+            if (last == null)
+            {
+                return SetAnimation(trackIndex, animationName, loop);
+            }
+            while (last.next != null)
+            {
+                last = last.next;
+            }
+            last.next = NewEntry(animationName, loop, delay);
+            return last.next;
+        }
+
+        public void ClearTracks()
+        {
+            tracks.Clear();
+        }
+
+        public void Update(float delta)
+        {
+            for (int i = 0; i < tracks.Count; i++)
+            {
+                TrackEntry entry = tracks[i];
+                if (entry == null)
+                {
+                    continue;
+                }
+                entry.TrackTime += delta;
+                while (entry.next != null && entry.TrackTime >= entry.animation.Duration + entry.next.Delay)
+                {
+                    entry.next.TrackTime = entry.TrackTime - entry.animation.Duration - entry.next.Delay;
+                    entry = entry.next;
+                }
+                tracks[i] = entry;
+            }
+        }
+
+        private static TrackEntry NewEntry(string animationName, bool loop, float delay)
+        {
+            return new TrackEntry { animation = new Animation(animationName), Loop = loop, Delay = delay };
+        }
+    }
+}
