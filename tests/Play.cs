@@ -5,8 +5,10 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using GameFramework;
 using Host;
+using LANVAZA;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -31,7 +33,7 @@ namespace Tests
 
         public Play(bool center = true, bool game = true)
         {
-            EngineLoop.Reset();
+            Reset();
             if (center)
             {
                 Center = new CenterServer(centerPort);
@@ -51,6 +53,34 @@ namespace Tests
         {
             Person.Start();
             return Until(until);
+        }
+
+        /// <summary>Ends the game and starts it again, as a new process would, with the same servers; waits as Start.</summary>
+        public Play Restart(string until = "UI_Login/Bottom/StartButton")
+        {
+            Reset();
+            return Start(until);
+        }
+
+        /// <summary>
+        /// From the login screen, logs in as account (the device id): creates its player with nickname
+        /// (default: the account) and steps through the tutorial if it has none; waits for the main menu
+        /// with its loading done. The center account is account + "1".
+        /// </summary>
+        public Play LogIn(string account, string nickname = null)
+        {
+            SystemInfo.deviceUniqueIdentifier = account;
+            Click("UI_Login/Bottom/StartButton").Until(() => Shows("UI_SignUp/Bottom/ConfirmButton") || Shows("UI_MainMenu"), "sign-up or main menu");
+            if (Shows("UI_SignUp"))
+            {
+                Person.Type("UI_SignUp/Bottom/InputField", nickname ?? account);
+                Click("UI_SignUp/Bottom/ConfirmButton").Until("UI_OverView/Bottom/nextbutton");
+                while (Shows("UI_OverView"))
+                {
+                    Click("UI_OverView/Bottom/nextbutton");
+                }
+            }
+            return Until(() => Shows("UI_MainMenu/Top/RoleInfo/Text_Name") && !Shows("UI_Loading"), "the main menu");
         }
 
         /// <summary>Runs frames until something is active at PATH.</summary>
@@ -97,12 +127,22 @@ namespace Tests
             return this;
         }
 
+        // Stops everything before it checks for errors: a failing test must not keep the ports for the next.
         public void Dispose()
         {
-            Assert.Equal("", Person.TakeErrors());
+            string errors = Person.TakeErrors();
             EngineLoop.Reset();
             Game?.Stop();
             Center?.Stop();
+            Assert.Equal("", errors);
+        }
+
+        // The engine and the game's own statics (profile, main-menu data) as at process start.
+        private static void Reset()
+        {
+            EngineLoop.Reset();
+            GameData.MainMenuStateData = new MainMenuStateData();
+            typeof(SingletonPtr<ProfileData>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         private static int FreePort()

@@ -26,6 +26,7 @@ namespace LANVAZA
 
         private void BackLogin()
         {
+            Singleton<UIManager>.Instance.CloseMessageBox();
             Singleton<GameStateManager>.Instance.SetNextState(typeof(GameStateLogin).Name);
         }
     }

@@ -19,6 +19,7 @@ namespace Servers
      *   GET  /download/manifest?version=beta      -> {"files":[{"name":"a.txt","size":12}]}
      *   GET  /download/file?name=a.txt            -> the file's bytes, 404 when not offered
      *   GET  /admin/kick?account=NAME             -> {"status":true,"kicked":N} (Kick; every online account without NAME)
+     *   GET  /admin/game?up=0|1                   -> {"status":true,"up":false|true} (GameUp: takes the game server down or up)
      * One request per connection (answers carry "Connection: close").
      */
     public class CenterServer
@@ -37,6 +38,8 @@ namespace Servers
         public bool RefuseLogin { get; set; }
         // Kicks an account (null: all online) off the game server; returns how many; set by Program.
         public Func<string, int> Kick { get; set; }
+        // Takes the game server down (false) or up (true); set by Program.
+        public Action<bool> GameUp { get; set; }
         // Where each request line is written, if set.
         public TextWriter Log { get; set; }
         // The bound port (useful when constructed with port 0).
@@ -167,6 +170,10 @@ namespace Servers
                     return Json(200, Login(args.GetValueOrDefault("account")));
                 case "/admin/kick":
                     return Json(200, new { status = Kick != null, kicked = Kick?.Invoke(args.GetValueOrDefault("account")) ?? 0 });
+                case "/admin/game":
+                    bool up = args.GetValueOrDefault("up") != "0";
+                    GameUp?.Invoke(up);
+                    return Json(200, new { status = GameUp != null, up });
                 case "/download/manifest":
                     lock (files)
                     {

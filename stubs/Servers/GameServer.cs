@@ -60,7 +60,7 @@ namespace Servers
             }
         }
 
-        private readonly TcpListener listener;
+        private TcpListener listener;
         private readonly CenterServer center;
         private readonly Dictionary<string, KeyValuePair<Need, Func<Session, JObject, object>>> handlers =
             new Dictionary<string, KeyValuePair<Need, Func<Session, JObject, object>>>();
@@ -97,17 +97,23 @@ namespace Servers
             }
         }
 
+        // Start and Stop may alternate (the server goes down and up again on the same port).
         public void Start()
         {
+            if (running) return;
             listener.Start();
             running = true;
-            Task.Run(AcceptLoop);
+            TcpListener current = listener;
+            Task.Run(() => AcceptLoop(current));
         }
 
         public void Stop()
         {
+            if (!running) return;
             running = false;
+            int port = Port;
             listener.Stop();
+            listener = new TcpListener(IPAddress.Loopback, port);
             lock (Gate)
             {
                 foreach (Session session in sessions.ToList())
@@ -223,16 +229,16 @@ namespace Servers
             }
         }
 
-        private async Task AcceptLoop()
+        private async Task AcceptLoop(TcpListener from)
         {
-            while (running)
+            while (running && from == listener)
             {
                 TcpClient client;
                 try
                 {
-                    client = await listener.AcceptTcpClientAsync();
+                    client = await from.AcceptTcpClientAsync();
                 }
-                catch (Exception) when (!running)
+                catch (Exception) when (!running || from != listener)
                 {
                     return;
                 }

@@ -344,8 +344,32 @@ namespace UnityEngine
                 {
                     types[key] = found;
                 }
+                else if (LoadReferences())
+                {
+                    return FindType(name, component);
+                }
                 return found;
             }
+        }
+
+        // Assemblies load when first used: on a miss, load those the loaded ones reference (e.g. Spine); true if any came.
+        private static bool LoadReferences()
+        {
+            int before = AppDomain.CurrentDomain.GetAssemblies().Length;
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
+                {
+                    try
+                    {
+                        Assembly.Load(reference);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+            return AppDomain.CurrentDomain.GetAssemblies().Length > before;
         }
     }
 }

@@ -177,10 +177,17 @@ namespace UnityEngine.UI
         [SerializeField]
         private string m_Text = "";
 
+        // The child Text that shows what was typed
+        public Text textComponent;
+
         public string text
         {
             get { return m_Text; }
-            set { m_Text = value ?? ""; }
+            set
+            {
+                m_Text = value ?? "";
+                if (textComponent != null) textComponent.text = m_Text;
+            }
         }
     }
 }
