@@ -104,6 +104,7 @@ namespace LANVAZA.UI
                         conButton.onClick.AddListener(() =>
                         {
                             UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Achievement/Resources/Achievement/UI_Achievement.prefab", true);
+                            UIManager.Instance.OpenUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
                         });
                     }
                     else

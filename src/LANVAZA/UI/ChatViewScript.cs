@@ -20,7 +20,7 @@ namespace LANVAZA.UI
 
         public ChatViewScript() { }
 
-        public void Start(GameFramework.CustomView view)
+        public void Awake(GameFramework.CustomView view)
         {
             InitButtonEvent(view);
             SetLocalComponentAndTransform(view);
@@ -48,7 +48,7 @@ namespace LANVAZA.UI
             costButton.gameObject.SetActive(false);
             freeCD.gameObject.SetActive(false);
             
-            timerBehaviour.TimerInfo.stop = false;
+            timerBehaviour.TimerInfo.stop = true;
 
             LANVAZAUtil.SetMoneyIcon(costButton.transform.Find("icon").GetComponent<Image>(), SingletonPtr<ConfigData>.Instance.lanvaza_global.chat_cost.id);
             costButton.transform.Find("num").GetComponent<Text>().text = SingletonPtr<ConfigData>.Instance.lanvaza_global.chat_cost.number.ToString();
