@@ -212,6 +212,12 @@ namespace Host
         {
             GameObject go = Find(path);
             var button = go.GetComponent<Button>();
+            if (button == null && go.GetComponent<EventTrigger>() != null)
+            {
+                // A touch area (e.g. the battle's skill button) takes the tap as a click
+                Pointer(path, (h, e) => h.OnPointerClick(e));
+                return;
+            }
             if (button == null || !button.interactable || !button.enabled)
             {
                 throw new ArgumentException(path + " is not a button that can be clicked");

@@ -295,7 +295,7 @@ namespace LANVAZA
 		{
 			hp_base = aircraftLevel.hp + skinData.hp;
 			def_base = aircraftLevel.def + skinData.def;
-			att_base = aircraftLevel.att + skinData.def + bulletData.att;
+			att_base = aircraftLevel.att + skinData.att + bulletData.att;
 			crit_base = aircraftLevel.crit + skinData.crit + bulletData.crit;
 			movespeed_base = aircraftLevel.movespeed + skinData.movespeed;
             attackspeed_base = aircraftLevel.attackspeed + skinData.attackspeed;

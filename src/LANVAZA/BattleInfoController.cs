@@ -98,7 +98,7 @@ namespace LANVAZA
             var aircrafts = CharacterManager.Instance.FindCharacters<Aircraft>();
             for (int i = 0; i < aircrafts.Count; i++)
             {
-                GameData.BattleStateData.LeaderBoardInfoMap.Add(aircrafts[i], new BattleChaosLeaderBoardInfo { AircraftInfo = aircrafts[i] });
+                GameData.BattleStateData.LeaderBoardInfoMap.Add(aircrafts[i], new BattleChaosLeaderBoardInfo { AircraftInfo = aircrafts[i], Score = GetAllScoreByCharacter(aircrafts[i]) });
             }
             for (int i = 0; i < allBattleKilldInfos.Count; i++)
             {

@@ -30,6 +30,10 @@ namespace LANVAZA
             this.character.RegisterEvent("CHARACTER_PROCESS_NEXT_ACTION", this.ProcessNextAction);
 
             this.character.NotifyEvent("CHARACTER_LIVE", null);
+            if (this.Character.CharacterAI != null)
+            {
+                this.Character.CharacterAI.StartBehavior();
+            }
 
             return true;
         }

@@ -127,6 +127,7 @@ namespace LANVAZA.GameState
             asyncRequests.Add(UIManager.Instance.PushUIInfoCacheAsync(loadAssetPaths, (uiInfos) =>
             {
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Battle/Resources/Battle/UI_Battle.prefab", false);
+                UIManager.Instance.OpenUI(loadAssetPaths[1], false);
             }), 0.3f);
             UIManager.Instance.UICamera.clearFlags = CameraClearFlags.Depth;
         }

@@ -57,6 +57,7 @@ namespace LANVAZA.UI
 
                 if (Convert.ToInt32(param[1]) < tipImages.Count)
                 {
+                    tipImages[Convert.ToInt32(param[1])].gameObject.SetActive(true);
                 }
                 
                 uiGameObject.SetActive(true);
