@@ -134,6 +134,7 @@ namespace Tests
             play.Until(() => (signUp |= play.Shows("UI_SignUp")) || play.Shows("UI_MainMenu/Top/RoleInfo/Text_Name"), "the main menu");
             Assert.False(signUp);
             Assert.Equal("veteran", play.Text("UI_MainMenu/Top/RoleInfo/Text_Name"));
+            Assert.False(play.Shows("UI_NetworkWait_Mask"));
         }
 
         [Fact]

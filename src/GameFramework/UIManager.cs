@@ -141,15 +141,13 @@ namespace GameFramework
             }
         }
 
-        // Destroys every view and forgets every prefab except the GameConst popups
+        // Closes every view (a state's views go with it) and forgets every prefab and view
+        // except the GameConst popups, which stay loaded, hidden
         public void ClearCachePool()
         {
             foreach (string key in new List<string>(views.Keys))
             {
-                if (!IsGlobal(key))
-                {
-                    CloseView(key, true);
-                }
+                CloseView(key, !IsGlobal(key));
             }
             foreach (string key in new List<string>(prefabs.Keys))
             {

@@ -26,7 +26,6 @@ namespace LANVAZA
 
         private void BackLogin()
         {
-            Singleton<UIManager>.Instance.CloseMessageBox();
             Singleton<GameStateManager>.Instance.SetNextState(typeof(GameStateLogin).Name);
         }
     }
