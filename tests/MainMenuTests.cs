@@ -59,8 +59,8 @@ namespace Tests
             Assert.Equal("100000", play.Text(Gold));
             Assert.Equal("10000", play.Text(Diamond));
             Assert.Equal("girl_1001", Sprite(play, "UI_MainMenu/Bottom/AircraftGirl"));
-            Assert.True(play.Shows("UI_MainMenu/Center/Left/Button0/Prompt"));
-            Assert.True(play.Shows("UI_MainMenu/Center/Left/Button2/Prompt"));
+            play.Until("UI_MainMenu/Center/Left/Button0/Prompt");
+            play.Until("UI_MainMenu/Center/Left/Button2/Prompt");
 
             Assert.False(Enabled(play, "UI_MainMenu/Center/Right/Button1"));
             Assert.Equal("2级解锁", play.Text("UI_MainMenu/Center/Right/Button1/tip/xian/Text"));

@@ -18,7 +18,7 @@ namespace Tests
         public void ClaimingAFinishedTaskCreditsItsRewardAndClearsTheRedDot()
         {
             using var play = new Play().Start().LogIn("pilot");
-            Assert.True(play.Shows("UI_MainMenu/Center/Left/Button0/Prompt"));
+            play.Until("UI_MainMenu/Center/Left/Button0/Prompt");
             play.Click("UI_MainMenu/Center/Left/Button0").Until(Tasks + "Task/ConfirmButton");
             Assert.Equal("登录游戏( 1/1 )", play.Text(Tasks + "Task/TargetText"));
             Assert.Equal("x 200", play.Text(Tasks + "Task/AwardList/Award0/Num"));
@@ -70,7 +70,7 @@ namespace Tests
         {
             using var play = new Play().Start().LogIn("pilot");
             const string day1 = "UI_Activity/Center/SevenDayPanel/login1";
-            Assert.True(play.Shows("UI_MainMenu/Center/Left/Button2/Prompt"));
+            play.Until("UI_MainMenu/Center/Left/Button2/Prompt");
             play.Click("UI_MainMenu/Center/Left/Button2").Until(day1 + "/yellowBg");
             Assert.Equal("x 500", play.Text(day1 + "/award/1/num"));
             Assert.True(play.Shows("UI_Activity/Center/SevenDayPanel/login2/blueBg"));
