@@ -131,6 +131,10 @@ namespace Tests
             play.Click("UI_Message_Box/Center/Button1");
             // Still in the battle, it gets the steps it missed and runs nearly all 60 before the end
             Assert.InRange(Turns(play, () => State() != "GameStateBattle", "the fight's end", 10), 50, 60);
+            // and its next battle starts as any other
+            const string Back = "UI_ReportMeleeMode/Bottom/Button_ReturnToMainMenu";
+            play.Until(Back).Click(Back).Until(() => play.Shows(Melee) && !play.Shows("UI_Loading"), "the main menu");
+            play.Click(Melee).Until(Fighting, "the next battle's first turn");
         }
 
         // The lockstep on its own: turns delivered as s2c_fight_step delivers them, ticks of 20 ms.

@@ -14,6 +14,7 @@ namespace LANVAZA
         public override bool ProcessAction()
         {
             Singleton<AgoraGamingManager>.Instance.LeaveChannel();
+            GameData.BattleStateData.IsReconn = false;
             Singleton<GameStateManager>.Instance.SetNextState(typeof(GameStateReport).Name);
             return true;
         }

@@ -20,6 +20,7 @@ namespace Servers
      *   GET  /download/file?name=a.txt            -> the file's bytes, 404 when not offered
      *   GET  /admin/kick?account=NAME             -> {"status":true,"kicked":N} (Kick; every online account without NAME)
      *   GET  /admin/game?up=0|1                   -> {"status":true,"up":false|true} (GameUp: takes the game server down or up)
+     *   GET  /admin/tfare?seconds=N               -> {"status":true|false} (Tfare: opens a bounty contest's N s sign-up, default 60)
      * One request per connection (answers carry "Connection: close").
      */
     public class CenterServer
@@ -40,6 +41,8 @@ namespace Servers
         public Func<string, int> Kick { get; set; }
         // Takes the game server down (false) or up (true); set by Program.
         public Action<bool> GameUp { get; set; }
+        // Opens a bounty contest's sign-up for the given seconds; false while one runs; set by Program.
+        public Func<int, bool> Tfare { get; set; }
         // Where each request line is written, if set.
         public TextWriter Log { get; set; }
         // The bound port (useful when constructed with port 0).
@@ -174,6 +177,8 @@ namespace Servers
                     bool up = args.GetValueOrDefault("up") != "0";
                     GameUp?.Invoke(up);
                     return Json(200, new { status = GameUp != null, up });
+                case "/admin/tfare":
+                    return Json(200, new { status = Tfare?.Invoke(int.TryParse(args.GetValueOrDefault("seconds"), out int s) ? s : 60) == true });
                 case "/download/manifest":
                     lock (files)
                     {

@@ -59,6 +59,8 @@ namespace Servers
             public abstract int Capacity { get; }
             public abstract void FillRobots();
             public abstract object FightInfo();
+            // A waiting room past MatchAt is matched once this is true (team rooms: the ready check).
+            public virtual bool Ready() => true;
         }
 
         // A fight result not yet reported by its player.
@@ -93,12 +95,11 @@ namespace Servers
         }
 
         // A player who logs in again has left any waiting room (the client closes its wait view); one
-        // back in a fight gets its steps again (the client skips those it has).
+        // back in a fight returns to it (GameServer.Team.cs).
         partial void AfterLogin(Session session)
         {
             Leave(session.Account);
-            Room room = RoomOf(session.Account);
-            room?.Steps.ForEach(step => Push(session, "fight", "step", step));
+            ComeBack(session.Account);
         }
 
         private bool Leave(Account a)
@@ -151,7 +152,8 @@ namespace Servers
                 {
                     foreach (Room room in rooms.ToList())
                     {
-                        if (room.State == RoomState.Waiting && DateTime.UtcNow >= room.MatchAt) Match(room);
+                        if (room.State == RoomState.Waiting && DateTime.UtcNow >= room.MatchAt && room.Ready()) Match(room);
+                        Rejoin(room);
                         while (room.State == RoomState.Fighting && room.StepId < room.Clock.ElapsedMilliseconds / StepMs) Step(room);
                     }
                     on = running || rooms.Any(r => r.State == RoomState.Fighting);
@@ -188,7 +190,7 @@ namespace Servers
             var step = new { step_id = ++room.StepId, op_list = room.Ops.ToArray() };
             room.Ops.Clear();
             room.Steps.Add(step);
-            foreach (Seat seat in room.Humans) Push(seat.Account.Session, "fight", "step", step);
+            foreach (Seat seat in room.Humans.Where(s => !rejoining.ContainsKey(s))) Push(seat.Account.Session, "fight", "step", step);
             if (room.StepId * StepMs < room.FightMs) return;
             rooms.Remove(room);
             foreach (Seat seat in room.Humans)

@@ -10,7 +10,8 @@ namespace Servers
      * Servers [--center-port N] [--game-port N] [--refuse-login] [--offer FILE]...
      * Ports default to env CENTER_PORT / GAME_PORT, else 8003 / 9001. --offer puts FILE in the download
      * manifest. GET /admin/kick[?account=NAME] on the center kicks that account (all online ones when
-     * omitted) off the game server; GET /admin/game?up=0 takes the game server down, up=1 up again.
+     * omitted) off the game server; GET /admin/game?up=0 takes the game server down, up=1 up again;
+     * GET /admin/tfare[?seconds=N] opens a bounty contest's sign-up.
      * Runs until Ctrl+C or SIGTERM.
      */
     public static class Program
@@ -44,6 +45,7 @@ namespace Servers
             game.Start();
             center.Kick = game.Kick;
             center.GameUp = up => { if (up) game.Start(); else game.Stop(); };
+            center.Tfare = game.OpenTfare;
             Console.WriteLine($"game server on 127.0.0.1:{game.Port}");
 
             var stop = new ManualResetEventSlim();

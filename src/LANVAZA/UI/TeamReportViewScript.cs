@@ -55,8 +55,8 @@ namespace LANVAZA.UI
             leftWinLogo = view.transform.Find("Center/bg/Title/LeftWin");
             rightWinLogo = view.transform.Find("Center/bg/Title/RightWin");
 
-            leftLoseLogo = view.transform.Find("Center/bg/Title/LeftWin");
-            rightLoseLogo = view.transform.Find("Center/bg/Title/LeftWin");
+            leftLoseLogo = view.transform.Find("Center/bg/Title/LeftLose");
+            rightLoseLogo = view.transform.Find("Center/bg/Title/RightLose");
 
             int leftTeamScore = BattleInfoController.Instance.GetAllScoreByFaction(leftTeamFaction);
             int rightTeamScore = BattleInfoController.Instance.GetAllScoreByFaction(rightTeamFaction);
