@@ -28,17 +28,7 @@ public class BossAttack : CharacterBehaviorAction<Monster>
         {
             return TaskStatus.Failure;
         }
-        Aircraft target = null;
-        long best = (long)checkRadius.Value * checkRadius.Value * 1000000L;
-        foreach (Aircraft aircraft in Singleton<CharacterManager>.Instance.FindCharacters<Aircraft>(c => c.IsShow && c.CharacterData.faction != data.faction))
-        {
-            long distance = IntVector2.SqrScaleDistance(aircraft.CharacterData.position, data.position);
-            if (distance <= best)
-            {
-                best = distance;
-                target = aircraft;
-            }
-        }
+        Aircraft target = Singleton<CharacterManager>.Instance.FindNearest<Aircraft>(data.position, checkRadius.Value, c => c.IsShow && c.CharacterData.faction != data.faction);
         if (target == null)
         {
             return TaskStatus.Failure;

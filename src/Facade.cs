@@ -70,8 +70,8 @@ public class Facade
         }
     }
 
-    // Called on every state exit. The game registers no ICommand, so there is nothing to clear;
-    // view registrations stay, as the cached views (popups, chat) keep listening.
+    // Called when the game clears its caches. The game registers no ICommand, so there is
+    // nothing to clear; view registrations stay, as the cached views (popups, chat) keep listening.
     public void ClearAllCommand()
     {
     }

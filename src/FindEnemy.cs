@@ -13,17 +13,7 @@ public class FindEnemy : CharacterBehaviorConditional<Aircraft>
 
     public override TaskStatus OnUpdate()
     {
-        CharacterLANVAZA nearest = null;
-        long best = (long)radius.Value * radius.Value * 1000000L;
-        foreach (CharacterLANVAZA other in Singleton<CharacterManager>.Instance.FindCharacters<CharacterLANVAZA>(IsEnemy))
-        {
-            long distance = IntVector2.SqrScaleDistance(other.CharacterData.position, character.CharacterData.position);
-            if (distance <= best)
-            {
-                best = distance;
-                nearest = other;
-            }
-        }
+        CharacterLANVAZA nearest = Singleton<CharacterManager>.Instance.FindNearest<CharacterLANVAZA>(character.CharacterData.position, radius.Value, IsEnemy);
         target.Value = nearest;
         return nearest != null ? TaskStatus.Success : TaskStatus.Failure;
     }

@@ -79,8 +79,10 @@ namespace Tests
             play.Person.Run("down UI_Battle/Joystick");
             play.Person.Run("drag UI_Battle/Joystick 0 -500");
             play.Until(ownBullets, "a shot of its own");
+            // Five turns of flight, counted in turns: a slow frame must not shorten them
             IntVector2 from = self.CharacterData.position;
-            play.Person.Wait(0.5);
+            int turn = LockStepManager.Instance.LockStepTurnID;
+            play.Until(() => LockStepManager.Instance.LockStepTurnID >= turn + 5, "five turns");
             IntVector2 moved = self.CharacterData.position - from;
             Assert.True(moved.y < 0 && Math.Abs(moved.x) < -moved.y / 5, $"flew down: {moved.x}, {moved.y}");
 

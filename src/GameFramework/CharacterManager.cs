@@ -110,6 +110,24 @@ namespace GameFramework
             return result;
         }
 
+        // The nearest match within radius whole units of position (of equally near ones the last
+        // found), null when none
+        public T FindNearest<T>(IntVector2 position, int radius, Predicate<T> match) where T : Character
+        {
+            T nearest = null;
+            long best = (long)radius * radius * 1000000L;
+            foreach (T character in FindCharacters(match))
+            {
+                long distance = IntVector2.SqrScaleDistance(character.CharacterData.position, position);
+                if (distance <= best)
+                {
+                    best = distance;
+                    nearest = character;
+                }
+            }
+            return nearest;
+        }
+
         internal void AddStepInfo(string key, CharacterStepInfo stepInfo)
         {
             int index = stepInfos.FindIndex(c => c.Key == key);

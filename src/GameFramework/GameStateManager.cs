@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -101,14 +102,7 @@ namespace GameFramework
         private List<IGameManager> GameManagers()
         {
             var managers = new List<IGameManager>();
-            foreach (Component manager in constManagers)
-            {
-                if (manager && manager is IGameManager)
-                {
-                    managers.Add((IGameManager)manager);
-                }
-            }
-            foreach (Component manager in stateManagers)
+            foreach (Component manager in constManagers.Concat(stateManagers))
             {
                 if (manager && manager is IGameManager)
                 {

@@ -11,19 +11,13 @@ namespace IAP
 
     public abstract class IAPOrderActionBase : IAPActionBase
     {
-        public int IAPItemID { get; private set; }
-        public string ProductID { get; private set; }
-        public int Quantity { get; private set; }
         public string OrderID { get; set; }
         public OrderResponseCallBack OnActionOrdered { get; set; }
 
         public override bool init(params object[] iParams)
         {
             if (iParams == null || iParams.Length != 3 || !(iParams[0] is int) || !(iParams[1] is string) || !(iParams[2] is int)) return false;
-            IAPItemID = (int)iParams[0];
-            ProductID = (string)iParams[1];
-            Quantity = (int)iParams[2];
-            return !string.IsNullOrEmpty(ProductID) && Quantity > 0;
+            return !string.IsNullOrEmpty((string)iParams[1]) && (int)iParams[2] > 0;
         }
 
         protected abstract void SendRequest(Action<int, string> iOnResponsedCallback);

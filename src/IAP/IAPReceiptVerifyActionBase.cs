@@ -13,8 +13,6 @@ namespace IAP
     {
         public bool IsProductVerify { get; private set; }
         public string KeyID { get; private set; }
-        public string TransactionID { get; private set; }
-        public string Receipt { get; private set; }
         public ReceiptVerifyResponseCallBack OnActionResponsed { get; set; }
 
         public override bool init(params object[] iParams)
@@ -22,8 +20,6 @@ namespace IAP
             if (iParams == null || iParams.Length != 4 || !(iParams[0] is bool) || !(iParams[2] is string) || !(iParams[3] is string)) return false;
             IsProductVerify = (bool)iParams[0];
             KeyID = iParams[1] as string;
-            TransactionID = (string)iParams[2];
-            Receipt = (string)iParams[3];
             return true;
         }
 

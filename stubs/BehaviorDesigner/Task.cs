@@ -17,10 +17,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public TaskCategoryAttribute(string category)
         {
-            Category = category;
         }
-
-        public string Category { get; private set; }
     }
 
     public abstract class Task

@@ -5,9 +5,9 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            Tweener tween = new LocalMoveTweener(target, endValue, duration, snapping);
+            Tweener tween = new LocalMoveTweener(target, endValue, duration);
             TweenRunner.Add(tween);
             return tween;
         }

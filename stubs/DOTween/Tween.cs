@@ -8,8 +8,6 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal TweenCallback onComplete;
-        internal float duration;
-        internal float elapsed;
 
         // Advances by dt and returns true once finished.
         internal abstract bool Advance(float dt);
@@ -27,16 +25,16 @@ namespace DG.Tweening
     {
         private readonly Transform target;
         private readonly Vector3 end;
-        private readonly bool snapping;
+        private readonly float duration;
+        private float elapsed;
         private Vector3 start;
         private bool started;
 
-        public LocalMoveTweener(Transform target, Vector3 end, float duration, bool snapping)
+        public LocalMoveTweener(Transform target, Vector3 end, float duration)
         {
             this.target = target;
             this.end = end;
             this.duration = duration;
-            this.snapping = snapping;
         }
 
         internal override bool Advance(float dt)
@@ -48,13 +46,7 @@ namespace DG.Tweening
             }
             elapsed += dt;
             float t = duration <= 0 ? 1 : System.Math.Min(1f, elapsed / duration);
-            float f = -t * (t - 2);
-            Vector3 p = start + (end - start) * f;
-            if (snapping)
-            {
-                p = new Vector3((float)System.Math.Round(p.x), (float)System.Math.Round(p.y), (float)System.Math.Round(p.z));
-            }
-            target.localPosition = t >= 1 && !snapping ? end : p;
+            target.localPosition = t >= 1 ? end : start + (end - start) * (-t * (t - 2));
             return t >= 1;
         }
 

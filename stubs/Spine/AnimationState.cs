@@ -1,5 +1,5 @@
 // Stand-in for spine-csharp's AnimationState: keeps each track's current entry and its queue and
-// advances them in Update (an entry ends when its animation's duration plus the next entry's delay is reached).
+// advances them in Update (animations last no time, so an entry ends when the next entry's delay is reached).
 using System.Collections.Generic;
 
 namespace Spine
@@ -12,7 +12,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = NewEntry(animationName, loop, 0);
+            TrackEntry entry = NewEntry(animationName, 0);
             while (tracks.Count <= trackIndex)
             {
                 tracks.Add(null);
@@ -32,7 +32,7 @@ namespace Spine
             {
                 last = last.next;
             }
-            last.next = NewEntry(animationName, loop, delay);
+            last.next = NewEntry(animationName, delay);
             return last.next;
         }
 
@@ -51,18 +51,18 @@ namespace Spine
                     continue;
                 }
                 entry.TrackTime += delta;
-                while (entry.next != null && entry.TrackTime >= entry.animation.Duration + entry.next.Delay)
+                while (entry.next != null && entry.TrackTime >= entry.next.Delay)
                 {
-                    entry.next.TrackTime = entry.TrackTime - entry.animation.Duration - entry.next.Delay;
+                    entry.next.TrackTime = entry.TrackTime - entry.next.Delay;
                     entry = entry.next;
                 }
                 tracks[i] = entry;
             }
         }
 
-        private static TrackEntry NewEntry(string animationName, bool loop, float delay)
+        private static TrackEntry NewEntry(string animationName, float delay)
         {
-            return new TrackEntry { animation = new Animation(animationName), Loop = loop, Delay = delay };
+            return new TrackEntry { animation = new Animation(animationName), Delay = delay };
         }
     }
 }

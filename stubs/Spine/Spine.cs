@@ -19,39 +19,23 @@ namespace Spine
         {
             this.name = name;
         }
-
-        public float Duration { get; set; }
     }
 
+    // Never raised here: there are no event timelines.
     public class EventData
     {
-        public EventData(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; private set; }
+        public string Name { get; }
     }
 
     public class Event
     {
-        public Event(float time, EventData data)
-        {
-            Time = time;
-            Data = data;
-        }
-
-        public float Time { get; private set; }
-
-        public EventData Data { get; private set; }
+        public EventData Data { get; }
     }
 
     public class TrackEntry
     {
         public Animation animation;
         internal TrackEntry next;
-
-        public bool Loop { get; internal set; }
 
         public float Delay { get; internal set; }
 

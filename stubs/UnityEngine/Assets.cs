@@ -21,10 +21,6 @@ namespace UnityEngine
     {
         private readonly string content;
 
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             content = text;
@@ -43,18 +39,6 @@ namespace UnityEngine
 
     // Art has no content here: Resources gives blank placeholders named after what was asked for.
     public class Sprite : Object
-    {
-    }
-
-    public class Texture : Object
-    {
-    }
-
-    public class Texture2D : Texture
-    {
-    }
-
-    public class AudioClip : Object
     {
     }
 

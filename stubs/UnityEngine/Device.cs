@@ -56,15 +56,14 @@ namespace UnityEngine
         public Material material
         {
             get { return instance ?? (instance = new Material()); }
-            set { instance = value; }
         }
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
+        public static int width { get; } = 1280;
 
-        public static int height { get; set; } = 720;
+        public static int height { get; } = 720;
     }
 
     public static class SystemInfo

@@ -41,7 +41,7 @@ namespace UnityEngine
                 co.Tick();
             }
             coroutines.RemoveAll(co => co.finished);
-            DestroyDue(false);
+            DestroyDue();
             behaviours.RemoveAll(b => b.destroyed);
         }
 
@@ -98,16 +98,16 @@ namespace UnityEngine
             pendingDestroy.Add((obj, Time.time + delay));
         }
 
-        private static void DestroyDue(bool all)
+        private static void DestroyDue()
         {
             for (int guard = 0; guard < 10; guard++)
             {
-                var due = pendingDestroy.FindAll(p => all || p.due <= Time.time);
+                var due = pendingDestroy.FindAll(p => p.due <= Time.time);
                 if (due.Count == 0)
                 {
                     return;
                 }
-                pendingDestroy.RemoveAll(p => all || p.due <= Time.time);
+                pendingDestroy.RemoveAll(p => p.due <= Time.time);
                 foreach (var p in due)
                 {
                     DestroyNow(p.obj, true);

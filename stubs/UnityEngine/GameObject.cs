@@ -126,11 +126,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
-        }
-
         // Searches this object and its active descendants, depth first.
         public T GetComponentInChildren<T>()
         {

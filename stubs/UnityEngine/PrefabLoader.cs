@@ -281,9 +281,9 @@ namespace UnityEngine
                 var c32 = new Color32(Part(0), Part(1), Part(2), Part(3));
                 return type == typeof(Color32) ? (object)c32 : (Color)c32;
             }
-            if (type == typeof(Sprite) || typeof(Texture).IsAssignableFrom(type) || type == typeof(AudioClip))
+            if (type == typeof(Sprite))
             {
-                return raw.Length == 0 || raw == "null" ? null : Resources.Placeholder(type, raw);
+                return raw.Length == 0 || raw == "null" ? null : new Sprite { name = raw };
             }
             return JsonConvert.DeserializeObject(raw, type);
         }

@@ -28,8 +28,8 @@ namespace UnityEngine
         }
 
         // GameObject <- .prefab, TextAsset <- .json/.txt/.bytes, ScriptableObject <- .asset (JSON),
-        // Sprite/Texture/AudioClip <- blank placeholder; anything missing gives null. Cached by path and type.
-        public static Object Load(string path, Type systemTypeInstance)
+        // Sprite <- blank placeholder; anything missing gives null. Cached by path and type.
+        private static Object Load(string path, Type systemTypeInstance)
         {
             string key = systemTypeInstance.FullName + ":" + path.ToLowerInvariant();
             if (cache.TryGetValue(key, out Object cached) && cached)
@@ -44,7 +44,8 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
+        // The text assets under path (the only kind the game loads so).
+        public static T[] LoadAll<T>(string path) where T : TextAsset
         {
             var result = new List<T>();
             string dir = Resolve(path, "");
@@ -56,8 +57,7 @@ namespace UnityEngine
                 {
                     string rel = Path.GetRelativePath(root, file).Replace('\\', '/');
                     string assetPath = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    if ((typeof(T) == typeof(TextAsset) && Array.IndexOf(textExtensions, Path.GetExtension(file)) >= 0)
-                        || (typeof(T) == typeof(GameObject) && Path.GetExtension(file) == ".prefab"))
+                    if (Array.IndexOf(textExtensions, Path.GetExtension(file)) >= 0)
                     {
                         result.Add(Load<T>(assetPath));
                     }
@@ -66,20 +66,10 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
+        // Loads at once; the request is already done.
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
-            return LoadAsync(path, typeof(T));
-        }
-
-        // Loads at once; the request is already done.
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            return new ResourceRequest { asset = Load(path, type), isDone = true, progress = 1f };
+            return new ResourceRequest { asset = Load(path, typeof(T)), isDone = true, progress = 1f };
         }
 
         public static void UnloadAsset(Object assetToUnload)
@@ -107,17 +97,12 @@ namespace UnityEngine
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
             string file;
-            if (typeof(Component).IsAssignableFrom(type) || (type == typeof(Object) && Resolve(path, ".prefab") != null))
-            {
-                var prefab = (GameObject)Load(path, typeof(GameObject));
-                return prefab == null || type == typeof(Object) ? prefab : prefab.GetComponent(type);
-            }
             if (type == typeof(GameObject))
             {
                 file = Resolve(path, ".prefab");
                 return file == null ? null : PrefabLoader.Load(File.ReadAllText(file), path);
             }
-            if (type == typeof(TextAsset) || type == typeof(Object))
+            if (type == typeof(TextAsset))
             {
                 foreach (string ext in textExtensions)
                 {
@@ -141,18 +126,7 @@ namespace UnityEngine
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                 return so;
             }
-            if (type == typeof(Sprite) || typeof(Texture).IsAssignableFrom(type) || type == typeof(AudioClip))
-            {
-                return Placeholder(type, name);
-            }
-            return null;
-        }
-
-        internal static Object Placeholder(Type type, string name)
-        {
-            var o = (Object)Activator.CreateInstance(type, true);
-            o.name = name;
-            return o;
+            return type == typeof(Sprite) ? new Sprite { name = name } : null;
         }
 
         // The file for an asset path plus extension; like Unity, the path's case does not matter.

@@ -129,7 +129,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         // A click selects the button (as the press would), then runs onClick if active and interactable.
@@ -152,18 +151,6 @@ namespace UnityEngine.UI
         private float m_MaxValue = 1f;
         [SerializeField]
         private float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; }
-        }
 
         public float value
         {
