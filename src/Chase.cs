@@ -5,7 +5,8 @@ using GameFramework;
 using LANVAZA;
 
 // Aims at `target` (WalkTo steers to it): `IsFire` and `IsCastSkill` are set while the target lies
-// within `offsetAngle` degrees of the aircraft's heading.
+// within `offsetAngle` degrees of the aircraft's heading, or touches the aircraft (caught: WalkTo
+// overshoots it every turn, so the heading points away from it half the time).
 [TaskCategory("LANVAZA")]
 public class Chase : CharacterBehaviorAction<Aircraft>
 {
@@ -23,7 +24,8 @@ public class Chase : CharacterBehaviorAction<Aircraft>
         IntVector2 heading = character.CharacterData.direction;
         IntVector2 toTarget = target.Value.CharacterData.position - character.CharacterData.position;
         double angle = Math.Abs(Math.Atan2(IntVector2.Cross(heading, toTarget), IntVector2.Dot(heading, toTarget))) * 180.0 / Math.PI;
-        IsFire.Value = angle <= offsetAngle.Value;
+        long reach = (character.CharacterData.radius + target.Value.CharacterData.radius) * 1000L;
+        IsFire.Value = angle <= offsetAngle.Value || IntVector2.SqrScaleDistance(character.CharacterData.position, target.Value.CharacterData.position) <= reach * reach;
         IsCastSkill.Value = IsFire.Value;
         return TaskStatus.Success;
     }

@@ -289,7 +289,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TipsShowTheStartTheNearWallAndLowHp()
+        public void TipsShowTheStartTheNearWallLowHpAndTheBoss()
         {
             using var fight = new Fight();
             fight.Turn();
@@ -312,6 +312,11 @@ namespace Tests
             self.CharacterData.ChangeCurrHp(null, self.CharacterData.attribute.Hp);
             fight.Turns(2);
             Assert.Null(Fight.Shown("UI_Battle_LowHpTip"));
+
+            // A monster's death announces the boss
+            Monster monster = Fight.Characters.FindCharacters<Monster>(m => m.CharacterData.monsterData.boss_ai_id == 0)[0];
+            monster.CharacterData.ChangeCurrHp(null, -monster.CharacterData.attribute.Hp);
+            fight.TurnsUntil(() => Fight.Shown("UI_Battle_BossBornTip") != null);
         }
 
         [Fact]
@@ -337,6 +342,19 @@ namespace Tests
             }
             string first = Run(0.1f);
             Assert.Equal(first, Run(1f / 30));
+        }
+
+        [Fact]
+        public void ARobotThatCaughtItsTargetFiresAtIt()
+        {
+            using var fight = new Fight(robots: 1);
+            Aircraft robot = fight.Place(3, 0, 0);
+            Monster boss = Fight.Characters.FindCharacters<Monster>(m => m.CharacterData.monsterData.boss_ai_id != 0)[0];
+            // Under the robot: it flies past the boss every turn, heading away from it half the time
+            boss.CharacterData.position = robot.CharacterData.position + new IntVector2(0, 5);
+            int hp = boss.CharacterData.attribute.currHp;
+            fight.Turns(20);
+            Assert.True(boss.CharacterData.attribute.currHp < hp, "the robot never hit the boss under it");
         }
 
         [Fact]

@@ -18,6 +18,7 @@ namespace Tests
             play.Person.Click("UI_Login/Bottom/StartButton");
             Assert.True(play.Shows("UI_NetworkWait_Mask"));
             play.Until("UI_SignUp/Bottom/ConfirmButton");
+            Assert.False(play.Shows("UI_NetworkWait_Mask"));
             Assert.False(play.Game.GetAccount("rookie1").Created);
         }
 
@@ -161,7 +162,7 @@ namespace Tests
 
             play.Game.Start();
             play.Click("UI_Message_Box/Center/Button1").Until("UI_SignUp/Bottom/ConfirmButton");
-            Assert.False(play.Shows("UI_Message_Box"));
+            Assert.False(play.Shows("UI_Message_Box") || play.Shows("UI_NetworkWait_Mask"));
         }
 
         [Fact]

@@ -59,6 +59,8 @@ namespace Tests
             Assert.Equal("100000", play.Text(Gold));
             Assert.Equal("10000", play.Text(Diamond));
             Assert.Equal("girl_1001", Sprite(play, "UI_MainMenu/Bottom/AircraftGirl"));
+            // The notice its Awake opened stands above it
+            Assert.True(play.Person.Find("UI_Notice").transform.GetSiblingIndex() > play.Person.Find("UI_MainMenu").transform.GetSiblingIndex());
             play.Until("UI_MainMenu/Center/Left/Button0/Prompt");
             play.Until("UI_MainMenu/Center/Left/Button2/Prompt");
 

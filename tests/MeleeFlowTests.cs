@@ -114,6 +114,8 @@ namespace Tests
                 balance += won;
                 play.Until(() => play.Text(Gold) == balance.ToString(), "the new balance");
                 Assert.False(play.Shows("BattleRoot(Clone)"));
+                // The reduced-gold banner counts from the time the server has left
+                if (battle == 2) play.Until(() => play.Shows("UI_MainMenu/Top/AwardTip/Text") && play.Text("UI_MainMenu/Top/AwardTip/Text").Contains("00：59："), "the banner");
                 lock (play.Game.Gate)
                 {
                     Assert.Equal(battle, account.TotalFights);

@@ -181,6 +181,21 @@ namespace Tests
             Assert.InRange(turn, 45, 50);
         }
 
+        [Fact]
+        public void KickedOutOfATeamFightTheLoginKeepsNothingOfItAndLoggingInAgainRejoinsItUntilTheReport()
+        {
+            using var play = Ready("team-kicked", fights: 1, fightSeconds: 6);
+            play.Click(TeamButton).Until(Check + "Confirm").Click(Check + "Confirm").Until(Fighting, "the first turn");
+            play.Game.Kick("team-kicked1");
+            play.Until("UI_Message_Box/Center/Button1").Click("UI_Message_Box/Center/Button1").Until("UI_Login/Bottom/StartButton");
+            Assert.False(play.Shows("UI_Battle") || play.Shows("BattleRoot(Clone)"));
+
+            play.Click("UI_Login/Bottom/StartButton").Until(Fighting, "the fight again");
+            Assert.Single(EngineLoop.RootObjects, r => r && r.name == "BattleRoot(Clone)");
+            play.Until("UI_ReportTeamMode/FullScreen/Button_ReturnToMainMenu", 15);
+            play.Click("UI_ReportTeamMode/FullScreen/Button_ReturnToMainMenu").Until(() => play.Shows(Gold) && !play.Shows("UI_Loading"), "the main menu");
+        }
+
         private static PlayerFightInfo Seat(int id, string nickname = null)
         {
             return new PlayerFightInfo { seat_id = id, is_ai = nickname == null, nickname = nickname, aircraft = new ProfileAircraft { id = 1001, skin_id = 2001, bullet_id = 3001 } };

@@ -195,12 +195,18 @@ namespace GameFramework
                     Debug.LogError("UI prefab not found: " + path);
                     return null;
                 }
+                // On top before its Awake runs: the views that Awake opens end above it
+                openOrder.Remove(key);
+                openOrder.Add(key);
                 view = Instantiate(prefab, uiRoot);
                 view.name = key.Substring(key.LastIndexOf('/') + 1);
                 views[key] = view;
             }
+            else
+            {
+                Raise(key);
+            }
             view.SetActive(true);
-            Raise(key);
             return view;
         }
 

@@ -26,6 +26,13 @@ namespace LANVAZA
 
         private void BackLogin()
         {
+            if (Singleton<GameStateManager>.Instance.CurrState.StateName == typeof(GameStateBattle).Name)
+            {
+                UnityEngine.Object.Destroy(GameData.BattleStateData.BattleRoot);
+                GameData.BattleStateData.BattleRoot = null;
+                LANVAZAUtil.ClearGameCache();
+                Singleton<UIManager>.Instance.UICamera.clearFlags = CameraClearFlags.SolidColor;
+            }
             Singleton<GameStateManager>.Instance.SetNextState(typeof(GameStateLogin).Name);
         }
     }

@@ -17,6 +17,7 @@ namespace LANVAZA
         public override bool ProcessAction()
         {
             Singleton<TcpSocketManager>.Instance.StartSendHeartbeat();
+            Singleton<UIManager>.Instance.CloseNetworkWaitMask();
 
             switch (code)
             {

@@ -243,7 +243,7 @@ namespace Servers
             }
             CountChaosFight(a);
             FightEnded(a, "chaos", false, p.Kills);
-            PushProfiles(a, "item/profile", "player/profile");
+            PushProfiles(a, "item/profile", "player/profile", "player/coin_rule");
             return 200;
         }
 

@@ -102,7 +102,7 @@ namespace Servers
             a.TeamFights++;
             a.TeamWins += won ? 1 : 0;
             FightEnded(a, mode, won, kills);
-            PushProfiles(a, "item/profile", "player/profile");
+            PushProfiles(a, "item/profile", "player/profile", "player/coin_rule");
         }
 
         // is_win of the reporting seat's row in result_info.

@@ -660,8 +660,8 @@ namespace LANVAZA.GameState
                 {
                     //主线程变为Reconnect携带
                     GameData.BattleStateData.IsReconn = false;
-                    UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Loading/Resources/Loading/UI_Loading_Background.prefab");
-                    UIManager.Instance.CloseUI("Assets/LANVAZA/UI/TeamMatching/Resources/TeamMatching/UI_TeamMatching_Loading.prefab");
+                    UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Loading/Resources/Loading/UI_Loading_Background.prefab", true);
+                    UIManager.Instance.CloseUI("Assets/LANVAZA/UI/TeamMatching/Resources/TeamMatching/UI_TeamMatching_Loading.prefab", true);
                     Facade.Instance.SendMessageCommand("LOCKSTEP_GAME_START");
                     Facade.Instance.SendMessageCommand("BattleInitCompleted");
                 }
