@@ -32,11 +32,8 @@ namespace LANVAZA
                     dict[op_list[i].seat_id].PlayerID = op_list[i].seat_id;
                 }
 
-                if (op_list[i].x != 0 || op_list[i].y != 0)
-                {
-                    dict[op_list[i].seat_id].X = op_list[i].x;
-                    dict[op_list[i].seat_id].Y = op_list[i].y;
-                }
+                dict[op_list[i].seat_id].X = op_list[i].x;
+                dict[op_list[i].seat_id].Y = op_list[i].y;
 
                 if (op_list[i].attack != 0)
                 {

@@ -1,9 +1,11 @@
 // Stand-in for the MiniJSON parser (JSON.MiniJSON): objects become Hashtable, arrays ArrayList, whole
 // numbers int (long when out of range), other numbers double; text that is not JSON gives null.
-using System;
+// Newtonsoft.Json does the parsing.
 using System.Collections;
-using System.Globalization;
-using System.Text;
+using System.Collections.Generic;
+using System.Numerics;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace JSON
 {
@@ -15,245 +17,48 @@ namespace JSON
             {
                 return null;
             }
+            JsonSerializerSettings settings = new JsonSerializerSettings();
+            settings.DateParseHandling = DateParseHandling.None;
             try
             {
-                Parser parser = new Parser(json);
-                object value = parser.ParseValue();
-                parser.SkipWhite();
-                return parser.AtEnd ? value : null;
+                return Convert(JsonConvert.DeserializeObject<JToken>(json, settings));
             }
-            catch (FormatException)
+            catch (JsonException)
             {
                 return null;
             }
         }
 
-        private class Parser
+        private static object Convert(JToken token)
         {
-            private readonly string text;
-            private int pos;
-
-            public Parser(string text)
+            if (token is JObject)
             {
-                this.text = text;
+                Hashtable table = new Hashtable();
+                foreach (KeyValuePair<string, JToken> pair in (JObject)token)
+                {
+                    table[pair.Key] = Convert(pair.Value);
+                }
+                return table;
             }
-
-            public bool AtEnd
+            if (token is JArray)
             {
-                get { return pos >= text.Length; }
+                ArrayList list = new ArrayList();
+                foreach (JToken item in (JArray)token)
+                {
+                    list.Add(Convert(item));
+                }
+                return list;
             }
-
-            public void SkipWhite()
+            object value = token == null ? null : ((JValue)token).Value;
+            if (value is long && (long)value >= int.MinValue && (long)value <= int.MaxValue)
             {
-                while (pos < text.Length && (text[pos] == ' ' || text[pos] == '\t' || text[pos] == '\n' || text[pos] == '\r' || text[pos] == '\uFEFF'))
-                {
-                    pos++;
-                }
+                return (int)(long)value;
             }
-
-            private char Next()
+            if (value is BigInteger)
             {
-                if (pos >= text.Length)
-                {
-                    throw new FormatException();
-                }
-                return text[pos++];
+                return (double)(BigInteger)value;
             }
-
-            private void Expect(char c)
-            {
-                SkipWhite();
-                if (Next() != c)
-                {
-                    throw new FormatException();
-                }
-            }
-
-            private bool Take(char c)
-            {
-                SkipWhite();
-                if (pos < text.Length && text[pos] == c)
-                {
-                    pos++;
-                    return true;
-                }
-                return false;
-            }
-
-            public object ParseValue()
-            {
-                SkipWhite();
-                char c = pos < text.Length ? text[pos] : '\0';
-                if (c == '{')
-                {
-                    pos++;
-                    Hashtable table = new Hashtable();
-                    if (Take('}'))
-                    {
-                        return table;
-                    }
-                    do
-                    {
-                        SkipWhite();
-                        Expect('"');
-                        string key = ParseString();
-                        Expect(':');
-                        table[key] = ParseValue();
-                    }
-                    while (Take(','));
-                    Expect('}');
-                    return table;
-                }
-                if (c == '[')
-                {
-                    pos++;
-                    ArrayList list = new ArrayList();
-                    if (Take(']'))
-                    {
-                        return list;
-                    }
-                    do
-                    {
-                        list.Add(ParseValue());
-                    }
-                    while (Take(','));
-                    Expect(']');
-                    return list;
-                }
-                if (c == '"')
-                {
-                    pos++;
-                    return ParseString();
-                }
-                if (c == '-' || (c >= '0' && c <= '9'))
-                {
-                    return ParseNumber();
-                }
-                if (Word("true"))
-                {
-                    return true;
-                }
-                if (Word("false"))
-                {
-                    return false;
-                }
-                if (Word("null"))
-                {
-                    return null;
-                }
-                throw new FormatException();
-            }
-
-            private bool Word(string word)
-            {
-                if (string.CompareOrdinal(text, pos, word, 0, word.Length) == 0)
-                {
-                    pos += word.Length;
-                    return true;
-                }
-                return false;
-            }
-
-            // After the opening quote, up to and including the closing one.
-            private string ParseString()
-            {
-                StringBuilder sb = new StringBuilder();
-                while (true)
-                {
-                    char c = Next();
-                    if (c == '"')
-                    {
-                        return sb.ToString();
-                    }
-                    if (c < ' ')
-                    {
-                        throw new FormatException();
-                    }
-                    if (c != '\\')
-                    {
-                        sb.Append(c);
-                        continue;
-                    }
-                    c = Next();
-                    switch (c)
-                    {
-                        case '"': case '\\': case '/': sb.Append(c); break;
-                        case 'b': sb.Append('\b'); break;
-                        case 'f': sb.Append('\f'); break;
-                        case 'n': sb.Append('\n'); break;
-                        case 'r': sb.Append('\r'); break;
-                        case 't': sb.Append('\t'); break;
-                        case 'u':
-                            if (pos + 4 > text.Length)
-                            {
-                                throw new FormatException();
-                            }
-                            sb.Append((char)int.Parse(text.Substring(pos, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture));
-                            pos += 4;
-                            break;
-                        default: throw new FormatException();
-                    }
-                }
-            }
-
-            private object ParseNumber()
-            {
-                int start = pos;
-                bool whole = true;
-                if (text[pos] == '-')
-                {
-                    pos++;
-                }
-                int digits = Digits();
-                if (digits == 0 || (digits > 1 && text[pos - digits] == '0'))
-                {
-                    throw new FormatException();
-                }
-                if (pos < text.Length && text[pos] == '.')
-                {
-                    pos++;
-                    whole = false;
-                    if (Digits() == 0)
-                    {
-                        throw new FormatException();
-                    }
-                }
-                if (pos < text.Length && (text[pos] == 'e' || text[pos] == 'E'))
-                {
-                    pos++;
-                    whole = false;
-                    if (pos < text.Length && (text[pos] == '+' || text[pos] == '-'))
-                    {
-                        pos++;
-                    }
-                    if (Digits() == 0)
-                    {
-                        throw new FormatException();
-                    }
-                }
-                string number = text.Substring(start, pos - start);
-                int i;
-                long l;
-                if (whole && int.TryParse(number, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out i))
-                {
-                    return i;
-                }
-                if (whole && long.TryParse(number, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out l))
-                {
-                    return l;
-                }
-                return double.Parse(number, NumberStyles.Float, CultureInfo.InvariantCulture);
-            }
-
-            private int Digits()
-            {
-                int start = pos;
-                while (pos < text.Length && text[pos] >= '0' && text[pos] <= '9')
-                {
-                    pos++;
-                }
-                return pos - start;
-            }
+            return value;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Servers
             public DateTime MatchAt;            // UTC; a waiting room is filled then
             public int StepId, FightMs;
             public readonly Stopwatch Clock = new Stopwatch();
-            public readonly List<JObject> Ops = new List<JObject>();                    // for the next step
+            public readonly List<JObject> Ops = new List<JObject>();                    // for the next step, one per seat
             public readonly List<object> Steps = new List<object>();                    // sent so far
             public readonly Dictionary<(int step, int seat), int> Kills = new Dictionary<(int, int), int>();
 
@@ -211,7 +211,26 @@ namespace Servers
             Room room = RoomOf(session.Account);
             op["seat_id"] = seat.Id;
             op["network_average"] = room.Clock.ElapsedMilliseconds - room.StepId * StepMs;
-            room.Ops.Add(op);
+            // One op per seat and step: the latest direction and flags that are not 0
+            JObject merged = room.Ops.FirstOrDefault(o => (int)o["seat_id"] == seat.Id);
+            if (merged == null)
+            {
+                room.Ops.Add(op);
+                return null;
+            }
+            if (((int?)op["x"] ?? 0) != 0 || ((int?)op["y"] ?? 0) != 0)
+            {
+                merged["x"] = op["x"];
+                merged["y"] = op["y"];
+            }
+            foreach (string key in new string[] { "attack", "speedup", "skill" })
+            {
+                if (((int?)op[key] ?? 0) != 0)
+                {
+                    merged[key] = op[key];
+                }
+            }
+            merged["network_average"] = op["network_average"];
             return null;
         }
 

@@ -1,5 +1,8 @@
-// Stand-in for the game's game server: TCP on loopback, framed XXTEA JSON, per-account state in memory.
-// Parts: GameServer.Profile.cs (account state, profiles, shared helpers); handler files: GameServer.Login.cs.
+// Stand-in for the game's game server over the game's TCP protocol (framed XXTEA JSON) on loopback,
+// with per-account state in memory. This part: connections, frames and handler dispatch. The other
+// parts: GameServer.Login.cs (login, accounts), .Profile.cs (account state, profiles, shared helpers),
+// .Shop.cs (shop), .Tasks.cs (tasks, activities, chat), .Battle.cs (battles), .Team.cs (team fights)
+// and .Tfare.cs (the bounty contest).
 using System;
 using System.Collections.Generic;
 using System.IO;
