@@ -14,7 +14,7 @@ public class GameMain : MonoBehaviour
         // A new run: singletons destroyed before (e.g. by an engine reset) may be created again
         SingletonRun.Current++;
         // Network callbacks reach ThreadPoolManager from other threads: it must exist before them
-        _ = Singleton<ThreadPoolManager>.Instance;
+        ThreadPoolManager threadPool = Singleton<ThreadPoolManager>.Instance;
         Singleton<GameStateManager>.Instance.SetNextState("GameStateLogin");
     }
 }

@@ -4,6 +4,7 @@
  * positions are in thousandths). Its layer is the character's type when it is added.
  */
 using System;
+using UnityEngine;
 
 namespace GameFramework
 {
@@ -36,8 +37,8 @@ namespace GameFramework
             // Box against circle: the box point nearest to the circle's centre lies inside the circle
             CharacterData box = aRect ? a : b, circle = aRect ? b : a;
             long cx = circle.position.x - box.position.x, cy = circle.position.y - box.position.y;
-            long ex = cx - Math.Clamp(cx, -box.size_x * 500L, box.size_x * 500L);
-            long ey = cy - Math.Clamp(cy, -box.size_y * 500L, box.size_y * 500L);
+            long ex = cx - Mathf.Clamp((int)cx, -box.size_x * 500, box.size_x * 500);
+            long ey = cy - Mathf.Clamp((int)cy, -box.size_y * 500, box.size_y * 500);
             long radius = circle.radius * 1000L;
             return ex * ex + ey * ey <= radius * radius;
         }

@@ -17,7 +17,7 @@ namespace GameFramework
     public class CharacterManager : GameManagerBase<CharacterManager>
     {
         private readonly List<Character> characters = new List<Character>();
-        private readonly HashSet<Character> registered = new HashSet<Character>(ReferenceEqualityComparer.Instance);
+        private readonly HashSet<Character> registered = new HashSet<Character>(new SameCharacter());
         private readonly List<KeyValuePair<string, CharacterStepInfo>> stepInfos = new List<KeyValuePair<string, CharacterStepInfo>>();
         private System.Random random = new System.Random(0);
         private Observer observer;
@@ -220,6 +220,20 @@ namespace GameFramework
                 {
                     Debug.LogError(e.ToString());
                 }
+            }
+        }
+
+        // By reference: the engine's equality makes all destroyed characters equal
+        private class SameCharacter : IEqualityComparer<Character>
+        {
+            public bool Equals(Character a, Character b)
+            {
+                return ReferenceEquals(a, b);
+            }
+
+            public int GetHashCode(Character character)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(character);
             }
         }
     }

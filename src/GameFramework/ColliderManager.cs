@@ -20,7 +20,7 @@ namespace GameFramework
         public void SetCollisionLayer(string layer, string[] targets)
         {
             collisionLayers.RemoveAll(c => c.Key == layer);
-            collisionLayers.Add(new KeyValuePair<string, string[]>(layer, targets ?? new string[0]));
+            collisionLayers.Add(new KeyValuePair<string, string[]>(layer, targets == null ? new string[0] : targets));
         }
 
         public void AddCollider(CharacterCollider collider)
@@ -29,7 +29,8 @@ namespace GameFramework
             {
                 return;
             }
-            collider.layer = collider.Character.CharacterData.type ?? "";
+            collider.layer = collider.Character.CharacterData.type;
+            if (collider.layer == null) collider.layer = "";
             collider.added = true;
             List<CharacterCollider> list;
             if (!colliders.TryGetValue(collider.layer, out list))

@@ -122,7 +122,8 @@ namespace GameFramework
             Assembly game = typeof(GameStateManager).Assembly;
             foreach (string typeName in typeNames)
             {
-                Type type = game.GetType(typeName) ?? Array.Find(game.GetTypes(), t => t.Name == typeName);
+                Type type = game.GetType(typeName);
+                if (type == null) type = Array.Find(game.GetTypes(), t => t.Name == typeName);
                 if (type == null || !typeof(Component).IsAssignableFrom(type))
                 {
                     Debug.LogError("Unknown manager " + typeName + " in Resources/" + GameConst.MANAGER_CONFIG_PATH);

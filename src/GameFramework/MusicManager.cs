@@ -1,20 +1,16 @@
 /*
- * Background music. Nothing is heard here; CurrentMusic names the track that would be playing.
+ * Background music. Nothing is heard here, so playing and stopping do nothing.
  */
 namespace GameFramework
 {
     public class MusicManager : Singleton<MusicManager>
     {
-        public string CurrentMusic { get; private set; }
-
         public void PlayBackgroundMusic(string assetPath)
         {
-            CurrentMusic = assetPath;
         }
 
         public void StopBackgroundMusic()
         {
-            CurrentMusic = null;
         }
     }
 }

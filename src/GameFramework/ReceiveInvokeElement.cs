@@ -18,7 +18,7 @@ namespace GameFramework
 
         internal void InvokeError(SocketError error)
         {
-            OnSocketError?.Invoke(error);
+            if (OnSocketError != null) OnSocketError(error);
         }
     }
 }

@@ -118,7 +118,8 @@ namespace GameFramework
 
         private void Update()
         {
-            for (int n = mainQueue.Count; n > 0 && mainQueue.TryDequeue(out Action action); n--)
+            Action action;
+            for (int n = mainQueue.Count; n > 0 && mainQueue.TryDequeue(out action); n--)
             {
                 try
                 {
@@ -185,7 +186,7 @@ namespace GameFramework
 
         private void Drop()
         {
-            current?.Close();
+            if (current != null) current.Close();
             current = null;
             sendQueue.Clear();
             heartbeatOn = false;
@@ -194,9 +195,9 @@ namespace GameFramework
         // Replaces the current connection with a new one to host:port (up to attempts tries).
         private void Connect(int attempts, Action<TcpSocketUserToken> completed, Action<SocketError> failed)
         {
-            current?.Close();
+            if (current != null) current.Close();
             TcpSocketUserToken token = current = new TcpSocketUserToken();
-            _ = ConnectAsync(token, host, port, attempts, completed, error =>
+            Task connecting = ConnectAsync(token, host, port, attempts, completed, error =>
             {
                 heartbeatOn = false;
                 failed(error);
@@ -248,7 +249,7 @@ namespace GameFramework
                 else if (error == SocketError.Success)
                 {
                     token.Open = true;
-                    _ = ReceiveAsync(token);
+                    Task receiving = ReceiveAsync(token);
                     completed(token);
                 }
                 else
@@ -353,7 +354,8 @@ namespace GameFramework
             catch (Exception e)
             {
                 token.Close();
-                return e is SocketException se ? se.SocketErrorCode : SocketError.NotConnected;
+                SocketException socketError = e as SocketException;
+                return socketError != null ? socketError.SocketErrorCode : SocketError.NotConnected;
             }
         }
     }

@@ -11,12 +11,12 @@ namespace UnitySocket
 
         internal void InvokeCompleted()
         {
-            OnSocketCompleted?.Invoke();
+            if (OnSocketCompleted != null) OnSocketCompleted();
         }
 
         internal void InvokeError(SocketError error)
         {
-            OnSocketError?.Invoke(error);
+            if (OnSocketError != null) OnSocketError(error);
         }
     }
 }

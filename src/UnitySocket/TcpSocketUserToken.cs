@@ -20,7 +20,7 @@ namespace UnitySocket
                 {
                     return null;
                 }
-                Socket?.Dispose();
+                if (Socket != null) Socket.Dispose();
                 Socket = new Socket(SocketType.Stream, ProtocolType.Tcp) { NoDelay = true };
                 return Socket;
             }
@@ -32,7 +32,7 @@ namespace UnitySocket
             {
                 Closed = true;
                 Open = Ready = false;
-                Socket?.Dispose();
+                if (Socket != null) Socket.Dispose();
             }
         }
     }

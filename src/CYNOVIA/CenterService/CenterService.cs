@@ -17,7 +17,7 @@ namespace CYNOVIA.CenterService
 {
     public class CenterService
     {
-        public static CenterService Instance { get; } = new CenterService();
+        private static CenterService instance = new CenterService();
 
         // HttpClient takes a proxy from the environment (http_proxy).
         private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -26,8 +26,19 @@ namespace CYNOVIA.CenterService
 
         public string CenterAddress { get; private set; }
         public string GameVersion { get; private set; }
-        public ServerListResult ServerList { get; private set; } = new ServerListResult();
-        public AccountResult AccountData { get; private set; } = new AccountResult();
+        public ServerListResult ServerList { get; private set; }
+        public AccountResult AccountData { get; private set; }
+
+        public CenterService()
+        {
+            ServerList = new ServerListResult();
+            AccountData = new AccountResult();
+        }
+
+        public static CenterService Instance
+        {
+            get { return instance; }
+        }
 
         public void Initialize(int gameId, string gameVersion, string centerAddress)
         {
@@ -42,7 +53,7 @@ namespace CYNOVIA.CenterService
             Send(new HttpRequestMessage(HttpMethod.Get, new Uri(new Uri(CenterAddress), query)), (code, body) =>
             {
                 ServerList = Parse<ServerListResult>(code, body);
-                callback?.Invoke(code);
+                if (callback != null) callback(code);
             });
         }
 
@@ -51,13 +62,13 @@ namespace CYNOVIA.CenterService
             var request = new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(CenterAddress), "account/login"));
             request.Content = new FormUrlEncodedContent(new Dictionary<string, string>
             {
-                { "account", account ?? "" },
+                { "account", account == null ? "" : account },
                 { "game_id", gameId.ToString() }
             });
             Send(request, (code, body) =>
             {
                 AccountData = Parse<AccountResult>(code, body);
-                callback?.Invoke(code);
+                if (callback != null) callback(code);
             });
         }
 
@@ -104,7 +115,7 @@ namespace CYNOVIA.CenterService
                     code = 0;
                     body = e.Message;
                 }
-                pool.QueueOnU3DThread(null, _ =>
+                pool.QueueOnU3DThread(null, state =>
                 {
                     if (code == 0) Debug.Log("center service unreachable: " + body);
                     onMainThread(code, body);
