@@ -6,7 +6,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus
     {
-        Inactive,
         Failure,
         Success,
         Running
@@ -121,34 +120,5 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             get { return TaskStatus.Success; }
         }
-    }
-}
-
-// Namespaces of Behavior Designer's stock Unity tasks, which the game imports without using anything from them.
-namespace BehaviorDesigner.Runtime.Tasks.Unity.Math
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
-namespace BehaviorDesigner.Runtime.Tasks.Unity.UnityTransform
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
-namespace BehaviorDesigner.Runtime.Tasks.Unity.UnityVector3
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
-namespace BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject
-{
-    internal class NamespaceMarker
-    {
     }
 }

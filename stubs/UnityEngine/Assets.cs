@@ -30,11 +30,6 @@ namespace UnityEngine
         {
             get { return content; }
         }
-
-        public override string ToString()
-        {
-            return content;
-        }
     }
 
     // Art has no content here: Resources gives blank placeholders named after what was asked for.

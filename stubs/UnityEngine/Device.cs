@@ -10,7 +10,6 @@ namespace UnityEngine
         Skybox = 1,
         SolidColor = 2,
         Depth = 3,
-        Nothing = 4,
     }
 
     public sealed class Camera : Behaviour

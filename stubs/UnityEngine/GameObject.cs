@@ -11,10 +11,6 @@ namespace UnityEngine
         // False for asset objects (loaded prefabs and clones under construction): no lifecycle, not in the scene.
         internal bool inScene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, typeof(Transform), true)
         {
         }
