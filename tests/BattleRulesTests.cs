@@ -1,7 +1,6 @@
 // The battle itself (issue: melee, the battle and its report): the fixed-point vector, steering and the
 // wall, bullets and damage, buffs, the skill and its cool-down, medicine, monsters, death, respawn and
-// level-up, the tips' triggers, and two clients fed the same steps agreeing; then the HUD's joystick,
-// attack and skill buttons in a melee against the server.
+// level-up, the tips' triggers, robots, and two clients fed the same steps agreeing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -407,41 +406,6 @@ namespace Tests
             fight.Turns(20);
             Assert.Null(Fight.Shown("BattleRoot(Clone)/BattleCanvas/AircraftLayer/Layer0/WingPlane_4001(Clone)"));
             Assert.Empty(fight.Bullets(1));
-        }
-
-        // The player's part, through the HUD and the game server: the stick turns the plane at once and
-        // steers it when the server echoes it, the held attack button fires and hits, the skill button casts.
-        [Fact]
-        public void TheHudSteersFiresHitsAndCastsTheSkillThroughTheServer()
-        {
-            using var play = new Play();
-            play.Game.MatchWait = TimeSpan.Zero;
-            play.Game.FightLength = TimeSpan.FromSeconds(30);
-            play.Start().LogIn("battle-hud");
-            play.Click("UI_MainMenu/Center/Right/Button0");
-            play.Until(() => GameStateManager.Instance.CurrState.StateName == "GameStateBattle" && (CharacterManager.Instance.SelfCharacter as Aircraft)?.IsAlive == true, "the plane born", 15);
-            AircraftData data = ((Aircraft)CharacterManager.Instance.SelfCharacter).CharacterData;
-
-            // The stick toward the middle, the long way across
-            int stick = data.position.y > 0 ? -500 : 500;
-            play.Person.Run("down UI_Battle/Joystick");
-            play.Person.Run("drag UI_Battle/Joystick 0 " + stick);
-            Assert.Equal((0L, Math.Sign(stick) * 100_000L), (data.targetDirection.x, data.targetDirection.y));
-            play.Until(() => data.direction.x == 0 && data.direction.y * stick > 0, "the server's echo");
-            IntVector2 from = data.position;
-            play.Person.Run("down UI_Battle/Bottom/AttackButton");
-            play.Until(() => CharacterManager.Instance.FindCharacters<Bullet>(b => b.CharacterData.faction == data.faction).Count > 0, "a shot");
-            Monster monster = CharacterManager.Instance.FindCharacters<Monster>(m => m.IsAlive && m.CharacterData.monsterData.boss_ai_id == 0)[0];
-            monster.CharacterData.position = data.position + new IntVector2(0, Math.Sign(stick) * 200);
-            play.Until(() => monster.CharacterData.attribute.currHp < monster.CharacterData.attribute.Hp, "a hit");
-            play.Person.Run("up UI_Battle/Bottom/AttackButton");
-            Assert.True((data.position.y - from.y) * stick > 0 && data.position.x == from.x, "flew along the stick");
-
-            string skillBullet = ConfigData.Instance.lanvaza_skill_bullets.First(b => b.id == data.battleSkill.skillData.skill_bullet_id).asset;
-            play.Click("UI_Battle/Bottom/SpeedUpButton");
-            play.Until(() => CharacterManager.Instance.FindCharacters<Bullet>(b => b.CharacterData.faction == data.faction && b.CharacterData.asset == skillBullet).Count > 0, "the skill's bullets");
-            var bar = play.Person.Find("UI_Battle/Bottom/SpeedUpButton/EnergyBar").GetComponent<UnityEngine.UI.Image>();
-            play.Until(() => bar.fillAmount < 0.1f, "the cool-down on the skill button");
         }
     }
 }

@@ -6,15 +6,6 @@ namespace Tests
     public class LoginScreenTests
     {
         [Fact]
-        public void StartShowsTheLoginScreenWithTheFirstOpenServer()
-        {
-            using var play = new Play().Start();
-            Assert.Equal("2 服", play.Text("UI_Login/Center/CurrentServer/Tip"));
-            Assert.Equal("Loopback", play.Text("UI_Login/Center/CurrentServer/Name"));
-            Assert.False(play.Shows("UI_Download"));
-        }
-
-        [Fact]
         public void WithNoOpenServerTheLastByIdIsChosen()
         {
             using var play = new Play();
@@ -35,9 +26,12 @@ namespace Tests
         }
 
         [Fact]
-        public void ChoosingAnotherServerShowsItOnTheLoginScreen()
+        public void StartShowsTheFirstOpenServerAndChoosingAnotherShowsItOnTheLoginScreen()
         {
             using var play = new Play().Start();
+            Assert.Equal("2 服", play.Text("UI_Login/Center/CurrentServer/Tip"));
+            Assert.Equal("Loopback", play.Text("UI_Login/Center/CurrentServer/Name"));
+            Assert.False(play.Shows("UI_Download"));
             play.Click("UI_Login/Center/CurrentServer").Until("UI_ServerList/Center/Grid/Server");
             Assert.Equal("1服", play.Text("UI_ServerList/Center/Grid/Server/Tip"));
             Assert.Equal("2服", play.Text("UI_ServerList/Center/Grid/Server(Clone)/Tip"));

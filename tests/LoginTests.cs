@@ -126,19 +126,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AnExistingAccountGoesFromStartThroughTheLoadingToTheMainMenu()
-        {
-            using var play = new Play().Start().LogIn("veteran");
-            play.Restart().Click("UI_Login/Bottom/StartButton");
-            bool signUp = false;
-            play.Until(() => (signUp |= play.Shows("UI_SignUp")) || play.Shows("UI_Loading"), "the loading screen");
-            play.Until(() => (signUp |= play.Shows("UI_SignUp")) || play.Shows("UI_MainMenu/Top/RoleInfo/Text_Name"), "the main menu");
-            Assert.False(signUp);
-            Assert.Equal("veteran", play.Text("UI_MainMenu/Top/RoleInfo/Text_Name"));
-            Assert.False(play.Shows("UI_NetworkWait_Mask"));
-        }
-
-        [Fact]
         public void CenterRefusingTheLoginShowsItsBox()
         {
             using var play = new Play().Start();

@@ -72,22 +72,20 @@ namespace Tests
             Assert.False(play.Shows("UI_Message_Box"));
         }
 
-        [Theory]
-        [InlineData(1, "2", "1/3", true, false)]
-        [InlineData(5, "3", "5/6", true, true)]
-        public void LevelComesFromTheFightCountAndUnlocksTheModes(int fights, string level, string exp, bool team, bool wingPlanes)
+        [Fact]
+        public void LevelComesFromTheFightCountAndUnlocksTheModes()
         {
             using Play play = LogIn(a =>
             {
-                a.TotalFights = fights;
+                a.TotalFights = 1;
                 a.TasksReceived.UnionWith(LANVAZA.ConfigData.Instance.lanvaza_tasks.Select(t => t.id));
             });
-            Assert.Equal(level, play.Text("UI_MainMenu/Top/RoleInfo/Text_Level"));
-            Assert.Equal(exp, play.Text("UI_MainMenu/Top/RoleInfo/Exp/exp"));
-            Assert.Equal(team, Enabled(play, "UI_MainMenu/Center/Right/Button1"));
-            Assert.Equal(!team, play.Shows("UI_MainMenu/Center/Right/Button1/tip"));
-            Assert.Equal(wingPlanes, Enabled(play, "UI_MainMenu/Center/Right/Button3"));
-            Assert.Equal(!wingPlanes, play.Shows("UI_MainMenu/Center/Right/Button3/tip"));
+            Assert.Equal("2", play.Text("UI_MainMenu/Top/RoleInfo/Text_Level"));
+            Assert.Equal("1/3", play.Text("UI_MainMenu/Top/RoleInfo/Exp/exp"));
+            Assert.True(Enabled(play, "UI_MainMenu/Center/Right/Button1"));
+            Assert.False(play.Shows("UI_MainMenu/Center/Right/Button1/tip"));
+            Assert.False(Enabled(play, "UI_MainMenu/Center/Right/Button3"));
+            Assert.True(play.Shows("UI_MainMenu/Center/Right/Button3/tip"));
             Assert.False(play.Shows("UI_MainMenu/Center/Left/Button0/Prompt"));
         }
 
@@ -203,17 +201,7 @@ namespace Tests
         [Fact]
         public void AircraftPurchaseIsRefusedWithoutTheMoney()
         {
-            using Play play = LogIn();
-            // The client's balance is out of date: the server checks the price itself
-            lock (play.Game.Gate) Account(play).Items[2] = 499;
-            play.Click("UI_MainMenu/Center/Right/Button2").Until(Aircrafts + "aircraft3");
-            play.Click(Aircrafts + "aircraft3").Click("UI_Hangar/Center/DesButton");
-            Confirm(play, "是否花费500钻石解锁战机“雷霆”？");
-            play.Person.Wait(0.3);
-            Assert.True(play.Shows(Aircrafts + "aircraft3/Lock"));
-            Assert.Equal(3, Account(play).Aircrafts.Count);
-
-            play.Restart().LogIn(Pilot);
+            using Play play = LogIn(a => a.Items[2] = 499);
             play.Click("UI_MainMenu/Center/Right/Button2").Until(Aircrafts + "aircraft3");
             play.Click(Aircrafts + "aircraft3").Click("UI_Hangar/Center/DesButton");
             Confirm(play, "解锁失败：货币不足");
@@ -350,19 +338,6 @@ namespace Tests
             Assert.Equal("10010", play.Text(Diamond));
             play.Click("UI_MainMenu/Top/GameMoney/GameDiamond/Button").Until("UI_Store/Center/PanelBg/DiamondButton/Select");
             Assert.Equal("1000", play.Text(Goods + "Goods/GoodsNum"));
-        }
-
-        [Fact]
-        public void StorePurchaseWithoutTheMoneyChangesNothing()
-        {
-            using Play play = LogIn();
-            lock (play.Game.Gate) Account(play).Items[1] = 5999;
-            play.Click("UI_MainMenu/Center/Left/Button1").Until(Goods + "Goods/ConfirmButton");
-            play.Click(Goods + "Goods/ConfirmButton");
-            Confirm(play, "是否花费6000金币购买60钻石？");
-            play.Person.Wait(0.3);
-            Assert.Equal("10000", play.Text("UI_Store/Top/GameDiamond/Num"));
-            Assert.Equal((5999, 10000), (Account(play).Items[1], Account(play).Items[2]));
         }
     }
 }

@@ -1,5 +1,5 @@
 // Melee (issue: chaos matchmaking, the battle and its report): waiting and cancelling, a battle driven
-// by the joystick and attack button through the lockstep until the fight ends, the report and its
+// by the joystick, attack and skill buttons through the lockstep until the fight ends, the report and its
 // gold in the main menu, and the lockstep's turn handling.
 using System;
 using System.Collections.Generic;
@@ -64,31 +64,47 @@ namespace Tests
             Assert.Equal(names.OrderBy(n => n, StringComparer.Ordinal), Enumerable.Range(1, 6).Select(i => play.Text("UI_Battle_Chaos/Top/LeaderBoardBg/RankList/Rank" + i + "/Name")));
         }
 
+        // The stick turns the plane at once and steers it when the server echoes it, the held attack
+        // button fires and hits, the skill button casts, until the fight ends.
         [Fact]
-        public void JoystickAndAttackActThroughTheServersStepsUntilTheFightEnds()
+        public void JoystickAttackAndSkillActThroughTheServersStepsUntilTheFightEnds()
         {
-            using var play = Ready("melee-fly", 4);
+            using var play = Ready("melee-fly", 8);
             play.Click(Melee).Until(Fighting, "the first turn");
             var self = (Aircraft)CharacterManager.Instance.SelfCharacter;
-            int seat = GameData.BattleStateData.SelfSeatId;
+            AircraftData data = self.CharacterData;
             play.Until(() => self.IsAlive, "the aircraft born");
-            Func<bool> ownBullets = () => CharacterManager.Instance.FindCharacters<Bullet>(b => b.CharacterData.faction == seat).Count > 0;
+            Func<bool> ownBullets = () => CharacterManager.Instance.FindCharacters<Bullet>(b => b.CharacterData.faction == data.faction).Count > 0;
             Assert.False(ownBullets());
 
-            play.Person.Run("down UI_Battle/Bottom/AttackButton");
+            // The stick toward the middle, the long way across
+            int stick = data.position.y > 0 ? -500 : 500;
             play.Person.Run("down UI_Battle/Joystick");
-            play.Person.Run("drag UI_Battle/Joystick 0 -500");
+            play.Person.Run("drag UI_Battle/Joystick 0 " + stick);
+            Assert.Equal((0L, Math.Sign(stick) * 100_000L), (data.targetDirection.x, data.targetDirection.y));
+            play.Until(() => data.direction.x == 0 && data.direction.y * stick > 0, "the server's echo");
+            play.Person.Run("down UI_Battle/Bottom/AttackButton");
             play.Until(ownBullets, "a shot of its own");
             // Five turns of flight, counted in turns: a slow frame must not shorten them
-            IntVector2 from = self.CharacterData.position;
+            IntVector2 from = data.position;
             int turn = LockStepManager.Instance.LockStepTurnID;
             play.Until(() => LockStepManager.Instance.LockStepTurnID >= turn + 5, "five turns");
-            IntVector2 moved = self.CharacterData.position - from;
-            Assert.True(moved.y < 0 && Math.Abs(moved.x) < -moved.y / 5, $"flew down: {moved.x}, {moved.y}");
+            IntVector2 moved = data.position - from;
+            Assert.True(moved.y * stick > 0 && Math.Abs(moved.x) < Math.Abs(moved.y) / 5, $"flew along the stick: {moved.x}, {moved.y}");
+            Monster monster = CharacterManager.Instance.FindCharacters<Monster>(m => m.IsAlive && m.CharacterData.monsterData.boss_ai_id == 0)[0];
+            monster.CharacterData.position = data.position + new IntVector2(0, Math.Sign(stick) * 200);
+            play.Until(() => monster.CharacterData.attribute.currHp < monster.CharacterData.attribute.Hp, "a hit");
+            play.Person.Run("up UI_Battle/Bottom/AttackButton");
 
-            play.Until(() => State() == "GameStateReport", "the fight's end", 8);
-            // The HUD counted the mode's time down by the 4 s the server fought: 40 turns
-            int left = ConfigData.Instance.lanvaza_global.battle_chaos_mode_time / 1000 - 4;
+            string skillBullet = ConfigData.Instance.lanvaza_skill_bullets.First(b => b.id == data.battleSkill.skillData.skill_bullet_id).asset;
+            play.Click("UI_Battle/Bottom/SpeedUpButton");
+            play.Until(() => CharacterManager.Instance.FindCharacters<Bullet>(b => b.CharacterData.faction == data.faction && b.CharacterData.asset == skillBullet).Count > 0, "the skill's bullets");
+            var bar = play.Person.Find("UI_Battle/Bottom/SpeedUpButton/EnergyBar").GetComponent<UnityEngine.UI.Image>();
+            play.Until(() => bar.fillAmount < 0.1f, "the cool-down on the skill button");
+
+            play.Until(() => State() == "GameStateReport", "the fight's end", 10);
+            // The HUD counted the mode's time down by the 8 s the server fought: 80 turns
+            int left = ConfigData.Instance.lanvaza_global.battle_chaos_mode_time / 1000 - 8;
             Assert.Equal($"{left / 60:00}:{left % 60:00}", play.Text("UI_Battle_Chaos/Top/TimeBg/Time"));
         }
 

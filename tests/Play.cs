@@ -2,6 +2,7 @@
 // stand-ins started in-process. The engine is one per process, so the tests run one at a time.
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -9,6 +10,7 @@ using System.Reflection;
 using GameFramework;
 using Host;
 using LANVAZA;
+using Newtonsoft.Json.Linq;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -152,6 +154,61 @@ namespace Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+    }
+
+    // A second player on its own connection, speaking the game's protocol with the game's own message classes.
+    public sealed class RawPlayer : IDisposable
+    {
+        private readonly TcpClient client = new TcpClient();
+        private readonly Stream stream;
+        private readonly Play play;
+        private readonly string name;
+
+        public RawPlayer(Play play, string account, string nickname)
+        {
+            this.play = play;
+            name = account;
+            using var http = new HttpClient(new HttpClientHandler { UseProxy = false });
+            var login = http.PostAsync($"http://127.0.0.1:{play.Center.Port}/account/login",
+                new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { ["account"] = account })).Result;
+            string token = (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["data"]["token"];
+            client.Connect("127.0.0.1", play.Game.Port);
+            stream = client.GetStream();
+            Send(new c2s_login_handshake { access_token = token });
+            if (Receive<s2c_login_handshake>().code == 404)
+            {
+                Send(new c2s_player_create { nickname = nickname, aircraft_id = 1001 });
+                Assert.Equal(200, Receive<s2c_player_create>().code);
+            }
+        }
+
+        public Servers.GameServer.Account Account => play.Game.GetAccount(name);
+
+        public void Send(TcpSendMsgLANVAZA message)
+        {
+            message.Encode();
+            stream.Write(message.Packet, 0, message.Packet.Length);
+        }
+
+        // The next message of type T (others are skipped).
+        public T Receive<T>() where T : class
+        {
+            client.ReceiveTimeout = 5000;
+            var factory = new TcpReceiveMsgFactory();
+            while (true)
+            {
+                byte[] head = new byte[2];
+                stream.ReadExactly(head, 0, 2);
+                byte[] payload = new byte[head[0] << 8 | head[1]];
+                stream.ReadExactly(payload, 0, payload.Length);
+                if (factory.Build(payload) is T message) return message;
+            }
+        }
+
+        public void Dispose()
+        {
+            client.Dispose();
         }
     }
 }

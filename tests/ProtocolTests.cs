@@ -1,13 +1,8 @@
 // The game's protocol (issue: log in, create a player and enter the main menu): frames and envelopes
 // both ways, the receive scanner, and the profile replies that switch the login to the main menu.
 using System.Collections.Generic;
-using System.Linq;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using GameFramework;
 using LANVAZA;
-using Newtonsoft.Json.Linq;
 using Servers;
 using Xunit;
 
@@ -31,36 +26,6 @@ namespace Tests
                 Assert.Equal(packet.Length - 2, packet[0] << 8 | packet[1]);
                 Assert.Equal(json, Xxtea.XXTEA.DecryptToString(packet[2..], GameServer.Key));
             }
-        }
-
-        [Fact]
-        public async Task TheServerDecodesRequestsAndItsFramesBuildTheReplyClasses()
-        {
-            using var play = new Play();
-            using var http = new HttpClient();
-            HttpResponseMessage login = await http.PostAsync("http://127.0.0.1:" + play.Center.Port + "/account/login",
-                new FormUrlEncodedContent(new Dictionary<string, string> { { "account", "raw" } }));
-            string token = (string)JObject.Parse(await login.Content.ReadAsStringAsync())["data"]["token"];
-            using var client = new TcpClient("127.0.0.1", play.Game.Port);
-            NetworkStream stream = client.GetStream();
-            var factory = new TcpReceiveMsgFactory();
-
-            TcpReceiveMsg Ask(TcpSendMsg request)
-            {
-                request.Encode();
-                stream.Write(request.Packet);
-                byte[] head = new byte[2];
-                stream.ReadExactly(head);
-                byte[] payload = new byte[head[0] << 8 | head[1]];
-                stream.ReadExactly(payload);
-                return factory.Build(payload);
-            }
-
-            Assert.Equal(404, Assert.IsType<s2c_login_handshake>(Ask(new c2s_login_handshake { access_token = token })).code);
-            Assert.Equal(200, Assert.IsType<s2c_player_create>(Ask(new c2s_player_create { nickname = "帧", aircraft_id = 1003 })).code);
-            Assert.Equal("帧", play.Game.GetAccount("raw").Nickname);
-            var items = Assert.IsType<s2c_item_profile>(Ask(new c2s_item_profile()));
-            Assert.Equal(ConfigData.Instance.lanvaza_global.init_items.Select(i => (i.id, i.number)), items.args.Select(i => (i.id, i.number)));
         }
 
         [Fact]

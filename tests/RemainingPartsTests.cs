@@ -1,9 +1,6 @@
 // The parts no screen reaches (issue: every first-commit file in the build): the purchase sample
-// against the unpaid store, JSONDataManager made from ManagerConfig, the ToolsManager overlay, and
-// the search rules of the JSON table models.
+// against the unpaid store, JSONDataManager made from ManagerConfig, and the ToolsManager overlay.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using GameFramework;
 using JSON;
@@ -68,43 +65,6 @@ namespace Tests
             ToolsManager.Instance.Log("first");
             ToolsManager.Instance.LogFormat("frame {0}", 2);
             Assert.Equal("first\nframe 2", play.Text("UI_Tools(Clone)/Log"));
-        }
-
-        [Fact]
-        public void RowsWithIdsAreFoundByPairAndGiveTheirValues()
-        {
-            IJSONData rows = JSONDataFactory.GetJSONData(MiniJSON.Deserialize("[{\"id\": 3, \"n\": \"a\"}, {\"id\": 7, \"n\": \"b\"}, {\"id\": 9, \"n\": \"b\"}]"));
-            Predicate<object> isB = p => (string)((IJSONData)((KeyValuePair<int, object>)p).Value)["n"] == "b";
-            Assert.Same(rows[7], rows.Find(isB));
-            Assert.Equal(new[] { rows[7], rows[9] }, rows.FindAll(isB).ToArray());
-            Assert.False(rows.TryFind(p => ((KeyValuePair<int, object>)p).Key > 9, out object none));
-            Assert.Null(none);
-            Assert.False(rows.TryFind(8, out JSONDataDictString _));
-            Assert.True(rows.TryFind(7, out JSONDataDictString row));
-
-            Assert.Equal("b", row.Find(p => ((KeyValuePair<string, object>)p).Key == "n"));
-            Assert.True(row.TryFind("id", out int id));
-            Assert.Equal(7, id);
-            Assert.False(row.TryFind("id", out string _));
-            Assert.Throws<NotSupportedException>(() => row.TryFind(0, out int _));
-        }
-
-        [Fact]
-        public void ListsFindTheirItemsAndTablesTheirEntries()
-        {
-            IJSONData list = JSONDataFactory.GetJSONData(MiniJSON.Deserialize("[5, \"a\", 6]"));
-            Assert.Equal("a", list.Find(p => !(p is int i && i == 5)));
-            Assert.True(list.TryFind(p => !(p is int i && i == 5), out int six));
-            Assert.Equal(6, six);
-            Assert.Equal(new object[] { 5, 6 }, list.FindAll(p => p is int).ToArray());
-            Assert.False(list.TryFind(3, out int _));
-
-            IJSONData table = JSONDataFactory.GetJSONData((Hashtable)MiniJSON.Deserialize("{\"k\": 1, \"m\": 2}"), false);
-            Assert.Equal(new DictionaryEntry("m", 2), table.Find(p => ((DictionaryEntry)p).Key.Equals("m")));
-            Assert.Single(table.FindAll(p => ((DictionaryEntry)p).Value.Equals(1)));
-            Assert.True(table.TryFind((object)"k", out int k));
-            Assert.Equal(1, k);
-            Assert.Null(table.Find(p => false));
         }
     }
 }

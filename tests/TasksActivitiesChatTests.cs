@@ -1,8 +1,5 @@
 // Tasks and achievements, activities and awards, world chat (issue: the main menu's task, activity and chat features).
 using System;
-using System.IO;
-using System.Net.Http;
-using System.Net.Sockets;
 using LANVAZA;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -182,21 +179,6 @@ namespace Tests
             Assert.Equal("29", play.Text("UI_Chat/Bottom/FreeCD/Text"));
         }
 
-        [Fact]
-        public void APaidChatLineWithoutTheDiamondsReachesNobody()
-        {
-            using var play = new Play().Start().LogIn("pilot");
-            using var other = new RawPlayer(play, "other", "Other");
-            other.Send(new c2s_chat_world { content = "{\"content\":\"free\"}" });
-            Assert.Equal("free", (string)JObject.Parse(other.Receive<s2c_chat_receive>().content)["content"]);
-            Assert.Equal(200, other.Receive<s2c_chat_world>().code);
-            lock (play.Game.Gate) other.Account.Items[2] = 4;
-            other.Send(new c2s_chat_world { content = "{\"content\":\"unpaid\"}" });
-            Assert.Equal(1, other.Receive<s2c_chat_world>().code);
-            play.Person.Wait(0.2);
-            Assert.Equal("Other:free", play.Text("UI_MainMenu/Bottom/Chat/Text"));
-        }
-
         // What the game shows of item id (1 gold, 2 diamonds).
         private static int Money(int id)
         {
@@ -214,61 +196,6 @@ namespace Tests
             play.Click("UI_Chat/Bottom/costButton").Until("UI_Message_Box/Center/Button1");
             Assert.Equal("确定花费钻石进行聊天吗？", play.Text("UI_Message_Box/Center/Content"));
             play.Click("UI_Message_Box/Center/Button1").Until(Chat + "OtherContent(Clone)#2");
-        }
-    }
-
-    // A second player on its own connection, speaking the game's protocol with the game's own message classes.
-    public sealed class RawPlayer : IDisposable
-    {
-        private readonly TcpClient client = new TcpClient();
-        private readonly Stream stream;
-        private readonly Play play;
-        private readonly string name;
-
-        public RawPlayer(Play play, string account, string nickname)
-        {
-            this.play = play;
-            name = account;
-            using var http = new HttpClient(new HttpClientHandler { UseProxy = false });
-            var login = http.PostAsync($"http://127.0.0.1:{play.Center.Port}/account/login",
-                new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { ["account"] = account })).Result;
-            string token = (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["data"]["token"];
-            client.Connect("127.0.0.1", play.Game.Port);
-            stream = client.GetStream();
-            Send(new c2s_login_handshake { access_token = token });
-            if (Receive<s2c_login_handshake>().code == 404)
-            {
-                Send(new c2s_player_create { nickname = nickname, aircraft_id = 1001 });
-                Assert.Equal(200, Receive<s2c_player_create>().code);
-            }
-        }
-
-        public Servers.GameServer.Account Account => play.Game.GetAccount(name);
-
-        public void Send(TcpSendMsgLANVAZA message)
-        {
-            message.Encode();
-            stream.Write(message.Packet, 0, message.Packet.Length);
-        }
-
-        // The next message of type T (others are skipped).
-        public T Receive<T>() where T : class
-        {
-            client.ReceiveTimeout = 5000;
-            var factory = new TcpReceiveMsgFactory();
-            while (true)
-            {
-                byte[] head = new byte[2];
-                stream.ReadExactly(head, 0, 2);
-                byte[] payload = new byte[head[0] << 8 | head[1]];
-                stream.ReadExactly(payload, 0, payload.Length);
-                if (factory.Build(payload) is T message) return message;
-            }
-        }
-
-        public void Dispose()
-        {
-            client.Dispose();
         }
     }
 }

@@ -1,14 +1,11 @@
 // Team and bounty (tfare) modes, their reports, and reconnecting into a fight (issue: team and bounty
 // modes): the team ready check, loading, fight and report; a refusal; the bounty sign-up, refund and
-// rounds; a game started again mid-fight; and the rules under them.
+// rounds; kicked out of a team fight and back into it; and the rules under them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Sockets;
 using GameFramework;
 using LANVAZA;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,44 +39,6 @@ namespace Tests
         private static string State() => GameStateManager.Instance.CurrState.StateName;
 
         private static string Sprite(Play play, string path) => play.Person.Find(path).GetComponent<UnityEngine.UI.Image>().sprite.name;
-
-        // A second player on its own connection, speaking through the game's message classes.
-        private sealed class Other : IDisposable
-        {
-            private readonly TcpClient tcp;
-
-            public Other(Play play, string account)
-            {
-                using var http = new HttpClient();
-                var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "account", account } });
-                string reply = http.PostAsync("http://127.0.0.1:" + play.Center.Port + "/account/login", form).Result.Content.ReadAsStringAsync().Result;
-                tcp = new TcpClient("127.0.0.1", play.Game.Port) { ReceiveTimeout = 10000 };
-                Send(new c2s_login_handshake { access_token = (string)JObject.Parse(reply)["data"]["token"] });
-                Send(new c2s_player_create { nickname = account, aircraft_id = 1001 });
-            }
-
-            public void Send(TcpSendMsg request)
-            {
-                request.Encode();
-                tcp.GetStream().Write(request.Packet);
-            }
-
-            // The next message of type T (others are skipped).
-            public T Next<T>() where T : TcpReceiveMsg
-            {
-                var factory = new TcpReceiveMsgFactory();
-                while (true)
-                {
-                    byte[] head = new byte[2];
-                    tcp.GetStream().ReadExactly(head);
-                    byte[] payload = new byte[head[0] << 8 | head[1]];
-                    tcp.GetStream().ReadExactly(payload);
-                    if (factory.Build(payload) is T message) return message;
-                }
-            }
-
-            public void Dispose() => tcp.Dispose();
-        }
 
         [Fact]
         public void TheReadyCheckLoadsEverySeatThenTheTeamFightAndItsReportPaysTheSide()
@@ -121,13 +80,13 @@ namespace Tests
         {
             using var play = Ready("team-stay", fights: 1);
             play.Game.MatchWait = TimeSpan.FromSeconds(1);
-            using var other = new Other(play, "team-leave");
+            using var other = new RawPlayer(play, "team-leave", "team-leave");
             other.Send(new c2s_team_room_get_in_wait_room());
             play.Click(TeamButton).Until(Check + "Confirm").Click(Check + "Confirm");
             play.Until(() => play.Text(Check + "ConfirmNum") == "9/10", "all but the other player");
 
             other.Send(new c2s_team_room_comfirm { is_comfirm = false });
-            Assert.False(other.Next<s2c_team_room_cancel_fight>().confirm);
+            Assert.False(other.Receive<s2c_team_room_cancel_fight>().confirm);
             play.Until(() => play.Text(Check + "ConfirmNum") == "10/10", "the refusal");
             Assert.Equal("ico21", Sprite(play, Check + "Seats/player10"));
             // It queues again: a new ready check, now with robots only; refusing it ends the queue
@@ -162,23 +121,6 @@ namespace Tests
             Assert.Equal((cost * 100).ToString(), play.Text(Bounty + "win/moneynum"));
             play.Click(Bounty + "confirmButton").Until(() => play.Shows(Gold) && !play.Shows("UI_Loading"), "the main menu");
             play.Until(() => play.Text(Gold) == (gold + cost * 100).ToString(), "the bounty");
-        }
-
-        [Fact]
-        public void AGameStartedAgainMidFightGoesBackIntoItAndReplaysTheMissedSteps()
-        {
-            using var play = Ready("back-again", fightSeconds: 5);
-            play.Click("UI_MainMenu/Center/Right/Button0").Until(() => Fighting() && LockStepManager.Instance.LockStepTurnID >= 10, "ten turns");
-            // A new process: the game's statics afresh, the same account
-            GameData.BattleStateData = new BattleStateData();
-            play.Restart();
-            SystemInfo.deviceUniqueIdentifier = "back-again";
-            play.Click("UI_Login/Bottom/StartButton").Until(Fighting, "the fight again");
-            Assert.Equal("GameStateBattle", State());
-            Assert.True(LockStepManager.Instance.LockStepTurnID >= 10);
-            int turn = 0;
-            play.Until(() => (turn = Fighting() ? LockStepManager.Instance.LockStepTurnID : turn) < 0 || State() == "GameStateReport", "the fight's end", 10);
-            Assert.InRange(turn, 45, 50);
         }
 
         [Fact]

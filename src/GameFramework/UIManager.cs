@@ -185,7 +185,11 @@ namespace GameFramework
 
         private GameObject OpenView(string path)
         {
-            string key = FindKey(path) ?? LoadAssetManager.ToResourcePath(path);
+            string key = FindKey(path);
+            if (key == null)
+            {
+                key = LoadAssetManager.ToResourcePath(path);
+            }
             GameObject view;
             if (!views.TryGetValue(key, out view) || !view)
             {

@@ -11,7 +11,7 @@ namespace LANVAZA.GameState
             string[] uiNames =
             {
                 LANVAZAConst.UI_ReportMeleeMode,
-                LANVAZAConst.UI_ReportTeamMode, LANVAZAConst.UI_ReportTfareMode
+                LANVAZAConst.UI_ReportTeamMode
             };
 
             UIManager.Instance.PushUIInfoCacheAsync(uiNames, (uiInfos) =>

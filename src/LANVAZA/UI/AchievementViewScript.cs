@@ -92,7 +92,7 @@ namespace LANVAZA.UI
                     TaskInfo currentTaskInfo = Array.Find(tasksData, c => c.id == taskList[i].id);
 
                     // Example: a record of 3 against a target of 5 shows only the go-to button,
-                    // and that button simply closes this screen.
+                    // and that button closes this screen and reopens the main menu.
                     if (currentTaskInfo.progress < taskList[i].progress)
                     {
                         goButton.gameObject.SetActive(false);
