@@ -56,9 +56,10 @@ namespace Tests
             play.Until(Own + "name");
             Assert.Equal("team-one", play.Text(Own + "name"));
             Assert.True(play.Shows("UI_TeamMatching_Loading/Bottom/BottomTeam/Player5"));
-            // Its own row moves only by the progress the server relays
-            play.Until(() => play.Person.Find(Own + "percent_slider").GetComponent<UnityEngine.UI.Slider>().value > 0, "the relayed progress");
+            // Its own row moves only by the progress the server relays (before the fight begins)
+            var slider = play.Person.Find(Own + "percent_slider").GetComponent<UnityEngine.UI.Slider>();
             play.Until(Fighting, "the first turn");
+            Assert.True(slider.value > 0);
             Assert.All(Enumerable.Range(0, 10), i => Assert.True(play.Shows("UI_Battle_Team/Top/Players/Player" + i + "/Hp")));
 
             play.Until("UI_ReportTeamMode/FullScreen/Button_ReturnToMainMenu", 15);
