@@ -91,7 +91,7 @@ public class MovableJoystickController : EventTrigger
     {
         Vector3 v3 = uiCamera.ScreenToViewportPoint(eventData.position);
         touchOffset.Set(v3.x, v3.y);
-        v3.Set(v3.x * 2 * LANVAZA.GameData.ScreenWidth, (touchOffset.y - 0.5f) * LANVAZA.GameData.ScreenHeight, 0);
+        v3.Set((touchOffset.x - 0.5f) * LANVAZA.GameData.ScreenWidth, (touchOffset.y - 0.5f) * LANVAZA.GameData.ScreenHeight, 0);
         area.localPosition = v3;
     }
 

@@ -24,6 +24,7 @@ public class TriggerInfoFactory
         result.Add(new KillingSpreeTriggerInfo(lanvazaTriggers[1]));
         result.Add(new DominatingTriggerInfo(lanvazaTriggers[2]));
         result.Add(new MegakillTriggerInfo(lanvazaTriggers[3]));
+        result.Add(new UnstoppableTriggerInfo(lanvazaTriggers[4]));
         result.Add(new WickedsickTriggerInfo(lanvazaTriggers[5]));
         result.Add(new MonsterKillTriggerInfo(lanvazaTriggers[6]));
         result.Add(new GodLikeTriggerInfo(lanvazaTriggers[7]));

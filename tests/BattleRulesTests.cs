@@ -22,10 +22,13 @@ namespace Tests
             private readonly int errors;
             private int step;
 
-            public Fight(int robots = 0, int seed = 7, float frame = 0.1f, int wingPlane = 0)
+            // Each fight starts from the shipped config, which config may change first
+            public Fight(int robots = 0, int seed = 7, float frame = 0.1f, int wingPlane = 0, Action<ConfigData> config = null)
             {
                 this.frame = frame;
                 EngineLoop.Reset();
+                ConfigData.LoadConfigData();
+                config?.Invoke(ConfigData.Instance);
                 lock (Debug.Logged) errors = Debug.Logged.Count(l => l.StartsWith("Error"));
                 new GameObject("GameMain").AddComponent<GameMain>();
                 GameData.BattleStateData.SelfSeatId = 1;
@@ -248,13 +251,15 @@ namespace Tests
             Assert.Equal(data.levelExperiences[1].battle_level, data.currentAircraftLevel.battle_level);
 
             IntVector2 at = monster.CharacterData.position;
-            int died = fight.Time;
+            int died = fight.Time, speed = monster.CharacterData.attribute.AttackSpeeed;
+            monster.CharacterData.monsterData.growup_percents[5] = 10;
             fight.Turn();
             Medicine drop = Fight.Characters.FindCharacters<Medicine>(m => m.CharacterData.position == at)[0];
             Assert.Contains(drop.CharacterData.medicineData.id, new[] { 1, 2 });
             fight.TurnsUntil(() => monster.IsAlive);
             Assert.Equal(died + monster.CharacterData.respawnTime + 100, fight.Time);
             Assert.Equal(hp + hp * monster.CharacterData.monsterData.growup_percents[0] / 100, monster.CharacterData.attribute.Hp);
+            Assert.Equal(speed + speed / 10, monster.CharacterData.attribute.AttackSpeeed);
 
             // A boss is worth 5 on the leaderboard
             Monster boss = Fight.Characters.FindCharacters<Monster>(m => m.CharacterData.monsterData.boss_ai_id != 0)[0];
@@ -264,6 +269,18 @@ namespace Tests
 
             data.ChangeCurrHp(null, -data.attribute.currHp);
             Assert.Equal((nameof(AircraftStateDie), 0, 0), (self.CurrentStateName, data.levelIndex, data.experience));
+        }
+
+        [Fact]
+        public void ABornAreaWhoseMonsterIsNotConfiguredIsLeftOut()
+        {
+            int areas = 0;
+            using var fight = new Fight(config: c =>
+            {
+                areas = c.lanvaza_global.battle_monster_born_areas.Length;
+                c.lanvaza_global.battle_monster_born_areas = c.lanvaza_global.battle_monster_born_areas.Append(new battle_monster_respawn_area { monster_id = 999 }).ToArray();
+            });
+            Assert.Equal(areas, Fight.Characters.FindCharacters<Monster>().Count);
         }
 
         [Fact]
@@ -291,6 +308,8 @@ namespace Tests
         public void TipsShowTheStartTheNearWallLowHpAndTheBoss()
         {
             using var fight = new Fight();
+            // The own plane checks every configured trigger
+            Assert.Equal(ConfigData.Instance.lanvaza_triggers.Select(t => t.id).OrderBy(id => id), TriggerInfoFactory.GetTriggerInfos(fight.Plane(1)).Select(t => t.TriggerConfig.id));
             fight.Turn();
             Assert.NotNull(Fight.Shown("UI_Battle_GameStartTip"));
             Assert.Contains("Assets/Resources/Audios/Battle/game_start.mp3", AudioManager.Instance.Played);

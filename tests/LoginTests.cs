@@ -29,6 +29,9 @@ namespace Tests
             play.Click("UI_Login/Bottom/StartButton").Until("UI_SignUp/Bottom/ConfirmButton");
             ConfigData config = ConfigData.Instance;
             string[] bars = { "Attack", "Speed", "CriticalStrike", "Hp", "Defense" };
+            // The first aircraft is shown before any click, on the same scale
+            lanvaza_aircraft first = config.lanvaza_aircrafts.First(a => a.id == config.lanvaza_global.init_aircrafts[0]);
+            Assert.Equal(first.att / 300f, play.Person.Find("UI_SignUp/Center/Property/info/Attack").GetComponent<Slider>().value, 3);
             for (int i = config.lanvaza_global.init_aircrafts.Length - 1; i >= 0; i--)
             {
                 lanvaza_aircraft aircraft = config.lanvaza_aircrafts.First(a => a.id == config.lanvaza_global.init_aircrafts[i]);
@@ -47,8 +50,10 @@ namespace Tests
             play.Person.Type("UI_SignUp/Bottom/InputField", "");
             play.Click("UI_SignUp/Bottom/RandomName");
             string name = play.Person.Find("UI_SignUp/Bottom/InputField").GetComponent<InputField>().text;
-            var firsts = config.lanvaza_random_names.SelectMany(r => r.firstname.Split(','));
-            Assert.Contains(name, firsts.SelectMany(f => config.lanvaza_random_names.SelectMany(r => r.lastname.Split(',')).Select(l => f + l)));
+            // A first name and one or two last names
+            var lasts = config.lanvaza_random_names.SelectMany(r => r.lastname.Split(',')).ToList();
+            var twos = config.lanvaza_random_names.SelectMany(r => r.firstname.Split(',')).SelectMany(f => lasts.Select(l => f + l)).ToList();
+            Assert.Contains(name, twos.Concat(twos.SelectMany(t => lasts.Select(l => t + l))));
         }
 
         [Fact]

@@ -80,6 +80,8 @@ namespace Tests
             // The stick toward the middle, the long way across
             int stick = data.position.y > 0 ? -500 : 500;
             play.Person.Run("down UI_Battle/Joystick");
+            // Pressed at the screen's bottom left corner, the stick's area centres there
+            Assert.Equal(new Vector3(-GameData.ScreenWidth / 2f, -GameData.ScreenHeight / 2f, 0), play.Person.Find("UI_Battle/Joystick/JoystickArea").transform.localPosition);
             play.Person.Run("drag UI_Battle/Joystick 0 " + stick);
             Assert.Equal((0L, Math.Sign(stick) * 100_000L), (data.targetDirection.x, data.targetDirection.y));
             play.Until(() => data.direction.x == 0 && data.direction.y * stick > 0, "the server's echo");

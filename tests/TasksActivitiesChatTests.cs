@@ -1,5 +1,6 @@
 // Tasks and achievements, activities and awards, world chat (issue: the main menu's task, activity and chat features).
 using System;
+using System.Linq;
 using LANVAZA;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -40,6 +41,9 @@ namespace Tests
             play.Click("UI_MainMenu/Center/Left/Button0").Until(Tasks + "Task(Clone)/GoToButton");
             Assert.Equal("完成大乱斗( 0/3 )", play.Text(Tasks + "Task(Clone)/TargetText"));
             Assert.False(play.Shows(Tasks + "Task(Clone)/ConfirmButton"));
+            // Records that no longer hold a listed task (the login task) redraw without it
+            new s2c_task_profile { args = GameData.MainMenuStateData.TaskInfos.Where(t => t.id != 1).ToArray() }.ProcessAction();
+            Assert.Equal("完成大乱斗( 0/3 )", play.Text(Tasks + "Task/TargetText"));
             play.Click(Tasks + "Task(Clone)/GoToButton").Until("UI_MainMenu/Center/Right/Button0");
             Assert.False(play.Shows("UI_Achievement"));
         }
@@ -107,6 +111,7 @@ namespace Tests
             play.Click(center + "CommonBg/ButtonList/ConsumeButton").Until(row + "/normal/Goto");
             Assert.Equal("今日消费5钻石", play.Text(row + "/title"));
             Assert.Equal("0/5", play.Text(row + "/Slider/Text"));
+            Assert.True(play.Shows(row + "/award/1/icon"));
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace GameFramework
         where T : GameManagerClassBase<T>
     {
         // 管理初始化状态
-        private bool initialized = false;
+        protected bool initialized = false;
         /// <summary>
         /// 基类 , 泛型 , 单体类 子类为集成进来的泛型也是其单体类型
         /// </summary>

@@ -36,15 +36,15 @@ namespace GameFramework
             TextAsset[] cdatas = Resources.LoadAll<TextAsset>("ConfigData");
             for (int i = 0; i < cdatas.Length; i++)
             {
-                // An exception from one asset is caught and discarded, so that table is absent
+                // An exception from one asset is caught and logged, so that table is absent
                 // while the remaining assets still load.
                 try
                 {
                     LoadConfigData(cdatas[i]);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    
+                    Debug.LogError("can not load config " + cdatas[i].name + ": " + e.Message);
                 }
             }
         }

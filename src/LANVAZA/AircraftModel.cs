@@ -200,6 +200,7 @@ namespace LANVAZA
             {
                 if (skin)
                 {
+                    skeleton.AnimationState.Event -= OnAnimationEvent;
                     var localScale = skin.transform.localScale;
                     var localPos = skin.transform.localPosition;
                     Singleton<PoolManager>.Instance.PushGameObjectElement(skinName, skin);

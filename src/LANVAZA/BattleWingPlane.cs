@@ -24,11 +24,11 @@ namespace LANVAZA
             battleAttribute.SetAttribute(wingPlaneData);
             battleAttack = BattleAttackFactory.CreateBattleAttack(this, character, wingPlaneData);
             battleSkill = BattleSkillFactory.CreateBattleSkill(this, character, wingPlaneData.skill_id);
-            if (battleSkill.skillData.skill_cd > 0)
+            if (battleSkill != null && battleSkill.skillData.skill_cd > 0)
             {
                 AddCastTime(battleSkill.skillData.id);
             }
-            else
+            else if (battleSkill != null)
             {
                 character.RegisterEvent("CHARACTER_DIE", CastDeadSkill);
             }
@@ -59,7 +59,7 @@ namespace LANVAZA
                 battleAttack.CastAttack();
                 Singleton<AudioManager>.Instance.PlayAudio(wingPlaneData.shoot_sound_asset);
             }
-            if (battleSkill.skillData.skill_cd > 0 && CanCast(battleSkill.skillData.id, battleSkill.skillData.skill_cd))
+            if (battleSkill != null && battleSkill.skillData.skill_cd > 0 && CanCast(battleSkill.skillData.id, battleSkill.skillData.skill_cd))
             {
                 AddCastTime(battleSkill.skillData.id);
                 battleSkill.CastSkill();

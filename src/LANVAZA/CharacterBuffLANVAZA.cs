@@ -75,8 +75,9 @@ namespace LANVAZA
             {
                 for (int i = 1; i < buffInfo.CurrPlies; i++)
                 {
-                    if (i > buffInfo.Plies)
+                    if (i >= buffInfo.Plies)
                     {
+                        buffInfo.CurrPlies = i;
                         break;
                     }
                     buffInfo.OnAddPlise();

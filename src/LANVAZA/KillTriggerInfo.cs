@@ -80,6 +80,13 @@ namespace LANVAZA
         }
     }
 
+    public class UnstoppableTriggerInfo : KillTriggerInfo
+    {
+        public UnstoppableTriggerInfo(lanvaza_trigger triggerConfig) : base(triggerConfig)
+        {
+        }
+    }
+
     public class WickedsickTriggerInfo : KillTriggerInfo
     {
         public WickedsickTriggerInfo(lanvaza_trigger triggerConfig) : base(triggerConfig)

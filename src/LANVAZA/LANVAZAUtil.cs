@@ -56,7 +56,7 @@ namespace LANVAZA
 			}
 
 			int length = 0;
-			length = random.Next (2,3);
+			length = random.Next (2,4);
 			first = first.Replace ("\n", string.Empty);
 			first = first.Replace ("\r", string.Empty);
 			first = first.Replace (" ", string.Empty);

@@ -153,7 +153,7 @@ namespace LANVAZA
                 this.attribute.att_offset += DeadCount * (this.attribute.att_base * monsterDatas[0].growup_percents[2] / 100);
                 this.attribute.crit_offset += DeadCount * (this.attribute.crit_base * monsterDatas[0].growup_percents[3] / 100);
                 this.attribute.movespeed_offset += DeadCount * (this.attribute.movespeed_base * monsterDatas[0].growup_percents[4] / 100);
-                this.attribute.att_offset += DeadCount * (this.attribute.att_base * monsterDatas[0].growup_percents[5] / 100);
+                this.attribute.attackspeed_offset += DeadCount * (this.attribute.attackspeed_base * monsterDatas[0].growup_percents[5] / 100);
             }
         }
     }

@@ -86,6 +86,11 @@ namespace LANVAZA
 
         private void CastSkill(object arg)
         {
+            // A sprite model has no skeleton to animate
+            if (!skeleton)
+            {
+                return;
+            }
             int skillslotId = (int)arg;
             if (skillslotId == 1)
             {

@@ -140,7 +140,7 @@ namespace LANVAZA
             AircraftData aircraftData = aircraft.CharacterData;
             return CheckRectCollision(aircraftData.position.x, aircraftData.position.y, aircraftData.size_x, aircraftData.size_y, leiYu.CharacterData.position.x, leiYu.CharacterData.position.y, leiYu.CharacterData.weatherData.parm1*1000L, leiYu.CharacterData.weatherData.parm2 * 1000L);
         }
-        private bool CheckRectCollision(long x1, long y1, long h1, long w1, long x2, long y2, long h2, long w2)
+        private bool CheckRectCollision(long x1, long y1, long w1, long h1, long x2, long y2, long w2, long h2)
         {
             if (x1 >= x2 && x1 >= x2 + (w2 + w1) / 2)
             {

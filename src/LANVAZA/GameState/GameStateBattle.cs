@@ -456,6 +456,11 @@ namespace LANVAZA.GameState
             Transform monsterLayer = battleCanvas.Find("MonsterLayer");
             for (int i = 0; i < monsterCount; i++)
             {
+                // CreateMonsterData left out an area's monster missing from the config
+                if (!monsterDatas.Exists((c) => { return c.id == monsterBornAreas[i].monster_id; }))
+                {
+                    continue;
+                }
                 GameObject monster = GameObject.Instantiate(prefab) as GameObject;
                 monster.transform.SetParent(monsterLayer);
                 monster.transform.localScale = Vector3.one;
@@ -615,11 +620,14 @@ namespace LANVAZA.GameState
             {
                 yield return null;
                 float realProgress = 0f;
+                // Requests with nothing to load are never added, so the weights are summed too
+                float weight = 0f;
                 foreach (KeyValuePair<IProgress, float> pair in asyncRequests)
                 {
                     realProgress += pair.Key.Progress * pair.Value;
+                    weight += pair.Value;
                 }
-                progress = Mathf.Min(realProgress, progress + 0.03f);
+                progress = Mathf.Min(realProgress / weight, progress + 0.03f);
                 if (GameData.BattleStateData.BattleMode == BattleMode.Chaos)
                 {
                     Facade.Instance.SendMessageCommand("UpdateLoadingProgress", progress);

@@ -101,6 +101,10 @@ namespace LANVAZA.GameState
 
                     UIManager.Instance.OpenUI(LANVAZAConst.UI_Login);
                 }
+                else
+                {
+                    NetInvokeFunc.RequestServerListError(getServerListCode);
+                }
             }
             else
             {

@@ -261,6 +261,10 @@ namespace LANVAZA.UI
                 taskPanelList.Add(taskPanelTemp);
             }
 
+            // The lists are rebuilt from these records alone, so a task missing from them is not listed
+            dayTasks.Clear();
+            achieveTasks.Clear();
+
             for (int i = 0; i < tasksData.Length; i++)
             {
                 // Player records without a config entry are skipped, and entries with a type other

@@ -21,6 +21,8 @@ namespace LANVAZA.UI
         {
             radarCharacters = new List<IBattleRadarCharacter>();
             Transform indication = view.transform.Find("Indication");
+            // Each indicator is cloned from the one before, so it starts from the template's sprite
+            Sprite friendSprite = indication.GetComponent<Image>().sprite;
             Aircraft self = CharacterManager.Instance.SelfCharacter as Aircraft;
             List<Aircraft> aircrafts = CharacterManager.Instance.FindCharacters<Aircraft>();
             aircrafts.Remove(CharacterManager.Instance.SelfCharacter as Aircraft);
@@ -32,13 +34,18 @@ namespace LANVAZA.UI
                 }
                 indication.name = aircrafts[i].CharacterData.type + aircrafts[i].CharacterData.id;
                 BattleRadarAircraft radarAircraft = new BattleRadarAircraft(indication, aircrafts[i], self);
+                indication.GetComponent<Image>().sprite = friendSprite;
                 radarAircraft.SetFaction();
                 radarCharacters.Add(radarAircraft);
             }
             List<Monster> monsters = CharacterManager.Instance.FindCharacters<Monster>(c=>c.CharacterData.monsterData.boss_ai_id != 0);
             for (int i = 0; i < monsters.Count; i++)
             {
-                indication = GameObject.Instantiate(indication, indication.parent);
+                // With no other aircraft the first boss takes the template itself
+                if (i > 0 || aircrafts.Count > 0)
+                {
+                    indication = GameObject.Instantiate(indication, indication.parent);
+                }
                 indication.name = monsters[i].CharacterData.type + monsters[i].CharacterData.id;
                 BattleRadarMonster radarMonster = new BattleRadarMonster(indication, monsters[i], self);
                 radarCharacters.Add(radarMonster);

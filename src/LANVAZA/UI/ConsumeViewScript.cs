@@ -88,6 +88,7 @@ namespace LANVAZA.UI{
                 itemList[i].finish.gameObject.SetActive(false);
                 itemList[i].normal.gameObject.SetActive(false);
                 itemList[i].received.gameObject.SetActive(false);
+                itemList[i].awards.gameObject.SetActive(true);
                 if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
                     itemList[i].normal.gameObject.SetActive(true);

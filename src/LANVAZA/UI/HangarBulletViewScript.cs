@@ -90,9 +90,7 @@ namespace LANVAZA.UI
                 use.transform.Find("Used").gameObject.SetActive(false);
                 use.transform.Find("Has").gameObject.SetActive(false);
                 //判断内购物品列表是否为空
-                if (SingletonPtr<ProfileData>.Instance.ProfileBullet == null) return;
-
-                if (Array.Find(SingletonPtr<ProfileData>.Instance.ProfileBullet, (c) => { return c == bulletConfigList[i].id; }) != 0)
+                if (SingletonPtr<ProfileData>.Instance.ProfileBullet != null && Array.Find(SingletonPtr<ProfileData>.Instance.ProfileBullet, (c) => { return c == bulletConfigList[i].id; }) != 0)
                 {
                     if (Array.Find(SingletonPtr<ProfileData>.Instance.ProfileAircrafts, c => { return c.bullet_id == bulletConfigList[i].id; }) != null)
                     {

@@ -85,9 +85,8 @@ namespace LANVAZA.UI
 				useButton.transform.Find("Used").gameObject.SetActive(false);
 				useButton.transform.Find("Has").gameObject.SetActive(false);
 
-				if (SingletonPtr<ProfileData>.Instance.ProfileSkin == null)
-					return;
-				if (Array.Find(SingletonPtr<ProfileData>.Instance.ProfileSkin, c => c == configList[i].id) != 0)
+				// With no skins owned (null) every item shows as for sale
+				if (SingletonPtr<ProfileData>.Instance.ProfileSkin != null && Array.Find(SingletonPtr<ProfileData>.Instance.ProfileSkin, c => c == configList[i].id) != 0)
 				{
 					//飞机列表里有
 					if (Array.Find(SingletonPtr<ProfileData>.Instance.ProfileAircrafts, c => c.skin_id == configList[i].id) != null)

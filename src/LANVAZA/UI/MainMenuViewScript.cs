@@ -102,6 +102,7 @@ namespace LANVAZA.UI
                         {
                             teamMode_btn_tip.gameObject.SetActive(true);
                             team_btn.interactable = false;
+                            teamMode_btn_tip.onClick.RemoveAllListeners();
                             teamMode_btn_tip.onClick.AddListener(() => {
                                 string content = string.Format("距离解锁还有{0}级，加油哦！", teamModeLimitLevel - levelInfo[i].level);
                                 GameFramework.Singleton<UIManager>.Instance.OpenMessageBox(
@@ -130,6 +131,7 @@ namespace LANVAZA.UI
                         {
                             wingPlane_btn_tip.gameObject.SetActive(true);
                             wingplane_btn.interactable = false;
+                            wingPlane_btn_tip.onClick.RemoveAllListeners();
                             wingPlane_btn_tip.onClick.AddListener(() =>
                             {
                                 string content = string.Format("距离解锁还有{0}级，加油哦！", wingplaneLimitLevel - levelInfo[i].level);

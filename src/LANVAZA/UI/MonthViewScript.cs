@@ -61,6 +61,7 @@ namespace LANVAZA.UI{
                 monthItemList[i].cur.gameObject.SetActive(false);
                 monthItemList[i].vip.gameObject.SetActive(false);
                 monthItemList[i].recevied.gameObject.SetActive(false);
+                monthItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
                 if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
                     continue;

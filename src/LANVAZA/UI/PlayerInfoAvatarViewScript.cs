@@ -46,6 +46,7 @@ namespace LANVAZA.UI
                 if (SingletonPtr<ProfileData>.Instance.ProfilePlayer.avatar[i] == SingletonPtr<ProfileData>.Instance.ProfilePlayer.cur_avatar_id)
                 {
                     avatarPanelList[i].Find("use").gameObject.SetActive(true);
+                    curSelectAvatarId = SingletonPtr<ProfileData>.Instance.ProfilePlayer.avatar[i];
                 }
                 var btn = avatarPanelList[i].GetComponent<Button>();
                 btn.onClick.AddListener(() =>

@@ -113,6 +113,7 @@ namespace LANVAZA.UI
         public void ReceiveFightResult(CustomView view, IMessage message)
         {
             var returnButton = view.transform.Find("Bottom/Button_ReturnToMainMenu").GetComponent<Button>();
+            returnButton.onClick.RemoveAllListeners();
             returnButton.onClick.AddListener(() => {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameStateManager.Instance.SetNextState(typeof(GameStateMainMenu).Name);

@@ -57,6 +57,7 @@ namespace LANVAZA.UI
                 dayItemList[i].yellow.gameObject.SetActive(false);
                 dayItemList[i].outTime.gameObject.SetActive(false);
                 dayItemList[i].received.gameObject.SetActive(false);
+                dayItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
                 if (status == 1)
                 {
                     dayItemList[i].blue.gameObject.SetActive(true);

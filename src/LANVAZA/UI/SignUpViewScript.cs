@@ -136,7 +136,7 @@ namespace LANVAZA.UI {
                     {
                         int value = aircraftInfos[0].PropertyValue[j];
                         propertyoObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
-                        propertyoObjects[j].GetComponent<Slider>().value = value / 999f;
+                        propertyoObjects[j].GetComponent<Slider>().value = value / 300f;
                     }
                 }
                 #endregion

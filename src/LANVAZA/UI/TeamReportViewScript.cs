@@ -87,7 +87,7 @@ namespace LANVAZA.UI
         {
             TeamFightResult[] allResult = new TeamFightResult[BattleStateData.BattleSeats.Length];
 
-            int maxKillRaio = 0;
+            float maxKillRaio = 0;
             int maxKillNum = 0;
             List<int> mvpList = new List<int>();
             List<int> murderers = new List<int>();
@@ -138,13 +138,13 @@ namespace LANVAZA.UI
 
                 int tmpDeadNum = (reportInfo.deadNum == 0) ? 1 : reportInfo.deadNum;
 
-                if (reportInfo.killNum / tmpDeadNum > maxKillRaio)
+                if ((float)reportInfo.killNum / tmpDeadNum > maxKillRaio)
                 {
-                    maxKillRaio = reportInfo.killNum / tmpDeadNum;
+                    maxKillRaio = (float)reportInfo.killNum / tmpDeadNum;
                     mvpList.Clear();
                     mvpList.Add(player.seat_id - 1);
                 }
-                else if (reportInfo.killNum / tmpDeadNum == maxKillRaio)
+                else if ((float)reportInfo.killNum / tmpDeadNum == maxKillRaio)
                 {
                     mvpList.Add(player.seat_id - 1);
                 }
@@ -219,6 +219,7 @@ namespace LANVAZA.UI
         public void ReceiveFightResult(CustomView view, IMessage message)
         {
             Button btn = view.transform.Find("FullScreen/Button_ReturnToMainMenu").GetComponent<Button>();
+            btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() =>
             {
                 // 播放音效
