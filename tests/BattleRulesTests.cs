@@ -272,15 +272,19 @@ namespace Tests
         }
 
         [Fact]
-        public void ABornAreaWhoseMonsterIsNotConfiguredIsLeftOut()
+        public void ABornAreaWhoseMonsterIsNotConfiguredAndAWeatherThatDidNotLoadAreLeftOut()
         {
             int areas = 0;
             using var fight = new Fight(config: c =>
             {
                 areas = c.lanvaza_global.battle_monster_born_areas.Length;
                 c.lanvaza_global.battle_monster_born_areas = c.lanvaza_global.battle_monster_born_areas.Append(new battle_monster_respawn_area { monster_id = 999 }).ToArray();
+                c.lanvaza_weathers[0].asset = "Assets/LANVAZA/Battle/Resources/Battle/Weather/Weather_Missing.prefab";
             });
             Assert.Equal(areas, Fight.Characters.FindCharacters<Monster>().Count);
+            // The other weathers are still made
+            Assert.Equal(new[] { 1, 2 }, Fight.Characters.FindCharacters<Weather>().Select(w => w.CharacterData.weatherData.type).OrderBy(t => t));
+            lock (Debug.Logged) Assert.Equal(1, Debug.Logged.RemoveAll(l => l.StartsWith("Error") && l.Contains("Weather_Missing")));
         }
 
         [Fact]

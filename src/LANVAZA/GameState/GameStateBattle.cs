@@ -293,6 +293,10 @@ namespace LANVAZA.GameState
                         GameData.BattleStateData.WeatherCache = new Dictionary<string, GameObject>();
                         for (int j = 0; j < loadAssetInfos.Length; j++)
                         {
+                            if (loadAssetInfos[j] == null || loadAssetInfos[j].assetObject == null)
+                            {
+                                continue;
+                            }
                             GameData.BattleStateData.WeatherCache.Add(keys[j], loadAssetInfos[j].assetObject as GameObject);
                         }
                     }
@@ -597,6 +601,11 @@ namespace LANVAZA.GameState
                 for (int j = 0; j < ConfigData.Instance.lanvaza_global.weather_data.maxnum; j++)
                 {
                     int weatherIndex = Singleton<CharacterManager>.Instance.GetNextRandom(0, weatherData.Length);
+                    // A weather whose asset did not load is not cached
+                    if (!GameData.BattleStateData.WeatherCache.ContainsKey(weatherData[weatherIndex].asset))
+                    {
+                        continue;
+                    }
                     GameObject weather = GameObject.Instantiate(GameData.BattleStateData.WeatherCache[weatherData[weatherIndex].asset]) as GameObject;
                     Transform weatherTrans = weather.transform;
                     weatherTrans.SetParent(layer);
