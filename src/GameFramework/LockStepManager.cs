@@ -23,11 +23,11 @@ namespace GameFramework
 		//自定义观察者
 		private Observer customObserver;
 		//接收到的锁帧动作
-		private Dictionary<int, StepAction[]> actionsRecieved = null;
+		private Dictionary<int, StepAction[]> actionsReceived = null;
 		//接收到的消息计时器
-		private Stopwatch stopwatchRecieved = null;
+		private Stopwatch stopwatchReceived = null;
 		//累计时间
-		private int accumilatedTime;
+		private int accumulatedTime;
 		//上次游戏帧的运行时间
 		private int gameFrameRuntime;
 		private int gameFramePreptime;//准备时间
@@ -42,7 +42,7 @@ namespace GameFramework
 		{
 			customObserver = new Observer();
 			customObserver.AddMethod("LOCKSTEP_GAME_START", CheckGameStart);
-			customObserver.AddMethod("LOCKSTEP_RECIEVE_ACTIONS", RecieveActions);
+			customObserver.AddMethod("LOCKSTEP_RECIEVE_ACTIONS", ReceiveActions);
 			customObserver.RemoveMessage();
 			customObserver.RegisterMessage();
 			PrepGameStart();
@@ -57,22 +57,22 @@ namespace GameFramework
 		//初始化
 		private void PrepGameStart()
 		{
-			actionsRecieved = new Dictionary<int, StepAction[]>();
-			stopwatchRecieved = new Stopwatch();
+			actionsReceived = new Dictionary<int, StepAction[]>();
+			stopwatchReceived = new Stopwatch();
 			NetworkAverage = new NetworkAverage(100, 10);
 			LockStepTurnID = 0;
 			gameFrameRuntime = 0;
 			gameFrameRateScale = 1;
-			lockstepTurnLength = 100;
+			lockstepTurnLength = GameConst.LOCKSTEP_TURN_LENGTH;
 			// Starting at the full turn length makes the first tick after game start look for turn
 			// 1 right away.
-			accumilatedTime = lockstepTurnLength;
+			accumulatedTime = lockstepTurnLength;
 		}
 
 		//确认游戏开始
 		private void CheckGameStart(object arg)
 		{
-			stopwatchRecieved.Start();
+			stopwatchReceived.Start();
 			// The start message is handled once, and the stopwatch then times the gap until the
 			// first actions arrive.
 			customObserver.RemoveMessage(new List<string>() { "LOCKSTEP_GAME_START" });
@@ -84,39 +84,39 @@ namespace GameFramework
 		{
 			// The indexer throws if the turn is absent; it is reached only after NextTurn has
 			// confirmed the key.
-			StepAction[] actions = actionsRecieved[LockStepTurnID];
+			StepAction[] actions = actionsReceived[LockStepTurnID];
 			for(int i = 0; i<actions.Length;i++) {
 				actions[i].ProcessAction();
 			}
 		}
 
 		//接收动作
-		private void RecieveActions(object arg)
+		private void ReceiveActions(object arg)
 		{
 			object[] values = arg as object[];
-			RecieveActions((int)values[0], values[1] as StepAction[]);
+			ReceiveActions((int)values[0], values[1] as StepAction[]);
 		}
 
 		//接收动作
-		private void RecieveActions(int lockStepTurnID, StepAction[] stepActions)
+		private void ReceiveActions(int lockStepTurnID, StepAction[] stepActions)
 		{
 			// Turns already run, and turns already buffered, are ignored, so late or repeated
 			// deliveries never run twice.
-			if (lockStepTurnID <= LockStepTurnID || actionsRecieved.ContainsKey(lockStepTurnID))
+			if (lockStepTurnID <= LockStepTurnID || actionsReceived.ContainsKey(lockStepTurnID))
 			{
 				return;
 			}
 			if(stepActions == null) {
 				stepActions = new StepAction[] { };
 			}
-			actionsRecieved[lockStepTurnID] = stepActions;
+			actionsReceived[lockStepTurnID] = stepActions;
 			
 			// The time since the previous delivery goes into NetworkAverage; at normal pacing it
 			// is about one 100 ms turn.
-			stopwatchRecieved.Stop();
-			NetworkAverage.Add(stopwatchRecieved.ElapsedMilliseconds);
-			stopwatchRecieved.Reset();
-			stopwatchRecieved.Start();
+			stopwatchReceived.Stop();
+			NetworkAverage.Add(stopwatchReceived.ElapsedMilliseconds);
+			stopwatchReceived.Reset();
+			stopwatchReceived.Start();
 		}
 		
 		//FixedUpdate
@@ -125,7 +125,7 @@ namespace GameFramework
 			NetworkAverage.OnUpdate(Time.fixedDeltaTime);
 			// With fixedDeltaTime 0.02 and scale 1, each tick adds 20 ms, so five ticks make a 100
 			// ms turn.
-			if(accumilatedTime >= lockstepTurnLength)
+			if(accumulatedTime >= lockstepTurnLength)
 			{
 				if(!initialized)
 				{
@@ -157,7 +157,7 @@ namespace GameFramework
 			gameFrameRuntime = Convert.ToInt32(Time.fixedDeltaTime * 1000) * gameFrameRateScale;
 			// Trace from 0: ticks at 0, 20, 40 and 60 run game frames; at 80, 20 >= 100-80, so the
 			// lockstep turn runs instead, and the total reaches 100.
-			if(gameFrameRuntime >= lockstepTurnLength - accumilatedTime)
+			if(gameFrameRuntime >= lockstepTurnLength - accumulatedTime)
 			{
 				LockStepTurn();
 			}
@@ -165,7 +165,7 @@ namespace GameFramework
 			{
 				GameFrameTurn();
 			}
-			accumilatedTime += gameFrameRuntime;
+			accumulatedTime += gameFrameRuntime;
 		}
 
 		//游戏帧
@@ -179,13 +179,13 @@ namespace GameFramework
 		{
 			// The scale equals the number of buffered turns, at least 1, so three pending turns
 			// make each tick count 60 ms and the backlog drains faster.
-			gameFrameRateScale = Math.Max(1, actionsRecieved.Count);
+			gameFrameRateScale = Math.Max(1, actionsReceived.Count);
 		}
 
 		//开启下一轮
 		private bool NextTurn()
 		{
-			if (actionsRecieved.ContainsKey(LockStepTurnID + 1))
+			if (actionsReceived.ContainsKey(LockStepTurnID + 1))
 			{
 				LockStepTurnID++;
 				return true;
@@ -198,11 +198,11 @@ namespace GameFramework
 		{
 			ProcessActions();
 			//重置累积时间
-			accumilatedTime = gameFramePreptime;
+			accumulatedTime = gameFramePreptime;
 			gameFramePreptime = 0;
 			// Removing the finished turn keeps the dictionary count equal to the backlog that
 			// UpdateGameFrameRate reads.
-			actionsRecieved.Remove(LockStepTurnID);
+			actionsReceived.Remove(LockStepTurnID);
 		}
 
 		//锁帧逻辑
