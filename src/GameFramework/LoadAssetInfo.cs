@@ -8,7 +8,7 @@ namespace GameFramework
 {
     public class LoadAssetInfo
     {
-        public bool isLoadCompeleted;
+        public bool isLoadCompleted;
         public AsyncOperation loadAsyncOperation;
         public Object assetObject;
     }

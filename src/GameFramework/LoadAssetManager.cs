@@ -69,7 +69,7 @@ namespace GameFramework
                 {
                     info.assetObject = LoadAtlas(key);
                 }
-                info.isLoadCompeleted = true;
+                info.isLoadCompleted = true;
             }
             request.CallBack();
         }

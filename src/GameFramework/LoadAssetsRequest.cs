@@ -26,7 +26,7 @@ namespace GameFramework
             {
                 // Null entries count as finished, so an empty array or one holding only nulls is
                 // already done.
-                return !Array.Exists(loadAssetInfos, c => c != null && !c.isLoadCompeleted);
+                return !Array.Exists(loadAssetInfos, c => c != null && !c.isLoadCompleted);
             }
         }
 
@@ -47,7 +47,7 @@ namespace GameFramework
 
                 for (int i = 0; i < loadAssetInfos.Length; i++)
                 {
-                    if (loadAssetInfos[i] == null || loadAssetInfos[i].isLoadCompeleted)
+                    if (loadAssetInfos[i] == null || loadAssetInfos[i].isLoadCompleted)
                     {
                         sum += 1;
                         continue;
