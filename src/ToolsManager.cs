@@ -15,7 +15,7 @@ public class ToolsManager : MonoBehaviour
             if (instance == null)
             {
 
-                GameObject ToolsObj =Instantiate(Resources.Load<GameObject>("Tools/UI_Tools"));
+                Instantiate(Resources.Load<GameObject>("Tools/UI_Tools"));
                 
             }
             return ToolsManager.instance;

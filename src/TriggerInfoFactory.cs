@@ -50,21 +50,21 @@ public class TriggerInfoFactory
         {
             return null;
         }
-        List<TriggerInfoLANVAZA> _triggers;
+        List<TriggerInfoLANVAZA> triggers;
         // Reference comparison: only the local player's own craft gets the unfiltered list.
         if (Singleton<CharacterManager>.Instance.SelfCharacter == character)
         {
-            _triggers = TriggerInfoFactory.GetAllTriggerInfos();
+            triggers = TriggerInfoFactory.GetAllTriggerInfos();
         }
         else
         {
-            _triggers = TriggerInfoFactory.GetAllTriggerInfos().FindAll((TriggerInfoLANVAZA c) => {
+            triggers = TriggerInfoFactory.GetAllTriggerInfos().FindAll((TriggerInfoLANVAZA c) => {
 					return c.TriggerConfig.object_type == 0;
 				});
         }
         // belong_type 0 or an unlisted value keeps the trigger for any type; for example,
         // belong_type 2 maps to "Monster", so on a character typed "Aircraft" it is dropped.
-        var _typeTriggers = _triggers.FindAll((TriggerInfoLANVAZA c) => {
+        var typeTriggers = triggers.FindAll((TriggerInfoLANVAZA c) => {
 					string name = string.Empty;
 					switch (c.TriggerConfig.belong_type) {
 						case 0:
@@ -95,11 +95,11 @@ public class TriggerInfoFactory
 					return (name == character.CharacterData.type);
 				});
         // The surviving triggers are copied out in their sorted order.
-        TriggerInfoLANVAZA[] _typeTriggerArr = new TriggerInfoLANVAZA[_typeTriggers.Count];
-        for (int i = 0; i < _typeTriggers.Count; i++)
+        TriggerInfoLANVAZA[] typeTriggerArray = new TriggerInfoLANVAZA[typeTriggers.Count];
+        for (int i = 0; i < typeTriggers.Count; i++)
         {
-            _typeTriggerArr[i] = _typeTriggers[i];
+            typeTriggerArray[i] = typeTriggers[i];
         }
-        return _typeTriggerArr;
+        return typeTriggerArray;
     }
 }

@@ -46,7 +46,7 @@ namespace GameFramework
 		//创建实例
 		private GameObject CreateInstance()
 		{
-			return UnityEngine.Object.Instantiate(objectPrefab) as GameObject;
+			return UnityEngine.Object.Instantiate(objectPrefab);
 		}
 
 		//获取对象池中的对象

@@ -88,13 +88,13 @@ namespace GameFramework
                     {
                         if (data[i] is JSONDataDictString)
                         {
-                            Dictionary<string, object> d = (data[i] as JSONDataDictString).GetData() as Dictionary<string, object>;
+                            Dictionary<string, object> row = (data[i] as JSONDataDictString).GetData() as Dictionary<string, object>;
                             // Only a boxed int id counts, so a string id or a number of another
                             // type sends the list to the array form; a repeated id keeps the later
                             // row.
-                            if (d.ContainsKey("id") && d["id"] is int)
+                            if (row.ContainsKey("id") && row["id"] is int)
                             {
-                                dict[(int)d["id"]] = data[i];
+                                dict[(int)row["id"]] = data[i];
                                 continue;
                             }
                         }
@@ -127,34 +127,34 @@ namespace GameFramework
                 return null;
             }
 
-            bool _isDictString = changeChildren;
+            bool isDictString = changeChildren;
             Dictionary<string, object> dict = new Dictionary<string, object>();
 
             if (changeChildren)
             {
                 // Keys are copied first because assigning through the Hashtable indexer while
                 // enumerating its live key collection would invalidate that enumerator.
-                ArrayList array = new ArrayList(data.Keys);
-                for (int i = 0; i < array.Count; i++)
+                ArrayList keys = new ArrayList(data.Keys);
+                for (int i = 0; i < keys.Count; i++)
                 {
-                    if (data[array[i]] is IList || data[array[i]] is Hashtable)
+                    if (data[keys[i]] is IList || data[keys[i]] is Hashtable)
                     {
-                        data[array[i]] = GetJSONData(data[array[i]], changeChildren);
+                        data[keys[i]] = GetJSONData(data[keys[i]], changeChildren);
                     }
 
-                    if (_isDictString)
+                    if (isDictString)
                     {
-                        if (array[i] is string)
+                        if (keys[i] is string)
                         {
-                            dict[array[i] as string] = data[array[i]];
+                            dict[keys[i] as string] = data[keys[i]];
                             continue;
                         }
-                        _isDictString = false;
+                        isDictString = false;
                     }
                 }
             }
 
-            if (_isDictString)
+            if (isDictString)
             {
                 return new JSONDataDictString(dict);
             }

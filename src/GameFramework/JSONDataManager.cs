@@ -33,18 +33,18 @@ namespace GameFramework
         /// </summary>
         private void LoadAllConfigData()
         {
-            TextAsset[] cdatas = Resources.LoadAll<TextAsset>("ConfigData");
-            for (int i = 0; i < cdatas.Length; i++)
+            TextAsset[] configAssets = Resources.LoadAll<TextAsset>("ConfigData");
+            for (int i = 0; i < configAssets.Length; i++)
             {
                 // An exception from one asset is caught and logged, so that table is absent
                 // while the remaining assets still load.
                 try
                 {
-                    LoadConfigData(cdatas[i]);
+                    LoadConfigData(configAssets[i]);
                 }
                 catch (Exception e)
                 {
-                    Debug.LogError("can not load config " + cdatas[i].name + ": " + e.Message);
+                    Debug.LogError("can not load config " + configAssets[i].name + ": " + e.Message);
                 }
             }
         }
