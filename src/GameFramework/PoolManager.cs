@@ -24,7 +24,7 @@ namespace GameFramework
             pools[name] = new GameObjectPool(name, prefab, initCount, maxSize, root);
         }
 
-        public bool ExistsGameObjecPool(string name)
+        public bool ExistsGameObjectPool(string name)
         {
             return pools.ContainsKey(name);
         }

@@ -114,7 +114,7 @@ namespace LANVAZA
             if (!string.IsNullOrEmpty(effectAssetName))
             {
                 var poolName = "Pool_" + effectAssetName;
-                if (!Singleton<PoolManager>.Instance.ExistsGameObjecPool(poolName))
+                if (!Singleton<PoolManager>.Instance.ExistsGameObjectPool(poolName))
                 {
                     GameObject effectPrefab = Singleton<LoadAssetManager>.Instance.LoadAsset<GameObject>(effectAssetName);
                     Singleton<PoolManager>.Instance.CreateGameObjectPool(poolName, effectPrefab, 1, 0);
