@@ -51,11 +51,11 @@ namespace Upload
     public enum TDirState
     {
         None = 0,
-        Exist,                  // ÁõÆÂΩïÂ≠òÂú®
-        NotExist,               // ÊâìÂºÄÊñá‰ª∂ÊàñËÄÖÁõÆÂΩïÂ§±Ë¥• ‰∏çÂ≠òÂú®ÁõÆÂΩï
-        Created,                // ÂàõÂª∫ÊàêÂäü
-        Error,                  // ÂÖ∂ÂÆÉÈîôËØØ  
-        Exception,              // ÂºÇÂ∏∏    
+        Exist,                  // 目录存在
+        NotExist,               // 打开文件或者目录失败 不存在目录
+        Created,                // 创建成功
+        Error,                  // 其它错误  
+        Exception,              // 异常    
     }
 
     public enum TDownloadWay
