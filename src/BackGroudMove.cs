@@ -16,8 +16,8 @@ public class BackGroudMove : MonoBehaviour
     private float deltaTime;
     void Start()
     {
-        Image tempImage = GetComponent<Image>();
-        if (tempImage && tempImage.sprite != null)
+        Image image = GetComponent<Image>();
+        if (image && image.sprite != null)
         {
             SetDoMove();
         }
