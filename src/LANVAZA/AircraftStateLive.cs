@@ -82,17 +82,17 @@ namespace LANVAZA
 
 		public override void OnUpdate(int gameFrameRuntime)
 		{
-			long num = IntVector2.Cross(this.CharacterData.currentDirection, this.CharacterData.targetDirection);
-			if (num != 0L || this.CharacterData.currentDirection.x * this.CharacterData.targetDirection.x < 0L || this.CharacterData.currentDirection.y * this.CharacterData.targetDirection.y < 0L)
+			long cross = IntVector2.Cross(this.CharacterData.currentDirection, this.CharacterData.targetDirection);
+			if (cross != 0L || this.CharacterData.currentDirection.x * this.CharacterData.targetDirection.x < 0L || this.CharacterData.currentDirection.y * this.CharacterData.targetDirection.y < 0L)
 			{
-				long num2 = IntVector2.Dot(this.CharacterData.currentDirection, this.CharacterData.targetDirection);
-				if (num2 > 0L && num * 4L / num2 == 0L)
+				long dot = IntVector2.Dot(this.CharacterData.currentDirection, this.CharacterData.targetDirection);
+				if (dot > 0L && cross * 4L / dot == 0L)
 				{
 					this.CharacterData.currentDirection = this.CharacterData.targetDirection;
 				}
 				else
 				{
-					if (num > 0L)
+					if (cross > 0L)
 					{
 						this.CharacterData.currentDirection = new IntVector2
 						{
@@ -169,12 +169,12 @@ namespace LANVAZA
 
 		private void MakeAction()
 		{
-			List<BuffInfoLANVAZA> list = this.Character.CharacterBuff.FindAll((BuffInfoLANVAZA c) => c.EffectType == BuffEffectType.Stealth);
-			if (list.Count > 0)
+			List<BuffInfoLANVAZA> stealthBuffs = this.Character.CharacterBuff.FindAll((BuffInfoLANVAZA c) => c.EffectType == BuffEffectType.Stealth);
+			if (stealthBuffs.Count > 0)
 			{
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < stealthBuffs.Count; i++)
 				{
-					this.Character.CharacterBuff.FinishBuff(list[i]);
+					this.Character.CharacterBuff.FinishBuff(stealthBuffs[i]);
 				}
 			}
 		}
@@ -216,7 +216,7 @@ namespace LANVAZA
 								return;
 							}
 							Monster monster = other as Monster;
-							int value = Mathf.Min(this.CharacterData.beforeCollisionAttribute.currHp, monster.CharacterData.beforeCollisionAttribute.currHp);
+							Mathf.Min(this.CharacterData.beforeCollisionAttribute.currHp, monster.CharacterData.beforeCollisionAttribute.currHp);
 							monster.NotifyEvent("CHARACTER_ATTACK_OTHER", this.Character);
 						}
 						else
@@ -226,7 +226,7 @@ namespace LANVAZA
 								return;
 							}
 							Aircraft aircraft = other as Aircraft;
-							int value = Mathf.Min(this.CharacterData.beforeCollisionAttribute.currHp, aircraft.CharacterData.beforeCollisionAttribute.currHp);
+							Mathf.Min(this.CharacterData.beforeCollisionAttribute.currHp, aircraft.CharacterData.beforeCollisionAttribute.currHp);
 							aircraft.NotifyEvent("CHARACTER_ATTACK_OTHER", this.Character);
 						}
 					}
@@ -269,15 +269,15 @@ namespace LANVAZA
 
 		public void JoystickDrag(object arg)
 		{
-			Vector2 vector = (Vector2)arg;
+			Vector2 direction = (Vector2)arg;
 			if (this.Character == Singleton<CharacterManager>.Instance.SelfCharacter)
 			{
-				this.CharacterData.targetDirection.Set((long)((int)vector.x), (long)((int)vector.y));
+				this.CharacterData.targetDirection.Set((long)((int)direction.x), (long)((int)direction.y));
 			}
 			this.Character.NotifyEvent("CHARACTER_NETWORK_INPUT_DIRECTION", new int[]
 			{
-				(int)vector.x,
-				(int)vector.y,
+				(int)direction.x,
+				(int)direction.y,
 			});
 		}
 
@@ -319,44 +319,44 @@ namespace LANVAZA
 
 		public void ProcessNextAction(object arg)
 		{
-			object[] array = arg as object[];
-			int num = (int)array[0];
-			int num2 = (int)array[1];
-			bool flag = (bool)array[2];
-			int num3 = (int)array[3];
-			int num4 = (int)array[4];
-			int num5 = (int)array[5];
-			if (num != 0 || num2 != 0)
+			object[] actionArgs = arg as object[];
+			int x = (int)actionArgs[0];
+			int y = (int)actionArgs[1];
+			bool attack = (bool)actionArgs[2];
+			int autoAttack = (int)actionArgs[3];
+			int speedUp = (int)actionArgs[4];
+			int skill = (int)actionArgs[5];
+			if (x != 0 || y != 0)
 			{
-				if ((this.character as Aircraft).CharacterBuff.Find((BuffInfoLANVAZA c) => c.Id == 202) == null)
+				if ((this.character as Aircraft).CharacterBuff.Find((BuffInfoLANVAZA c) => c.Id == LANVAZAConst.UNCONTROL_BUFF_ID) == null)
 				{
-					this.CharacterData.UpdateDirection(num, num2);
+					this.CharacterData.UpdateDirection(x, y);
 				}
 			}
-			if (flag)
+			if (attack)
 			{
 				this.CastAttack();
 			}
-			if (num3 == 1)
+			if (autoAttack == 1)
 			{
 				this.CharacterData.autoAttack = true;
 			}
-			else if (num3 == -1)
+			else if (autoAttack == -1)
 			{
 				this.CharacterData.autoAttack = false;
 			}
-			if (num4 == 1)
+			if (speedUp == 1)
 			{
 				if (!this.Character.CharacterBuff.Contains(this.CharacterData.energyBuff))
 				{
 					this.Character.CharacterBuff.PushBuff(this.CharacterData.energyBuff);
 				}
 			}
-			else if (num4 == -1)
+			else if (speedUp == -1)
 			{
 				this.Character.CharacterBuff.FinishBuff(this.CharacterData.energyBuff);
 			}
-			if (num5 == 1)
+			if (skill == 1)
 			{
 				this.CastSkill();
 			}
@@ -364,7 +364,6 @@ namespace LANVAZA
 
 		public void CheckCharactertHp(object arg)
 		{
-			object[] array = arg as object[];
 			if (this.CharacterData.attribute.currHp <= 0)
 			{
 				this.character.SetNextState(typeof(AircraftStateDie).Name);
@@ -390,15 +389,15 @@ namespace LANVAZA
 					this.CharacterData.ChangeLevelExperience(monster.CharacterData.killExperience);
 					if (monster.CharacterData.killBUffIds != null)
 					{
-						List<Aircraft> list = Singleton<CharacterManager>.Instance.FindCharacters<Aircraft>((Aircraft c) => c.CharacterData.faction == this.character.CharacterData.faction);
-						for (int i = 0; i < list.Count; i++)
+						List<Aircraft> teammates = Singleton<CharacterManager>.Instance.FindCharacters<Aircraft>((Aircraft c) => c.CharacterData.faction == this.character.CharacterData.faction);
+						for (int i = 0; i < teammates.Count; i++)
 						{
-							if (list[i].IsAlive)
+							if (teammates[i].IsAlive)
 							{
 								for (int j = 0; j < monster.CharacterData.killBUffIds.Length; j++)
 								{
 									BuffInfoLANVAZA buffInfo = BuffInfoFactory.CreateBuffInfo(monster.CharacterData.killBUffIds[j]);
-									list[i].CharacterBuff.PushBuff(buffInfo);
+									teammates[i].CharacterBuff.PushBuff(buffInfo);
 								}
 							}
 						}
@@ -418,7 +417,7 @@ namespace LANVAZA
 
 		public void CollisionWall(object arg)
 		{
-			BuffInfoLANVAZA buffInfoLANVAZA = (this.character as Aircraft).CharacterBuff.Find((BuffInfoLANVAZA c) => c.Id == 202);
+			BuffInfoLANVAZA buffInfoLANVAZA = (this.character as Aircraft).CharacterBuff.Find((BuffInfoLANVAZA c) => c.Id == LANVAZAConst.UNCONTROL_BUFF_ID);
 			if (buffInfoLANVAZA != null)
 			{
 				(this.character as Aircraft).CharacterBuff.FinishBuff(buffInfoLANVAZA);
