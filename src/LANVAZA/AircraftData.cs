@@ -139,9 +139,9 @@ namespace LANVAZA
             character.NotifyEvent("CHARACTER_UPDATE_EXP", null);
         }
 
-        public override void ChangeCurrHp(CharacterLANVAZA hurtForm, int hpDelta)
+        public override void ChangeCurrHp(CharacterLANVAZA hurtFrom, int hpDelta)
         {
-            base.ChangeCurrHp(hurtForm, hpDelta);
+            base.ChangeCurrHp(hurtFrom, hpDelta);
             if (hpDelta > 0)
             {
                 string desc = "HP" + hpDelta.ToString("+#;-#;");

@@ -19,20 +19,20 @@ namespace LANVAZA {
             return this.attribute.currHp * 100 / this.attribute.Hp;
         }
 
-        public virtual void ChangeCurrHp(CharacterLANVAZA hurtForm, int hpDelta)
+        public virtual void ChangeCurrHp(CharacterLANVAZA hurtFrom, int hpDelta)
         {
             this.attribute.currHp += hpDelta;
             this.attribute.currHp = Mathf.Clamp(this.attribute.currHp, 0, this.attribute.Hp);
-            if (this.attribute.currHp <= 0 && hurtForm != null && hurtForm.CharacterData.type == "Aircraft" && this.type == "Aircraft" && hurtForm != this.character)
+            if (this.attribute.currHp <= 0 && hurtFrom != null && hurtFrom.CharacterData.type == "Aircraft" && this.type == "Aircraft" && hurtFrom != this.character)
             {
-                Singleton<BattleInfoController>.Instance.AddBattleKillInfo(new BattleKillInfo(hurtForm as Aircraft, this.character as Aircraft));
-                this.character.CharacterBuff.BeLootBuff(hurtForm.CharacterBuff);
-                hurtForm.CharacterBuff.PushBuff(BuffInfoFactory.CreateBuffInfo(SingletonPtr<ConfigData>.Instance.lanvaza_global.kill_buff_id));
+                Singleton<BattleInfoController>.Instance.AddBattleKillInfo(new BattleKillInfo(hurtFrom as Aircraft, this.character as Aircraft));
+                this.character.CharacterBuff.BeLootBuff(hurtFrom.CharacterBuff);
+                hurtFrom.CharacterBuff.PushBuff(BuffInfoFactory.CreateBuffInfo(SingletonPtr<ConfigData>.Instance.lanvaza_global.kill_buff_id));
             }
 
-            if (this.attribute.currHp <= 0 && hurtForm != null && hurtForm.CharacterData.type == "Aircraft" && this.type == "Monster" && this.character.CharacterAI != null)
+            if (this.attribute.currHp <= 0 && hurtFrom != null && hurtFrom.CharacterData.type == "Aircraft" && this.type == "Monster" && this.character.CharacterAI != null)
             {
-                Singleton<BattleInfoController>.Instance.AddKillMonsterInfo(new KillMonsterInfo(hurtForm as Aircraft, this.character as Monster));
+                Singleton<BattleInfoController>.Instance.AddKillMonsterInfo(new KillMonsterInfo(hurtFrom as Aircraft, this.character as Monster));
             }
 
             this.character.NotifyEvent("CHARACTER_UPDATE_HP", this);
@@ -123,32 +123,32 @@ namespace LANVAZA {
             {
                 return 0;
             }
-            int num = dotterAttribute.GetHurtValue(this.attribute.Def, buffDot.battleHurtParam) * plies;
-            this.ChangeCurrHp(hurtFrom, -num);
-            return num;
+            int hurt = dotterAttribute.GetHurtValue(this.attribute.Def, buffDot.battleHurtParam) * plies;
+            this.ChangeCurrHp(hurtFrom, -hurt);
+            return hurt;
         }
 
-        public virtual int OnHit(CharacterLANVAZA hurtForm, BattleAttribute hitterAttribute, BattleHurtParam battleHurtParam)
+        public virtual int OnHit(CharacterLANVAZA hurtFrom, BattleAttribute hitterAttribute, BattleHurtParam battleHurtParam)
         {
             CharacterBuffLANVAZA characterBuff = this.character.CharacterBuff;
             if (characterBuff != null && characterBuff.Exists((BuffInfoLANVAZA c) => c.EffectType == BuffEffectType.Invincible))
             {
                 return 0;
             }
-            int num = hitterAttribute.GetHurtValue(this.attribute.Def, battleHurtParam);
-            List<BuffInfoLANVAZA> list = hurtForm.CharacterBuff.FindAll();
-            for (int i = 0; i < list.Count; i++)
+            int hurt = hitterAttribute.GetHurtValue(this.attribute.Def, battleHurtParam);
+            List<BuffInfoLANVAZA> attackerBuffs = hurtFrom.CharacterBuff.FindAll();
+            for (int i = 0; i < attackerBuffs.Count; i++)
             {
-                BuffAttackExtraHurt buffAttackExtraHurt = list[i].GetBuffAttackExtraHurt();
+                BuffAttackExtraHurt buffAttackExtraHurt = attackerBuffs[i].GetBuffAttackExtraHurt();
                 if (buffAttackExtraHurt != null)
                 {
-                    num += hitterAttribute.GetHurtValue(this.attribute.Def, buffAttackExtraHurt.battleHurtParam) * list[i].CurrPlies;
+                    hurt += hitterAttribute.GetHurtValue(this.attribute.Def, buffAttackExtraHurt.battleHurtParam) * attackerBuffs[i].CurrPlies;
                 }
             }
-            int num2 = (Singleton<GameFramework.CharacterManager>.Instance.GetNextRandom(0, 1000) < hitterAttribute.Crit) ? 2 : 1;
-            num *= num2;
-            this.ChangeCurrHp(hurtForm, -num);
-            return num;
+            int critMultiple = (Singleton<GameFramework.CharacterManager>.Instance.GetNextRandom(0, 1000) < hitterAttribute.Crit) ? 2 : 1;
+            hurt *= critMultiple;
+            this.ChangeCurrHp(hurtFrom, -hurt);
+            return hurt;
         }
     }
 }
