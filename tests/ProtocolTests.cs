@@ -40,7 +40,7 @@ namespace Tests
             foreach (var (json, args) in cases)
             {
                 var wrap = new TcpReceiveMsgFactory.TcpReceiveMsgWrap();
-                wrap.Prase(json);
+                wrap.Parse(json);
                 Assert.Equal(("player", "profile", args), (wrap.name, wrap.action, wrap.args));
             }
         }

@@ -17,7 +17,7 @@ namespace LANVAZA
             base.Init(character);
 
             character.RegisterEvent("CHARACTER_NETWORK_INPUT_DIRECTION", InputDirection);
-            character.RegisterEvent("CHARACTER_NETWORK_INPUT_ATTACK", InputAttact);
+            character.RegisterEvent("CHARACTER_NETWORK_INPUT_ATTACK", InputAttack);
             character.RegisterEvent("CHARACTER_NETWORK_INPUT_SPEEDUP", InputSpeedUp);
             character.RegisterEvent("CHARACTER_NETWORK_INPUT_SKILL", InputSkill);
 
@@ -27,7 +27,7 @@ namespace LANVAZA
         private void OnDestroy()
         {
             character.RemoveEvent("CHARACTER_NETWORK_INPUT_DIRECTION", InputDirection);
-            character.RemoveEvent("CHARACTER_NETWORK_INPUT_ATTACK", InputAttact);
+            character.RemoveEvent("CHARACTER_NETWORK_INPUT_ATTACK", InputAttack);
             character.RemoveEvent("CHARACTER_NETWORK_INPUT_SPEEDUP", InputSpeedUp);
             character.RemoveEvent("CHARACTER_NETWORK_INPUT_SKILL", InputSkill);
         }
@@ -39,7 +39,7 @@ namespace LANVAZA
             stepAction.Y = direction[1];
         }
 
-        private void InputAttact(object arg)
+        private void InputAttack(object arg)
         {
             stepAction.Attack = (int)arg;
         }

@@ -43,7 +43,7 @@ namespace LANVAZA
 				this.Character.CharacterAI.StartBehavior();
 			}
 			this.character.RegisterEvent("CHARACTER_PROCESS_NEXT_ACTION", new Action<object>(this.ProcessNextAction));
-			this.character.RegisterEvent("CHARACTER_UPDATE_HP", new Action<object>(this.CheckCharactertHp));
+			this.character.RegisterEvent("CHARACTER_UPDATE_HP", new Action<object>(this.CheckCharacterHp));
 			this.character.RegisterEvent("CHARACTER_ATTACK_OTHER", new Action<object>(this.AttackOther));
 			this.character.RegisterEvent("CHARACTER_HIDE_MODEL", new Action<object>(this.CancelAutoAttackImmediate));
 			this.character.RegisterEvent("CHARACTER_COLLISION_WALL", new Action<object>(this.CollisionWall));
@@ -72,7 +72,7 @@ namespace LANVAZA
 				this.Character.CharacterAI.StopBehavior();
 			}
 			this.character.RemoveEvent("CHARACTER_PROCESS_NEXT_ACTION", new Action<object>(this.ProcessNextAction));
-			this.character.RemoveEvent("CHARACTER_UPDATE_HP", new Action<object>(this.CheckCharactertHp));
+			this.character.RemoveEvent("CHARACTER_UPDATE_HP", new Action<object>(this.CheckCharacterHp));
 			this.character.RemoveEvent("CHARACTER_ATTACK_OTHER", new Action<object>(this.AttackOther));
 			this.character.RemoveEvent("CHARACTER_HIDE_MODEL", new Action<object>(this.CancelAutoAttackImmediate));
 			this.character.RemoveEvent("CHARACTER_COLLISION_WALL", new Action<object>(this.CollisionWall));
@@ -362,7 +362,7 @@ namespace LANVAZA
 			}
 		}
 
-		public void CheckCharactertHp(object arg)
+		public void CheckCharacterHp(object arg)
 		{
 			if (this.CharacterData.attribute.currHp <= 0)
 			{
@@ -387,16 +387,16 @@ namespace LANVAZA
 				if (!monster.IsAlive)
 				{
 					this.CharacterData.ChangeLevelExperience(monster.CharacterData.killExperience);
-					if (monster.CharacterData.killBUffIds != null)
+					if (monster.CharacterData.killBuffIds != null)
 					{
 						List<Aircraft> teammates = Singleton<CharacterManager>.Instance.FindCharacters<Aircraft>((Aircraft c) => c.CharacterData.faction == this.character.CharacterData.faction);
 						for (int i = 0; i < teammates.Count; i++)
 						{
 							if (teammates[i].IsAlive)
 							{
-								for (int j = 0; j < monster.CharacterData.killBUffIds.Length; j++)
+								for (int j = 0; j < monster.CharacterData.killBuffIds.Length; j++)
 								{
-									BuffInfoLANVAZA buffInfo = BuffInfoFactory.CreateBuffInfo(monster.CharacterData.killBUffIds[j]);
+									BuffInfoLANVAZA buffInfo = BuffInfoFactory.CreateBuffInfo(monster.CharacterData.killBuffIds[j]);
 									teammates[i].CharacterBuff.PushBuff(buffInfo);
 								}
 							}

@@ -6,7 +6,7 @@ namespace LANVAZA
     {
         public BattleHurtParam battleHurtParam;
 
-        public static BuffAttackExtraHurt BulidBuffAttackExtraHurt(int[] attack_extra_hurt_params)
+        public static BuffAttackExtraHurt BuildBuffAttackExtraHurt(int[] attack_extra_hurt_params)
         {
             if (attack_extra_hurt_params == null)
             {

@@ -35,7 +35,7 @@ namespace LANVAZA
             }
         }
 
-        public static BuffDot BulidBuffDot(int[] dot_params)
+        public static BuffDot BuildBuffDot(int[] dot_params)
         {
             if (dot_params == null)
             {

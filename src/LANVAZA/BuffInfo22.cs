@@ -23,7 +23,7 @@ namespace LANVAZA
                 return;
             }
             buffDot.OnUpdateTime(lockstepTurnLength, characters, character, character.CharacterData.attribute, currplies);
-            EcecuteDotBuff(characters);
+            ExecuteDotBuff(characters);
         }
 
         protected override void EcecuteDot()
@@ -38,10 +38,10 @@ namespace LANVAZA
                 return;
             }
             buffDot.EcecuteDot(characters, character, character.CharacterData.attribute, currplies);
-            EcecuteDotBuff(characters);
+            ExecuteDotBuff(characters);
         }
 
-        private void EcecuteDotBuff(List<CharacterLANVAZA> characters)
+        private void ExecuteDotBuff(List<CharacterLANVAZA> characters)
         {
             if (buffInfoIds != null)
             {

@@ -31,9 +31,9 @@ namespace LANVAZA
         public BuffInfoLANVAZA(lanvaza_buff buffConfig)
         {
             buffAttribute = BuffAttribute.BuildBuffAttribute(buffConfig.attribute_params);
-            buffAttackExtraHurt = BuffAttackExtraHurt.BulidBuffAttackExtraHurt(buffConfig.attack_extra_hurt_params);
-            buffDot = BuffDot.BulidBuffDot(buffConfig.dot_params);
-            buffWorkOn = BuffWorkOn.BulidBuffWorkOn(buffConfig.work_on_params);
+            buffAttackExtraHurt = BuffAttackExtraHurt.BuildBuffAttackExtraHurt(buffConfig.attack_extra_hurt_params);
+            buffDot = BuffDot.BuildBuffDot(buffConfig.dot_params);
+            buffWorkOn = BuffWorkOn.BuildBuffWorkOn(buffConfig.work_on_params);
             endType = (BuffEndType)buffConfig.end_type;
             endCondition = buffConfig.end_condition;
             id = buffConfig.id;
@@ -146,7 +146,7 @@ namespace LANVAZA
             }
         }
 
-        public virtual void OnAddPlise()
+        public virtual void OnAddPlies()
         {
             buffWorkOn.OnUpdate(character, 0);
             EcecuteAttribute(1);

@@ -52,7 +52,7 @@ namespace LANVAZA
             return workOnCharacters;
         }
 
-        public static BuffWorkOn BulidBuffWorkOn(int[] work_on_params)
+        public static BuffWorkOn BuildBuffWorkOn(int[] work_on_params)
         {
             BuffWorkOn buffWorkOn = null;
             if (work_on_params == null || work_on_params.Length == 0)

@@ -37,7 +37,7 @@ namespace LANVAZA
                     //遍历Buff属性进行层数处理
                     for (int i = 0; i < addPlies; i++)
                     {
-                        existsBuff.OnAddPlise();
+                        existsBuff.OnAddPlies();
                     }
                     existsBuff.OnRefresh();
                 }
@@ -80,7 +80,7 @@ namespace LANVAZA
                         buffInfo.CurrPlies = i;
                         break;
                     }
-                    buffInfo.OnAddPlise();
+                    buffInfo.OnAddPlies();
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace LANVAZA
         public lanvaza_monster monsterData;
         public DropOutInfo dropOutInfo;
         public int killExperience;
-        public int[] killBUffIds;
+        public int[] killBuffIds;
 
         public BattleAttribute beforeCollisionAttribute;
         public BattleSkill[] battleSkills;
@@ -75,7 +75,7 @@ namespace LANVAZA
             this.killExperience = this.monsterData.kill_experience;
 
             // 击杀添加的buff组 [战场buff表，30001，30002]
-            this.killBUffIds = this.monsterData.kill_buffs;
+            this.killBuffIds = this.monsterData.kill_buffs;
 
             // 设置怪物属性
             this.attribute.SetAttribute(this.monsterData);

@@ -23,10 +23,10 @@ namespace LANVAZA
 
         public override bool OnEnter()
         {
-            this.ResetCharactertData();
+            this.ResetCharacterData();
 
-            this.character.RegisterEvent("CHARACTER_UPDATE_HP", this.CheckCharactertHp);
-            this.character.RegisterEvent("CHARACTER_RESPAWN", this.RespawnCharactert);
+            this.character.RegisterEvent("CHARACTER_UPDATE_HP", this.CheckCharacterHp);
+            this.character.RegisterEvent("CHARACTER_RESPAWN", this.RespawnCharacter);
             this.character.RegisterEvent("CHARACTER_PROCESS_NEXT_ACTION", this.ProcessNextAction);
 
             this.character.NotifyEvent("CHARACTER_LIVE", null);
@@ -40,8 +40,8 @@ namespace LANVAZA
 
         public override bool OnExit()
         {
-            this.character.RemoveEvent("CHARACTER_UPDATE_HP", this.CheckCharactertHp);
-            this.character.RemoveEvent("CHARACTER_RESPAWN", this.RespawnCharactert);
+            this.character.RemoveEvent("CHARACTER_UPDATE_HP", this.CheckCharacterHp);
+            this.character.RemoveEvent("CHARACTER_RESPAWN", this.RespawnCharacter);
             this.character.RemoveEvent("CHARACTER_PROCESS_NEXT_ACTION", this.ProcessNextAction);
 
             return true;
@@ -115,7 +115,7 @@ namespace LANVAZA
             }
         }
 
-        public void CheckCharactertHp(object arg)
+        public void CheckCharacterHp(object arg)
         {
             if (this.CharacterData.attribute.currHp <= 0)
             {
@@ -123,11 +123,11 @@ namespace LANVAZA
             }
         }
 
-        public void RespawnCharactert(object arg)
+        public void RespawnCharacter(object arg)
         {
             if (this.CharacterData.GetCurrentHpPercent() == 100)
             {
-                this.ResetCharactertData();
+                this.ResetCharacterData();
             }
             else
             {
@@ -136,7 +136,7 @@ namespace LANVAZA
         }
 
         // 怪物数据初始化
-        public void ResetCharactertData()
+        public void ResetCharacterData()
         {
             // 怪物时间
             this.CharacterData.stageTime = 0;

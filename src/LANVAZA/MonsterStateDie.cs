@@ -28,7 +28,7 @@ namespace LANVAZA
             this.CharacterData.DeadCount++;
             this.isDropOut = false;
 
-            this.character.RegisterEvent("CHARACTER_RESPAWN", this.RespawnCharactert);
+            this.character.RegisterEvent("CHARACTER_RESPAWN", this.RespawnCharacter);
             this.character.NotifyEvent("CHARACTER_DIE", null);
             // 死亡特效
             GameObject go = Singleton<PoolManager>.Instance.GetGameObjectElement("POOL_BATTLE_MONSTER_BOOM");
@@ -50,7 +50,7 @@ namespace LANVAZA
 
         public override bool OnExit()
         {
-            this.character.RemoveEvent("CHARACTER_RESPAWN", this.RespawnCharactert);
+            this.character.RemoveEvent("CHARACTER_RESPAWN", this.RespawnCharacter);
 
             return true;
         }
@@ -108,7 +108,7 @@ namespace LANVAZA
             instaceMedicine.InitCompleted();
         }
 
-        public void RespawnCharactert(object arg)
+        public void RespawnCharacter(object arg)
         {
             this.character.SetNextState(typeof(MonsterStateBorn).Name);
         }

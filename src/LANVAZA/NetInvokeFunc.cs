@@ -21,7 +21,7 @@ namespace LANVAZA
         }
 
         // 当连接游戏服错误时
-        public static void ConnetctGameServiceError(SocketError errorCode)
+        public static void ConnectGameServiceError(SocketError errorCode)
         {
             ThreadPoolManager.Instance.QueueOnU3DThread(null,
                 (obj) =>
@@ -39,13 +39,13 @@ namespace LANVAZA
 
             if (!TcpSocketManager.Instance.RetryReconnect(socketInvokeElement))
             {
-                ConnetctGameServiceError(SocketError.Shutdown);
+                ConnectGameServiceError(SocketError.Shutdown);
             }
         }
 
 
         // 当连接游戏服成功时
-        public static void ConnetctGameServiceCompleted()
+        public static void ConnectGameServiceCompleted()
         {
             TcpSocketManager.Instance.ConnectCompleted();
             TcpSendMsgFunc.SendLoginHandshake();
@@ -59,11 +59,11 @@ namespace LANVAZA
         }
 
         // 得到连接游戏服时的回调
-        public static TcpSocketInvokeElement GetConnetctGameServiceInvokeElement()
+        public static TcpSocketInvokeElement GetConnectGameServiceInvokeElement()
         {
             TcpSocketInvokeElement ele = new TcpSocketInvokeElement();
-            ele.OnSocketCompleted += ConnetctGameServiceCompleted;
-            ele.OnSocketError += ConnetctGameServiceError;
+            ele.OnSocketCompleted += ConnectGameServiceCompleted;
+            ele.OnSocketError += ConnectGameServiceError;
 
             return ele;
         }
@@ -73,7 +73,7 @@ namespace LANVAZA
         {
             TcpSocketInvokeElement ele = new TcpSocketInvokeElement();
             ele.OnSocketCompleted += ReconnetctGameServiceCompleted;
-            ele.OnSocketError += ConnetctGameServiceError;
+            ele.OnSocketError += ConnectGameServiceError;
 
             return ele;
         }

@@ -14,7 +14,7 @@ namespace LANVAZA
             GameFramework.TcpReceiveMsg outMsg;
             string jsonStr = Xxtea.XXTEA.DecryptToString(bytes, "TEA_KEY_PLACEHOLDER");
             TcpReceiveMsgWrap wrap = new TcpReceiveMsgWrap();
-            wrap.Prase(jsonStr);
+            wrap.Parse(jsonStr);
             if (string.IsNullOrEmpty(wrap.name) || wrap.name == "heartbeat")
             {
                 return null;
@@ -174,7 +174,7 @@ namespace LANVAZA
             /// <summary>
             /// 仅用于解析键值对结构
             /// </summary>
-            public void Prase(string jsonStr)
+            public void Parse(string jsonStr)
             {
                 readState = ReadState.None;
                 reader = new System.IO.StringReader(jsonStr);

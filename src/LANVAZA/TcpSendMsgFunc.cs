@@ -298,7 +298,7 @@ namespace LANVAZA
             SendTcpMsg(c);
         }
 
-        public static void SendAvtivityGetAward(int acid, int awardId)
+        public static void SendActivityGetAward(int acid, int awardId)
         {
             c2s_activity_get_award c = new c2s_activity_get_award();
             c.acId = acid;
@@ -306,7 +306,7 @@ namespace LANVAZA
             SendTcpMsg(c);
         }
 
-        public static void SendAvtivityProfile()
+        public static void SendActivityProfile()
         {
             c2s_activity_profile c = new c2s_activity_profile();
             SendTcpMsg(c);

@@ -59,7 +59,7 @@ namespace LANVAZA
 		{
 			UnitySocket.TcpSocketInvokeElement e = NetInvokeFunc.GetReconnetctGameServiceInvokeElement ();
 			if (!GameFramework.Singleton<GameFramework.TcpSocketManager>.Instance.TryReconnect (userToken, e, 1)) {
-				NetInvokeFunc.ConnetctGameServiceError(socketError);
+				NetInvokeFunc.ConnectGameServiceError(socketError);
 				base.SocketErrorInvoke (userToken, socketError);
 			}
 		}
@@ -373,7 +373,7 @@ namespace LANVAZA
 
 		public override void SocketErrorInvoke(UnitySocket.TcpSocketUserToken userToken, System.Net.Sockets.SocketError socketError)
 		{
-			NetInvokeFunc.ConnetctGameServiceError(socketError);
+			NetInvokeFunc.ConnectGameServiceError(socketError);
 		}
 	}
 

@@ -39,7 +39,7 @@ namespace LANVAZA
                     defaultColorList.Add(render.material.GetColor("_TintColor"));
                 }
             }
-            ReSpwan();
+            Respawn();
             return true;
 
         }
@@ -112,7 +112,7 @@ namespace LANVAZA
 
             if (liveTime >= 30000)
             {
-                ReSpwan();
+                Respawn();
                 liveTime = 0;
             }
             if (IsCollision)
@@ -127,7 +127,7 @@ namespace LANVAZA
         /// <summary>
         /// 重生
         /// </summary>
-        public void ReSpwan()
+        public void Respawn()
         {
             long x = CharacterManager.Instance.GetNextRandom(CharacterData.bornArea.left, CharacterData.bornArea.right);
             long z = CharacterManager.Instance.GetNextRandom(CharacterData.bornArea.bottom, CharacterData.bornArea.top);

@@ -54,7 +54,7 @@ namespace LANVAZA.GameState
             ConfigData.LoadConfigData();
 
             var getInvokeElement = new ReceiveInvokeElement(new TcpReceiveMsgFactory());
-            getInvokeElement.OnSocketError += NetInvokeFunc.ConnetctGameServiceError;
+            getInvokeElement.OnSocketError += NetInvokeFunc.ConnectGameServiceError;
             TcpSocketManager.Instance.Init(getInvokeElement, new c2s_heartbeat(), LANVAZAConst.HEART_BEAT_INTERVAL);
         }
 

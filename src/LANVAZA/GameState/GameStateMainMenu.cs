@@ -28,7 +28,7 @@ namespace LANVAZA.GameState
                 UIManager.Instance.CloseUI(LANVAZAConst.UI_Chat);
 
                 TcpSendMsgFunc.SendTaskProfile();
-                TcpSendMsgFunc.SendAvtivityProfile();
+                TcpSendMsgFunc.SendActivityProfile();
                 TcpSendMsgFunc.SendPlayerProfile();
 
                 Resources.UnloadUnusedAssets();

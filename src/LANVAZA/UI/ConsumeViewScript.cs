@@ -112,7 +112,7 @@ namespace LANVAZA.UI{
                     itemList[i].finish.transform.Find("receive").GetComponent<Button>().onClick.AddListener(() =>
                     {
                         AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
-                        TcpSendMsgFunc.SendAvtivityGetAward(activityData.id, awardsInfo.id);
+                        TcpSendMsgFunc.SendActivityGetAward(activityData.id, awardsInfo.id);
                     });
                 }
                 else if(status == (int)AcitivyAwardStatus.AbleRecevied)

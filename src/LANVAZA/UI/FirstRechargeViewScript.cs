@@ -51,7 +51,7 @@ namespace LANVAZA.UI{
             RecivedButton.onClick.AddListener(()=> 
             {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
-                TcpSendMsgFunc.SendAvtivityGetAward(firstRechargeData.id, firstRechargeData.awardData[0].id);
+                TcpSendMsgFunc.SendActivityGetAward(firstRechargeData.id, firstRechargeData.awardData[0].id);
             });
 
             RechargeButton.gameObject.SetActive(false);

@@ -56,7 +56,7 @@ namespace LANVAZA.UI
             if (httpStatusCode == HttpStatusCode.OK && CenterService.Instance.AccountData.status)
             {
                 ServerList server = CenterService.Instance.ServerList.CurrentServer;
-                TcpSocketInvokeElement tcpInvokeElement = NetInvokeFunc.GetConnetctGameServiceInvokeElement();
+                TcpSocketInvokeElement tcpInvokeElement = NetInvokeFunc.GetConnectGameServiceInvokeElement();
                 TcpSocketManager.Instance.ConnectServer(server.host, server.port, tcpInvokeElement);
             }
             else

@@ -78,7 +78,7 @@ namespace LANVAZA.UI{
                     monthItemList[i].ItemTransform.GetComponent<Button>().onClick.AddListener(() =>
                     {
                         AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
-                        TcpSendMsgFunc.SendAvtivityGetAward(monthData.id, awardsInfo.id);
+                        TcpSendMsgFunc.SendActivityGetAward(monthData.id, awardsInfo.id);
                     });
                 }
                 else if (status == (int)AcitivyAwardStatus.AbleRecevied)

@@ -106,7 +106,7 @@ namespace LANVAZA.UI
                     itemList[i].finish.transform.Find("receive").GetComponent<Button>().onClick.AddListener(delegate
                     {
                         Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
-                        TcpSendMsgFunc.SendAvtivityGetAward(activityData.id,awardsInfo.id);
+                        TcpSendMsgFunc.SendActivityGetAward(activityData.id,awardsInfo.id);
                     });
                 }
                 else if (status == 4)

@@ -74,7 +74,7 @@ namespace LANVAZA.UI
                     dayItemList[i].ItemTransform.GetComponent<Button>().onClick.AddListener(delegate
                     {
                         Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
-                        TcpSendMsgFunc.SendAvtivityGetAward(sevenDayData.id, awardsInfo.id);
+                        TcpSendMsgFunc.SendActivityGetAward(sevenDayData.id, awardsInfo.id);
                     });
                 }
                 else if (status == 4)
