@@ -20,11 +20,11 @@ namespace LANVAZA
             CharacterData.attribute.currHp = CharacterData.attribute.Hp;
             CharacterData.ChangeCurrHp(null, 0);
 
-            int posix = Singleton<CharacterManager>.Instance.GetNextRandom(CharacterData.bornArea.left, CharacterData.bornArea.right);
-            int posiy = Singleton<CharacterManager>.Instance.GetNextRandom(CharacterData.bornArea.bottom, CharacterData.bornArea.top);
-            CharacterData.UpdatePosition(posix, posiy);
-            CharacterData.UpdateDirection(posix < 0 ? 1 : -1, 0);
-            CharacterData.UpdateEulerAngles(posix < 0 ? 1 : -1, 0);
+            int bornX = Singleton<CharacterManager>.Instance.GetNextRandom(CharacterData.bornArea.left, CharacterData.bornArea.right);
+            int bornY = Singleton<CharacterManager>.Instance.GetNextRandom(CharacterData.bornArea.bottom, CharacterData.bornArea.top);
+            CharacterData.UpdatePosition(bornX, bornY);
+            CharacterData.UpdateDirection(bornX < 0 ? 1 : -1, 0);
+            CharacterData.UpdateEulerAngles(bornX < 0 ? 1 : -1, 0);
 
             CharacterData.targetDirection = CharacterData.direction;
             CharacterData.currentDirection = CharacterData.direction;

@@ -88,24 +88,24 @@ namespace LANVAZA
 
             Transform parent = this.Character.transform.parent.parent;
 
-            Transform medraceLayer = parent.Find("MedicineLayer");
+            Transform medicineLayer = parent.Find("MedicineLayer");
 
             // 实例化一个药商物品模型
-            GameObject instaceModel = GameObject.Instantiate(dropOutItem.uObjs[0] as GameObject);
-            instaceModel.transform.SetParent(medraceLayer);
-            instaceModel.transform.localScale = Vector3.one;
+            GameObject instanceModel = GameObject.Instantiate(dropOutItem.uObjs[0] as GameObject);
+            instanceModel.transform.SetParent(medicineLayer);
+            instanceModel.transform.localScale = Vector3.one;
 
             // 创建药商物品角色
-            Medicine instaceMedicine = Singleton<CharacterManager>.Instance.CreateCharacter<Medicine>(instaceModel);
+            Medicine instanceMedicine = Singleton<CharacterManager>.Instance.CreateCharacter<Medicine>(instanceModel);
             // 药商编号从200开始计算
             int idBase = 200;
             lanvaza_medicine medicineData = dropOutItem.itemData as lanvaza_medicine;
             int characterId = idBase + medicineData.id;
-            instaceMedicine.CharacterData.InitIdentity(characterId, idBase, instaceMedicine.GetType().Name);
-            instaceMedicine.CharacterData.InitConfigData(medicineData,
+            instanceMedicine.CharacterData.InitIdentity(characterId, idBase, instanceMedicine.GetType().Name);
+            instanceMedicine.CharacterData.InitConfigData(medicineData,
                 dropOutItem.uObjs[1] as Sprite);
-            instaceMedicine.CharacterData.position = this.CharacterData.position;
-            instaceMedicine.InitCompleted();
+            instanceMedicine.CharacterData.position = this.CharacterData.position;
+            instanceMedicine.InitCompleted();
         }
 
         public void RespawnCharacter(object arg)

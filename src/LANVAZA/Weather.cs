@@ -14,10 +14,10 @@ using LANVAZA;
             int left = bornAreaData.left + MapId % 4*(bornAreaData.right / 2)+weatherData.size.x1/2;
             int top = bornAreaData.top - MapId/4 *(bornAreaData.top/2)- weatherData.size.y1 / 2;
             int right = left + bornAreaData.right / 2- weatherData.size.x1 / 2;
-            int bootom = top -bornAreaData.top / 2+weatherData.size.y1/2;  
+            int bottom = top -bornAreaData.top / 2+weatherData.size.y1/2;  
                 
            
-            bornArea = new BattleArea(top, bootom, left, right);
+            bornArea = new BattleArea(top, bottom, left, right);
         }
         public WeatherData()
 	    {

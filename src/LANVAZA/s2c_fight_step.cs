@@ -51,9 +51,9 @@ namespace LANVAZA
                 }
             }
 
-            AircraftAction[] ppp = new AircraftAction[dict.Count];
-            dict.Values.CopyTo(ppp, 0);
-            return ppp;
+            AircraftAction[] actions = new AircraftAction[dict.Count];
+            dict.Values.CopyTo(actions, 0);
+            return actions;
         }
     }
 
