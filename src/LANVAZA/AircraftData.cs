@@ -222,10 +222,10 @@ namespace LANVAZA
 
         public void ChangeEnergyValue(int delta)
         {
-            int v = Mathf.Min(energyValue + delta, energyMaximum);
-            if (this.energyValue != v)
+            int newEnergy = Mathf.Min(energyValue + delta, energyMaximum);
+            if (this.energyValue != newEnergy)
             {
-                this.energyValue = v;
+                this.energyValue = newEnergy;
             }
         }
 

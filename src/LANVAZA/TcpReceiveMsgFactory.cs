@@ -28,28 +28,28 @@ namespace LANVAZA
                 strBuilder.Append(wrap.action);
             }
 
-            var tp = Type.GetType(strBuilder.ToString());
-            if (tp == null || !tp.IsSubclassOf(typeof(TcpReceiveMsgLANVAZA)))
+            var msgType = Type.GetType(strBuilder.ToString());
+            if (msgType == null || !msgType.IsSubclassOf(typeof(TcpReceiveMsgLANVAZA)))
             {
                 return null;
             }
             else
             {
-                object obj;
+                object msgObject;
                 if (!string.IsNullOrEmpty(wrap.args))
                 {
-                    obj = UnityEngine.JsonUtility.FromJson(wrap.args, tp);
-                    if (obj == null)
+                    msgObject = UnityEngine.JsonUtility.FromJson(wrap.args, msgType);
+                    if (msgObject == null)
                     {
                         return null;
                     }
 
-                    outMsg = obj as TcpReceiveMsgLANVAZA;
+                    outMsg = msgObject as TcpReceiveMsgLANVAZA;
                 }
                 else
                 {
-                    obj = Activator.CreateInstance(tp);
-                    outMsg = obj as TcpReceiveMsgLANVAZA;
+                    msgObject = Activator.CreateInstance(msgType);
+                    outMsg = msgObject as TcpReceiveMsgLANVAZA;
                 }
             }
 

@@ -307,7 +307,7 @@ namespace LANVAZA.GameState
         //创建战斗挂点
         private void CreateBattleRoot(GameObject prefab)
         {
-            battleRoot = GameObject.Instantiate(prefab) as GameObject;
+            battleRoot = GameObject.Instantiate(prefab);
             GameData.BattleStateData.BattleRoot = battleRoot;
             battleRoot.AddComponent(typeof(LANVAZA.BattleInfoController));
             battleCanvas = battleRoot.transform.Find("BattleCanvas");
@@ -426,7 +426,7 @@ namespace LANVAZA.GameState
             {
                 for (int y = 0; y + medicineData.bottom <= medicineData.top; y += medicineData.spacing)
                 {
-                    GameObject medicine = GameObject.Instantiate(medicinePrefab) as GameObject;
+                    GameObject medicine = GameObject.Instantiate(medicinePrefab);
 
                     medicine.transform.SetParent(medicineLayer);
                     medicine.transform.localScale = Vector3.one;
@@ -465,7 +465,7 @@ namespace LANVAZA.GameState
                 {
                     continue;
                 }
-                GameObject monster = GameObject.Instantiate(prefab) as GameObject;
+                GameObject monster = GameObject.Instantiate(prefab);
                 monster.transform.SetParent(monsterLayer);
                 monster.transform.localScale = Vector3.one;
 
@@ -515,7 +515,7 @@ namespace LANVAZA.GameState
                 layerTrans.localScale = Vector3.one;
                 layerTrans.localPosition = Vector3.zero;
 
-                GameObject aircraft = GameObject.Instantiate(prefab) as GameObject;
+                GameObject aircraft = GameObject.Instantiate(prefab);
                 aircraft.transform.SetParent(layerTrans);
                 aircraft.transform.localScale = Vector3.one;
 
@@ -606,7 +606,7 @@ namespace LANVAZA.GameState
                     {
                         continue;
                     }
-                    GameObject weather = GameObject.Instantiate(GameData.BattleStateData.WeatherCache[weatherData[weatherIndex].asset]) as GameObject;
+                    GameObject weather = GameObject.Instantiate(GameData.BattleStateData.WeatherCache[weatherData[weatherIndex].asset]);
                     Transform weatherTrans = weather.transform;
                     weatherTrans.SetParent(layer);
                     weather.layer = layer.gameObject.layer;
@@ -702,7 +702,7 @@ namespace LANVAZA.GameState
             RectTransform down = boundaryBackgroud.Find("Down").GetComponent<RectTransform>();
             RectTransform left = boundaryBackgroud.Find("Left").GetComponent<RectTransform>();
             RectTransform right = boundaryBackgroud.Find("Right").GetComponent<RectTransform>();
-            Transform playerElement = battleCanvas.Find("BackgroudElement");
+            Transform backgroundElement = battleCanvas.Find("BackgroudElement");
             Transform boundary = boundaryBackgroud.Find("Boundary");
             boundary.GetComponent<RectTransform>().sizeDelta = new Vector2(activityArea.right - activityArea.left + 20, activityArea.top - activityArea.bottom + 20);
             boundary.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
@@ -730,11 +730,11 @@ namespace LANVAZA.GameState
                 int y2 = islandsList[i].y1 > islandsList[i].y2 ? islandsList[i].y1 : islandsList[i].y2;
                 int x = Singleton<CharacterManager>.Instance.GetNextRandom(x1, x2);
                 int y = Singleton<CharacterManager>.Instance.GetNextRandom(y1, y2);
-                GameObject loadTemp = LoadAssetManager.Instance.LoadAsset<GameObject>(islandsList[i].asset);
-                GameObject temp = GameObject.Instantiate(loadTemp) as GameObject;
-                temp.transform.SetParent(playerElement);
-                temp.transform.localScale = Vector3.one;
-                temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
+                GameObject islandAsset = LoadAssetManager.Instance.LoadAsset<GameObject>(islandsList[i].asset);
+                GameObject island = GameObject.Instantiate(islandAsset);
+                island.transform.SetParent(backgroundElement);
+                island.transform.localScale = Vector3.one;
+                island.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
             }
             #endregion
             #region 生成云朵
@@ -748,16 +748,16 @@ namespace LANVAZA.GameState
                 int y2 = cloudsList[i].y1 > cloudsList[i].y2 ? cloudsList[i].y1 : cloudsList[i].y2;
                 int x = Singleton<CharacterManager>.Instance.GetNextRandom(x1, x2);
                 int y = Singleton<CharacterManager>.Instance.GetNextRandom(y1, y2);
-                GameObject loadTemp = LoadAssetManager.Instance.LoadAsset<GameObject>(cloudsList[i].asset);
-                GameObject temp = GameObject.Instantiate(loadTemp) as GameObject;
-                temp.transform.SetParent(playerElement);
-                temp.transform.localScale = Vector3.one;
-                temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
-                temp.AddComponent(typeof(BackGroudMove));
-                BackGroudMove t = temp.GetComponent<BackGroudMove>();
-                t.MoveTime = 20;
-                t.point1 = new Vector2(x1, y1);
-                t.point2 = new Vector2(x2, y2);
+                GameObject cloudAsset = LoadAssetManager.Instance.LoadAsset<GameObject>(cloudsList[i].asset);
+                GameObject cloud = GameObject.Instantiate(cloudAsset);
+                cloud.transform.SetParent(backgroundElement);
+                cloud.transform.localScale = Vector3.one;
+                cloud.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
+                cloud.AddComponent(typeof(BackGroudMove));
+                BackGroudMove cloudMove = cloud.GetComponent<BackGroudMove>();
+                cloudMove.MoveTime = 20;
+                cloudMove.point1 = new Vector2(x1, y1);
+                cloudMove.point2 = new Vector2(x2, y2);
             }
             #endregion
         }
