@@ -152,7 +152,7 @@ namespace LANVAZA
             return hitBuffIds;
         }
 
-        public IntVector2 GetMoveDiretion()
+        public IntVector2 GetMoveDirection()
         {
             return CharacterData.direction;
         }

@@ -126,10 +126,10 @@ namespace LANVAZA
                 var deltaDistance = position - c.CharacterData.position;
                 if (typeof(IMoveableCharacter).IsAssignableFrom(c.GetType()))
                 {
-                    IntVector2 diretion = (c as IMoveableCharacter).GetMoveDiretion();
-                    diretion.Set(100L);
-                    return Mathf.Abs((float)IntVector2.Cross(diretion, deltaDistance)) <= this.rectangleHalfWidth * 100L * 1000L &&
-                    Mathf.Abs((float)IntVector2.Dot(diretion, deltaDistance)) <= this.rectangleHalfHeight * 100L * 1000L;
+                    IntVector2 moveDirection = (c as IMoveableCharacter).GetMoveDirection();
+                    moveDirection.Set(100L);
+                    return Mathf.Abs((float)IntVector2.Cross(moveDirection, deltaDistance)) <= this.rectangleHalfWidth * 100L * 1000L &&
+                    Mathf.Abs((float)IntVector2.Dot(moveDirection, deltaDistance)) <= this.rectangleHalfHeight * 100L * 1000L;
                 }
                 else
                 {

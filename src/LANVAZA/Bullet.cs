@@ -52,7 +52,7 @@ namespace LANVAZA
 			this.characterCollider = null;
 		}
 
-		public IntVector2 GetMoveDiretion()
+		public IntVector2 GetMoveDirection()
 		{
 			return this.CharacterData.direction;
 		}

@@ -23,12 +23,12 @@ namespace LANVAZA
 
 		public override bool OnEnter()
 		{
-			GameObject gameObjectElement = Singleton<PoolManager>.Instance.GetGameObjectElement("POOL_BATTLE_BULLET_BOOM" + this.CharacterData.boomAsset);
-			if (gameObjectElement != null)
+			GameObject boomObject = Singleton<PoolManager>.Instance.GetGameObjectElement("POOL_BATTLE_BULLET_BOOM" + this.CharacterData.boomAsset);
+			if (boomObject != null)
 			{
-				gameObjectElement.transform.SetParent(this.character.transform.parent, true);
-				gameObjectElement.transform.localPosition = this.character.transform.localPosition;
-				Singleton<PoolManager>.Instance.PushGameObjectElement("POOL_BATTLE_BULLET_BOOM" + this.CharacterData.boomAsset, gameObjectElement, 2f);
+				boomObject.transform.SetParent(this.character.transform.parent, true);
+				boomObject.transform.localPosition = this.character.transform.localPosition;
+				Singleton<PoolManager>.Instance.PushGameObjectElement("POOL_BATTLE_BULLET_BOOM" + this.CharacterData.boomAsset, boomObject, 2f);
 			}
 			Singleton<CharacterManager>.Instance.DestroyCharacter(this.Character, false);
 			Singleton<PoolManager>.Instance.PushGameObjectElement("POOL_BATTLE_BULLET" + this.CharacterData.asset, this.Character.gameObject);

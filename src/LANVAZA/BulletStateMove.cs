@@ -26,8 +26,8 @@ namespace LANVAZA
 			base.OnEnter();
 			this.CharacterData.position = this.CharacterData.startPosition;
 			this.Character.transform.localPosition = this.CharacterData.position.ToVector3();
-			float z = Vector3.Angle(Vector3.up, this.CharacterData.direction.ToVector3());
-			this.Character.transform.localEulerAngles = new Vector3(0f, 0f, (this.CharacterData.direction.x <= 0L) ? z : (-z));
+			float angle = Vector3.Angle(Vector3.up, this.CharacterData.direction.ToVector3());
+			this.Character.transform.localEulerAngles = new Vector3(0f, 0f, (this.CharacterData.direction.x <= 0L) ? angle : (-angle));
 			return true;
 		}
 
@@ -48,8 +48,8 @@ namespace LANVAZA
 				{
 					this.CharacterData.direction = this.CharacterData.target.CharacterData.position - this.CharacterData.position;
 					this.CharacterData.direction.Set((long)this.CharacterData.moveSpeed);
-					float z = Vector3.Angle(Vector3.up, this.CharacterData.direction.ToVector3());
-					this.Character.transform.localEulerAngles = new Vector3(0f, 0f, (this.CharacterData.direction.x <= 0L) ? z : (-z));
+					float angle = Vector3.Angle(Vector3.up, this.CharacterData.direction.ToVector3());
+					this.Character.transform.localEulerAngles = new Vector3(0f, 0f, (this.CharacterData.direction.x <= 0L) ? angle : (-angle));
 				}
 			}
 			this.CharacterData.position += this.CharacterData.direction * lockstepTurnLength / 1000;

@@ -7,6 +7,6 @@ namespace LANVAZA
 {
     public interface IMoveableCharacter
     {
-        IntVector2 GetMoveDiretion();
+        IntVector2 GetMoveDirection();
     }
 }
