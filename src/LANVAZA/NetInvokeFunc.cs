@@ -26,14 +26,14 @@ namespace LANVAZA
             ThreadPoolManager.Instance.QueueOnU3DThread(null,
                 (obj) =>
                 {
-                    UIManager.Instance.OpenMessageBox("无法连接游戏服", "retry", RetryReconnetctGameService, string.Empty);
+                    UIManager.Instance.OpenMessageBox("无法连接游戏服", "retry", RetryReconnectGameService, string.Empty);
                     UIManager.Instance.CloseNetworkWaitMask();
                 });
         }
 
-        public static void RetryReconnetctGameService()
+        public static void RetryReconnectGameService()
         {
-            TcpSocketInvokeElement socketInvokeElement = GetReconnetctGameServiceInvokeElement();
+            TcpSocketInvokeElement socketInvokeElement = GetReconnectGameServiceInvokeElement();
             UIManager.Instance.CloseMessageBox();
             UIManager.Instance.OpenNetworkWaitMask();
 
@@ -52,7 +52,7 @@ namespace LANVAZA
         }
 
         // 当重连游戏服成功时
-        public static void ReconnetctGameServiceCompleted()
+        public static void ReconnectGameServiceCompleted()
         {
             TcpSocketManager.Instance.ReconnectCompleted();
             TcpSendMsgFunc.SendLoginHandshake();
@@ -69,10 +69,10 @@ namespace LANVAZA
         }
 
         // 得到重连游戏服时的回调
-        public static TcpSocketInvokeElement GetReconnetctGameServiceInvokeElement()
+        public static TcpSocketInvokeElement GetReconnectGameServiceInvokeElement()
         {
             TcpSocketInvokeElement ele = new TcpSocketInvokeElement();
-            ele.OnSocketCompleted += ReconnetctGameServiceCompleted;
+            ele.OnSocketCompleted += ReconnectGameServiceCompleted;
             ele.OnSocketError += ConnectGameServiceError;
 
             return ele;

@@ -57,7 +57,7 @@ namespace LANVAZA
 
 		public override void SocketErrorInvoke(UnitySocket.TcpSocketUserToken userToken, System.Net.Sockets.SocketError socketError)
 		{
-			UnitySocket.TcpSocketInvokeElement e = NetInvokeFunc.GetReconnetctGameServiceInvokeElement ();
+			UnitySocket.TcpSocketInvokeElement e = NetInvokeFunc.GetReconnectGameServiceInvokeElement ();
 			if (!GameFramework.Singleton<GameFramework.TcpSocketManager>.Instance.TryReconnect (userToken, e, 1)) {
 				NetInvokeFunc.ConnectGameServiceError(socketError);
 				base.SocketErrorInvoke (userToken, socketError);
@@ -368,7 +368,7 @@ namespace LANVAZA
 
 		public override void SocketCompletedInvoke(UnitySocket.TcpSocketUserToken userToken)
 		{
-			NetInvokeFunc.ReconnetctGameServiceCompleted ();
+			NetInvokeFunc.ReconnectGameServiceCompleted ();
 		}
 
 		public override void SocketErrorInvoke(UnitySocket.TcpSocketUserToken userToken, System.Net.Sockets.SocketError socketError)
