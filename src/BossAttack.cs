@@ -47,7 +47,7 @@ public class BossAttack : CharacterBehaviorAction<Monster>
             slots.Add(Slot(3, target));
             action.RecoverHpPercent = recoverHp.Value;
         }
-        action.Skillinfo = slots.ToArray();
+        action.SkillInfo = slots.ToArray();
         action.ProcessAction();
         return TaskStatus.Success;
     }

@@ -32,13 +32,13 @@ namespace Tests
                 lock (Debug.Logged) errors = Debug.Logged.Count(l => l.StartsWith("Error"));
                 new GameObject("GameMain").AddComponent<GameMain>();
                 GameData.BattleStateData.SelfSeatId = 1;
-                GameData.BattleStateData.loadingCompeleted = false;
+                GameData.BattleStateData.loadingCompleted = false;
                 // Self wears skin 2002 (attack +10)
                 PlayerFightInfo[] seats = Enumerable.Range(1, 2 + robots).Select(i => new PlayerFightInfo { seat_id = i, is_ai = i > 2, nickname = "P" + i,
                     aircraft = new ProfileAircraft { id = 1001, skin_id = i == 1 ? 2002 : 2001, bullet_id = 3001 } }).ToArray();
                 seats[0].cur_wing_plane = wingPlane == 0 ? null : new[] { new ProfileWingPlane { id = wingPlane, level = 1 } };
                 new s2c_chaos_room_fight_info { seed = seed, seat = seats }.ProcessAction();
-                Until(() => GameData.BattleStateData.loadingCompeleted);
+                Until(() => GameData.BattleStateData.loadingCompleted);
                 new s2c_chaos_room_begin_fight { code = 200 }.ProcessAction();
             }
 
@@ -360,7 +360,7 @@ namespace Tests
                 Assert.True(bossShots > 0 && robotShots > 0, "the boss or the robots never fired");
                 Assert.Contains(Fight.Characters.FindCharacters<Aircraft>(a => a.CharacterData.id > 2), a => a.CharacterData.direction.y != 0);
                 return string.Join("\n", Fight.Characters.FindCharacters<CharacterLANVAZA>().Select(c => $"{c.GetType().Name} {c.CharacterData.id} {c.CurrentStateName} {c.CharacterData.position.x},{c.CharacterData.position.y} {c.CharacterData.attribute.currHp}"))
-                    + "\nkills " + BattleInfoController.Instance.AllBattleKilldInfos.Count + " " + BattleInfoController.Instance.AllKillMonsterInfos.Count;
+                    + "\nkills " + BattleInfoController.Instance.AllBattleKillInfos.Count + " " + BattleInfoController.Instance.AllKillMonsterInfos.Count;
             }
             string first = Run(0.1f);
             Assert.Equal(first, Run(1f / 30));

@@ -9,12 +9,12 @@ namespace LANVAZA
         protected CharacterStepInfo stepInfo;
         public List<KillMonsterInfo> AllKillMonsterInfos;
         //所有击杀信息
-        protected List<BattleKillInfo> allBattleKilldInfos;
-        public List<BattleKillInfo> AllBattleKilldInfos { get { return allBattleKilldInfos; } }
+        protected List<BattleKillInfo> allBattleKillInfos;
+        public List<BattleKillInfo> AllBattleKillInfos { get { return allBattleKillInfos; } }
         //此回合内击杀信息
-        protected List<BattleKillInfo> currStepBattleKilldInfos;
+        protected List<BattleKillInfo> currStepBattleKillInfos;
         //死前未清楚的击杀信息
-        protected List<BattleKillInfo> beforeDieBattleKilldInfos;
+        protected List<BattleKillInfo> beforeDieBattleKillInfos;
         //第一滴血
         public BattleKillInfo FirstBlood { get; private set; }
 
@@ -24,9 +24,9 @@ namespace LANVAZA
 		
 		protected override void SingletonAwake()
         {
-            allBattleKilldInfos = new List<BattleKillInfo>();
-            currStepBattleKilldInfos = new List<BattleKillInfo>();
-            beforeDieBattleKilldInfos = new List<BattleKillInfo>();
+            allBattleKillInfos = new List<BattleKillInfo>();
+            currStepBattleKillInfos = new List<BattleKillInfo>();
+            beforeDieBattleKillInfos = new List<BattleKillInfo>();
             AllKillMonsterInfos = new List<KillMonsterInfo>();
             stepInfo = new CharacterStepInfo("BattleInfoController", OnStepTurnUpdate);
             stepInfo.Init();
@@ -38,11 +38,11 @@ namespace LANVAZA
 
             killInfo.score = GetMultiKillInfos(killInfo.killed).Count > 0 ? (GetMultiKillInfos(killInfo.killed).Count + 1) / 2 : 1;
 
-            allBattleKilldInfos.Add(killInfo);
+            allBattleKillInfos.Add(killInfo);
 
-            currStepBattleKilldInfos.Add(killInfo);
+            currStepBattleKillInfos.Add(killInfo);
 
-            beforeDieBattleKilldInfos.Add(killInfo);
+            beforeDieBattleKillInfos.Add(killInfo);
 
             if (FirstBlood == null)
             {
@@ -73,17 +73,17 @@ namespace LANVAZA
         void SendCurStepBattleInfoToServer()
         {
             var seats = new List<FightPoint>();
-            if (currStepBattleKilldInfos.Count > 0)
+            if (currStepBattleKillInfos.Count > 0)
             {
-                for (int i = 0; i < currStepBattleKilldInfos.Count; i++)
+                for (int i = 0; i < currStepBattleKillInfos.Count; i++)
                 {
                     seats.Add(new FightPoint
                     {
-                        seat_id = currStepBattleKilldInfos[i].killer.CharacterData.id,
+                        seat_id = currStepBattleKillInfos[i].killer.CharacterData.id,
                         info = new int[1] { 1 }
                     });
                 }
-                currStepBattleKilldInfos.Clear();
+                currStepBattleKillInfos.Clear();
             }
             if (seats.Count > 0)
             {
@@ -100,46 +100,46 @@ namespace LANVAZA
             {
                 GameData.BattleStateData.LeaderBoardInfoMap.Add(aircrafts[i], new BattleChaosLeaderBoardInfo { AircraftInfo = aircrafts[i], Score = GetAllScoreByCharacter(aircrafts[i]) });
             }
-            for (int i = 0; i < allBattleKilldInfos.Count; i++)
+            for (int i = 0; i < allBattleKillInfos.Count; i++)
             {
-                GameData.BattleStateData.LeaderBoardInfoMap[allBattleKilldInfos[i].killer].Score = GetAllScoreByCharacter(allBattleKilldInfos[i].killer);
+                GameData.BattleStateData.LeaderBoardInfoMap[allBattleKillInfos[i].killer].Score = GetAllScoreByCharacter(allBattleKillInfos[i].killer);
             }
             Facade.Instance.SendMessageCommand("SendBattleLeaderBoardInfo", new List<BattleChaosLeaderBoardInfo>(GameData.BattleStateData.LeaderBoardInfoMap.Values));
         }
 		
 		public void RemoveMultiKillInfos(Character character)
         {
-            beforeDieBattleKilldInfos.RemoveAll(c => c.killer == character);
+            beforeDieBattleKillInfos.RemoveAll(c => c.killer == character);
         }
 
         public List<BattleKillInfo> GetMultiKillInfos(Character character)
         {
-            return beforeDieBattleKilldInfos.FindAll(c => c.killer == character);
+            return beforeDieBattleKillInfos.FindAll(c => c.killer == character);
         }
 
         public List<BattleKillInfo> GetAllKillInfos(Character character)
         {
-            return allBattleKilldInfos.FindAll(c => c.killer == character);
+            return allBattleKillInfos.FindAll(c => c.killer == character);
         }
 
         public List<BattleKillInfo> GetAllKillInfosByNickname(string name)
         {
-            return allBattleKilldInfos.FindAll(c => c.killer.CharacterData.PlayerName == name);
+            return allBattleKillInfos.FindAll(c => c.killer.CharacterData.PlayerName == name);
         }
 
         public List<BattleKillInfo> GetAllBeKillInfosByNickname(string name)
         {
-            return allBattleKilldInfos.FindAll(c => c.killed.CharacterData.PlayerName == name);
+            return allBattleKillInfos.FindAll(c => c.killed.CharacterData.PlayerName == name);
         }
 
         public List<BattleKillInfo> GetAllKillInfosByFaction(int faction)
         {
-            return allBattleKilldInfos.FindAll(c => c.killer.CharacterData.faction == faction);
+            return allBattleKillInfos.FindAll(c => c.killer.CharacterData.faction == faction);
         }
 
         public int GetAllScoreByCharacter(Character character)
         {
-            var datas = allBattleKilldInfos.FindAll(c => c.killer == character);
+            var datas = allBattleKillInfos.FindAll(c => c.killer == character);
             var result = 0;
             foreach (var item in datas)
             {
@@ -150,7 +150,7 @@ namespace LANVAZA
 
         public int GetAllScoreByNickname(string name)
         {
-            var datas = allBattleKilldInfos.FindAll(c => c.killer.CharacterData.PlayerName == name);
+            var datas = allBattleKillInfos.FindAll(c => c.killer.CharacterData.PlayerName == name);
             var result = 0;
             foreach (var item in datas)
             {
@@ -161,7 +161,7 @@ namespace LANVAZA
         }
         public int GetAllScoreByFaction(int faction)
         {
-            var datas = allBattleKilldInfos.FindAll(c => c.killer.CharacterData.faction == faction);
+            var datas = allBattleKillInfos.FindAll(c => c.killer.CharacterData.faction == faction);
             var result = 0;
             foreach (var item in datas)
             {

@@ -7,7 +7,7 @@ namespace LANVAZA
         protected int fixedValue;
         protected int percentValue;
 
-        public void EcecuteAttribute(CharacterDataLANVAZA characterData, int plies)
+        public void ExecuteAttribute(CharacterDataLANVAZA characterData, int plies)
         {
             characterData.ChangeAttributeValue(effectType, fixedValue * plies, percentValue * plies);
         }

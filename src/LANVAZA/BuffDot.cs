@@ -22,11 +22,11 @@ namespace LANVAZA
             while (totalTime >= interval)
             {
                 totalTime -= interval;
-                EcecuteDot(characters, hurtFrom, hitterAttribute, plies);
+                ExecuteDot(characters, hurtFrom, hitterAttribute, plies);
             }
         }
 
-        public void EcecuteDot(List<CharacterLANVAZA> characters,
+        public void ExecuteDot(List<CharacterLANVAZA> characters,
             CharacterLANVAZA hurtFrom, BattleAttribute hitterAttribute, int plies)
         {
             for (int i = 0; i < characters.Count; i++)

@@ -9,7 +9,7 @@ namespace LANVAZA
             this.attribute = attribute;
         }
 
-        protected override void CheckEcecuteDot(int lockstepTurnLength)
+        protected override void CheckExecuteDot(int lockstepTurnLength)
         {
             if (buffDot == null)
             {
@@ -20,10 +20,10 @@ namespace LANVAZA
             {
                 return;
             }
-            buffDot.OnUpdateTime(lockstepTurnLength, characters, character, attribute, currplies);
+            buffDot.OnUpdateTime(lockstepTurnLength, characters, character, attribute, currPlies);
         }
 
-        protected override void EcecuteDot()
+        protected override void ExecuteDot()
         {
             if (buffDot == null)
             {
@@ -34,7 +34,7 @@ namespace LANVAZA
             {
                 return;
             }
-            buffDot.EcecuteDot(characters, character, attribute, currplies);
+            buffDot.ExecuteDot(characters, character, attribute, currPlies);
         }
     }
 }

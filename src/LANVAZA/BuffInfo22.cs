@@ -11,7 +11,7 @@ namespace LANVAZA
             this.buffInfoIds = buffInfoIds;
         }
 
-        protected override void CheckEcecuteDot(int lockstepTurnLength)
+        protected override void CheckExecuteDot(int lockstepTurnLength)
         {
             if (buffDot == null)
             {
@@ -22,11 +22,11 @@ namespace LANVAZA
             {
                 return;
             }
-            buffDot.OnUpdateTime(lockstepTurnLength, characters, character, character.CharacterData.attribute, currplies);
+            buffDot.OnUpdateTime(lockstepTurnLength, characters, character, character.CharacterData.attribute, currPlies);
             ExecuteDotBuff(characters);
         }
 
-        protected override void EcecuteDot()
+        protected override void ExecuteDot()
         {
             if (buffDot == null)
             {
@@ -37,7 +37,7 @@ namespace LANVAZA
             {
                 return;
             }
-            buffDot.EcecuteDot(characters, character, character.CharacterData.attribute, currplies);
+            buffDot.ExecuteDot(characters, character, character.CharacterData.attribute, currPlies);
             ExecuteDotBuff(characters);
         }
 

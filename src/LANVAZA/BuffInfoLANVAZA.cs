@@ -5,7 +5,7 @@ namespace LANVAZA
 {
     public class BuffInfoLANVAZA
     {
-        protected int currplies = 1;
+        protected int currPlies = 1;
 
         protected CharacterLANVAZA character;
 
@@ -69,8 +69,8 @@ namespace LANVAZA
         }
         public virtual int CurrPlies
         {
-            get { return currplies; }
-            set { currplies = value; }
+            get { return currPlies; }
+            set { currPlies = value; }
         }
         public BuffEffectType EffectType
         {
@@ -108,8 +108,8 @@ namespace LANVAZA
             endValue = 0;
             buffWorkOn.OnUpdate(character, 0);
 
-            EcecuteAttribute(1);
-            EcecuteDot();
+            ExecuteAttribute(1);
+            ExecuteDot();
 
             if (!string.IsNullOrEmpty(effectAssetName))
             {
@@ -149,14 +149,14 @@ namespace LANVAZA
         public virtual void OnAddPlies()
         {
             buffWorkOn.OnUpdate(character, 0);
-            EcecuteAttribute(1);
-            EcecuteDot();
+            ExecuteAttribute(1);
+            ExecuteDot();
         }
 
         public virtual void OnUpdate(int lockstepTurnLength)
         {
             buffWorkOn.OnUpdate(character, lockstepTurnLength);
-            CheckEcecuteDot(lockstepTurnLength);
+            CheckExecuteDot(lockstepTurnLength);
             if (endType == BuffEndType.TimeOver)
             {
                 endValue += lockstepTurnLength;
@@ -182,7 +182,7 @@ namespace LANVAZA
 
         public virtual void OnFinish()
         {
-            EcecuteAttribute(-CurrPlies);
+            ExecuteAttribute(-CurrPlies);
             if (effectObject)
             {
                 DestroyEffectObject();
@@ -217,16 +217,16 @@ namespace LANVAZA
         /// <summary>
         /// 属性变化，不考虑层数，要传入层数参数
         /// </summary>
-        protected virtual void EcecuteAttribute(int plies)
+        protected virtual void ExecuteAttribute(int plies)
         {
             if (buffAttribute == null)
             {
                 return;
             }
-            buffAttribute.EcecuteAttribute(character.CharacterData, plies);
+            buffAttribute.ExecuteAttribute(character.CharacterData, plies);
         }
 
-        protected virtual void CheckEcecuteDot(int lockstepTurnLength)
+        protected virtual void CheckExecuteDot(int lockstepTurnLength)
         {
             if (buffDot == null)
             {
@@ -237,10 +237,10 @@ namespace LANVAZA
             {
                 return;
             }
-            buffDot.OnUpdateTime(lockstepTurnLength, characters, character, character.CharacterData.attribute, currplies);
+            buffDot.OnUpdateTime(lockstepTurnLength, characters, character, character.CharacterData.attribute, currPlies);
         }
 
-        protected virtual void EcecuteDot()
+        protected virtual void ExecuteDot()
         {
             if (buffDot == null)
             {
@@ -251,7 +251,7 @@ namespace LANVAZA
             {
                 return;
             }
-            buffDot.EcecuteDot(characters, character, character.CharacterData.attribute, currplies);
+            buffDot.ExecuteDot(characters, character, character.CharacterData.attribute, currPlies);
         }
 
         public virtual BuffAttackExtraHurt GetBuffAttackExtraHurt()

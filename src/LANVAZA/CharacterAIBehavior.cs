@@ -316,7 +316,7 @@ namespace LANVAZA
         /// <summary>
         /// 技能信息
         /// </summary>
-        public BattleSkillSlot[] Skillinfo
+        public BattleSkillSlot[] SkillInfo
         {
             get { return skillinfo; }
             set { skillinfo = value; isInput = true; }

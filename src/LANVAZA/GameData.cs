@@ -51,15 +51,15 @@ namespace LANVAZA
         public bool TfareGameResult;
         public int TfareGameLeftTeamNum;
 
-        public bool loadingCompeleted { get; set; }
-        public BattleMode MacthingBattleMode { get; set; }
+        public bool loadingCompleted { get; set; }
+        public BattleMode MatchingBattleMode { get; set; }
     }
 
     public class BattleStateData
     {
         public PlayerFightInfo[] BattleSeats;
 
-        public bool loadingCompeleted { get; set; }
+        public bool loadingCompleted { get; set; }
 
         public Dictionary<int, StepAction[]> ReconnectActions = new Dictionary<int, StepAction[]>();
 

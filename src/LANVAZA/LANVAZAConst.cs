@@ -96,9 +96,9 @@ namespace LANVAZA
         #region Scene
         // Battle scene
         public const string BATTLE_ROOT = "Assets/LANVAZA/Battle/Resources/Battle/BattleRoot.prefab";
-        public const string AIRCRAFT_MODLE = "Assets/LANVAZA/Battle/Resources/Battle/CharacterModle/Aircraft.prefab";
-        public const string MEDICINE_MODLE = "Assets/LANVAZA/Battle/Resources/Battle/CharacterModle/Medicine.prefab";
-        public const string MONSTER_MODLE = "Assets/LANVAZA/Battle/Resources/Battle/CharacterModle/Monster.prefab";
+        public const string AIRCRAFT_MODEL = "Assets/LANVAZA/Battle/Resources/Battle/CharacterModle/Aircraft.prefab";
+        public const string MEDICINE_MODEL = "Assets/LANVAZA/Battle/Resources/Battle/CharacterModle/Medicine.prefab";
+        public const string MONSTER_MODEL = "Assets/LANVAZA/Battle/Resources/Battle/CharacterModle/Monster.prefab";
         #endregion
 
         #region Fx

@@ -444,7 +444,7 @@ namespace LANVAZA
 
         public override bool ProcessAction()
         {
-            if (GameData.MainMenuStateData.loadingCompeleted
+            if (GameData.MainMenuStateData.loadingCompleted
                 && !GameData.MainMenuStateData.isTfarePrepareUIOpen
                 && !GameFramework.Singleton<GameFramework.UIManager>.Instance.HasOpen("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_Tfare_Prepare.prefab")
                 && !in_tfare

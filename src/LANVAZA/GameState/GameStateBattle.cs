@@ -32,7 +32,7 @@ namespace LANVAZA.GameState
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/TeamMatching/Resources/TeamMatching/UI_TeamMatching_Loading.prefab", false);
             }
             asyncRequests = new Dictionary<IProgress, float>();
-            Facade.Instance.SendMessageCommand("StartLoading", Loading_Routine());
+            Facade.Instance.SendMessageCommand("StartLoading", LoadingRoutine());
             //播放战斗背景音乐
             Singleton<MusicManager>.Instance.PlayBackgroundMusic("Assets/Resources/Audios/Battle/audio_bgm_battle.mp3");
             //设置物理碰撞关系
@@ -621,9 +621,9 @@ namespace LANVAZA.GameState
             }
         }
 
-        private IEnumerator Loading_Routine()
+        private IEnumerator LoadingRoutine()
         {
-            GameData.BattleStateData.loadingCompeleted = false;
+            GameData.BattleStateData.loadingCompleted = false;
             float progress = 0;
             while (progress < 0.999999f)
             {
@@ -687,7 +687,7 @@ namespace LANVAZA.GameState
                     TcpSendMsgFunc.SendTeamRoomEndLoading();
                 }
             }
-            GameData.BattleStateData.loadingCompeleted = true;
+            GameData.BattleStateData.loadingCompleted = true;
         }
 
         //初始化背景

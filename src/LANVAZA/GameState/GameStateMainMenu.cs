@@ -52,7 +52,7 @@ namespace LANVAZA.GameState
                 };
                 UIManager.Instance.PushUIInfoCacheAsync(uiNames);
             });
-            Facade.Instance.SendMessageCommand("StartLoading", Loading_Routine(LoadingProgress));
+            Facade.Instance.SendMessageCommand("StartLoading", LoadingRoutine(LoadingProgress));
         }
 
         public void Exit()
@@ -60,9 +60,9 @@ namespace LANVAZA.GameState
             LANVAZAUtil.ClearGameCache();
         }
 
-        IEnumerator Loading_Routine(IProgress asyncRequest)
+        IEnumerator LoadingRoutine(IProgress asyncRequest)
         {
-            GameData.MainMenuStateData.loadingCompeleted = false;
+            GameData.MainMenuStateData.loadingCompleted = false;
             float progress = 0;
             while (progress < 1.0f)
             {
@@ -73,7 +73,7 @@ namespace LANVAZA.GameState
             yield return null;
             UIManager.Instance.CloseUI(LANVAZAConst.UI_Loading, true);
             asyncRequest = null;
-            GameData.MainMenuStateData.loadingCompeleted = true;
+            GameData.MainMenuStateData.loadingCompleted = true;
         }
     }
 }

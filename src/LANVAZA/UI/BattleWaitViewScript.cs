@@ -30,11 +30,11 @@ namespace LANVAZA.UI
                 () =>
                 {
                     Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
-                    if (GameData.MainMenuStateData.MacthingBattleMode == BattleMode.Chaos )
+                    if (GameData.MainMenuStateData.MatchingBattleMode == BattleMode.Chaos )
                     {
                         TcpSendMsgFunc.SendChaosRoomGetOut();
                     }
-                    else if(GameData.MainMenuStateData.MacthingBattleMode == BattleMode.Team)
+                    else if(GameData.MainMenuStateData.MatchingBattleMode == BattleMode.Team)
                     {
                         TcpSendMsgFunc.SendTeamRoomGetOutWaitingRoom();
                     }

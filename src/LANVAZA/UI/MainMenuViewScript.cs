@@ -207,7 +207,7 @@ namespace LANVAZA.UI
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 TcpSendMsgFunc.SendChaosRoomGetIn();
-                GameData.MainMenuStateData.MacthingBattleMode = BattleMode.Chaos;
+                GameData.MainMenuStateData.MatchingBattleMode = BattleMode.Chaos;
             });
             team_btn = view.transform.Find("Center/Right/Button1").GetComponent<Button>();    //编队模式
             team_btn.onClick.AddListener(() =>
@@ -215,7 +215,7 @@ namespace LANVAZA.UI
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
 
                 TcpSendMsgFunc.SendTeamRoomGetInWaitingRoom();
-                GameData.MainMenuStateData.MacthingBattleMode = BattleMode.Team;
+                GameData.MainMenuStateData.MatchingBattleMode = BattleMode.Team;
             });
 
             var playerInfo = view.transform.Find("Top/RoleInfo/Avatar").GetComponent<Button>();

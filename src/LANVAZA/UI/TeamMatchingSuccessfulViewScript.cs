@@ -53,11 +53,11 @@ namespace LANVAZA.UI
             Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_BattleWait.prefab", true);
             if (isconfirm)
             {
-                if (GameData.MainMenuStateData.MacthingBattleMode == BattleMode.Team)
+                if (GameData.MainMenuStateData.MatchingBattleMode == BattleMode.Team)
                 {
                     TcpSendMsgFunc.SendTeamRoomGetInWaitingRoom();
                 }
-                else if (GameData.MainMenuStateData.MacthingBattleMode == BattleMode.Chaos)
+                else if (GameData.MainMenuStateData.MatchingBattleMode == BattleMode.Chaos)
                 {
                     TcpSendMsgFunc.SendChaosRoomGetIn();
                 }
