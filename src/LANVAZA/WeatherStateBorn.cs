@@ -49,34 +49,34 @@ namespace LANVAZA
             switch (other.CharacterData.type)
             {
                 case "Aircraft":
-                    Aircraft aircaft = other as Aircraft;
-                    if (CharacterData.weatherData.type == 1 )
+                    Aircraft aircraft = other as Aircraft;
+                    if (CharacterData.weatherData.type == (int)WeatherType.HeiDong )
                     {
-                        int length = CharacterManager.Instance.GetNextRandom(0, 100);
-                        if (length > CharacterData.weatherData.parm1)
+                        int roll = CharacterManager.Instance.GetNextRandom(0, 100);
+                        if (roll > CharacterData.weatherData.parm1)
                         {//伤血
-                            aircaft.CharacterData.ChangeCurrHp(null, -aircaft.CharacterData.attribute.Hp);
+                            aircraft.CharacterData.ChangeCurrHp(null, -aircraft.CharacterData.attribute.Hp);
                         }
                         else
                         {//换位置
-                            BattleArea area = aircaft.CharacterData.liveArea;
+                            BattleArea area = aircraft.CharacterData.liveArea;
                             int x = CharacterManager.Instance.GetNextRandom(area.left, area.right);
                             int z = CharacterManager.Instance.GetNextRandom(area.bottom, area.top);
-                            aircaft.CharacterData.UpdatePosition(x, z);
+                            aircraft.CharacterData.UpdatePosition(x, z);
 
                         }
 
                     }
-                    else if(CharacterData.weatherData.type==2)//大风
+                    else if(CharacterData.weatherData.type==(int)WeatherType.XuanFeng)//大风
                     {
-                        if (!aircaft.CharacterBuff.Contains(202))
+                        if (!aircraft.CharacterBuff.Contains(LANVAZAConst.UNCONTROL_BUFF_ID))
                         {
                             int x = CharacterManager.Instance.GetNextRandom(-100, 100);
                             int z = CharacterManager.Instance.GetNextRandom(-100, 100);
-                            aircaft.CharacterData.UpdateDirection(x,z);
+                            aircraft.CharacterData.UpdateDirection(x,z);
                             
-                            aircaft.CharacterBuff.PushBuff(BuffInfoFactory.CreateBuffInfo(202));
-                            BuffInfoLANVAZA buff= aircaft.CharacterBuff.Find(c => {return  c.Id==202;});
+                            aircraft.CharacterBuff.PushBuff(BuffInfoFactory.CreateBuffInfo(LANVAZAConst.UNCONTROL_BUFF_ID));
+                            BuffInfoLANVAZA buff= aircraft.CharacterBuff.Find(c => {return  c.Id==LANVAZAConst.UNCONTROL_BUFF_ID;});
                             int time =CharacterManager.Instance.GetNextRandom(CharacterData.weatherData.parm2,CharacterData.weatherData.parm1);
                              buff.ReduceTime(time);
                             
@@ -84,7 +84,7 @@ namespace LANVAZA
                         
                         
                     }
-                    else if (CharacterData.weatherData.type == 0)
+                    else if (CharacterData.weatherData.type == (int)WeatherType.LeiYun)
                     {
                         IsCollision = true;
                        
@@ -96,9 +96,9 @@ namespace LANVAZA
 
                         //雷雨减速
                         Weather leiYu = character as Weather;
-                        if(CheckWeatherLeiYuCollision(aircaft, leiYu))
+                        if(CheckWeatherLeiYuCollision(aircraft, leiYu))
                         {
-                            aircaft.CharacterBuff.PushBuff(BuffInfoFactory.CreateBuffInfo(201));
+                            aircraft.CharacterBuff.PushBuff(BuffInfoFactory.CreateBuffInfo(LANVAZAConst.LEIYU_BUFF_ID));
                         }
 
                     }

@@ -19,7 +19,7 @@ namespace LANVAZA.GameState
                 LANVAZAConst.UI_BattleWait,
                 LANVAZAConst.UI_Chat
             };
-            var LoadingProgress = UIManager.Instance.PushUIInfoCacheAsync(uiNames, (uiInfos) =>
+            var loadingProgress = UIManager.Instance.PushUIInfoCacheAsync(uiNames, (uiInfos) =>
             {
                 MusicManager.Instance.PlayBackgroundMusic(LANVAZAConst.MAINMENU_BGM);
                 UIManager.Instance.OpenUI(LANVAZAConst.UI_MainMenuBackground);
@@ -52,7 +52,7 @@ namespace LANVAZA.GameState
                 };
                 UIManager.Instance.PushUIInfoCacheAsync(uiNames);
             });
-            Facade.Instance.SendMessageCommand("StartLoading", LoadingRoutine(LoadingProgress));
+            Facade.Instance.SendMessageCommand("StartLoading", LoadingRoutine(loadingProgress));
         }
 
         public void Exit()
