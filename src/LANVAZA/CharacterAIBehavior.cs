@@ -4,8 +4,6 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using GameFramework;
 using UnityEngine;
-using System.Collections.Generic;
-using UnityEngine; // required for generic variables
 
 
 namespace LANVAZA

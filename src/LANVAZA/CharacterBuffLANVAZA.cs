@@ -166,8 +166,7 @@ namespace LANVAZA
 
         public virtual BuffInfoLANVAZA[] GetCanBeLootBuffInfos()
         {
-            BuffInfoLANVAZA[] canBeLootBuffs = System.Array.FindAll(buffInfos.ToArray(), c => c.CanBeLoot == 1);
-            return canBeLootBuffs;
+            return System.Array.FindAll(buffInfos.ToArray(), c => c.CanBeLoot == 1);
         }
 
         public virtual void BeLootBuff(CharacterBuffLANVAZA buffManager)

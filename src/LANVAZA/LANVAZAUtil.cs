@@ -94,8 +94,7 @@ namespace LANVAZA
 				foreach (Transform tf in parent) {
 					GameObject.Destroy (tf.gameObject);
 				}
-				GameObject mode = GameObject.Instantiate (modeAsset,parent);
-				return mode;
+				return GameObject.Instantiate (modeAsset,parent);
 			}
 			return modeAsset;
 		}
