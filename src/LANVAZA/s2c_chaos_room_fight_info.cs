@@ -123,20 +123,20 @@ namespace LANVAZA
             GameData.BattleStateData.BattleSeats = seat;
             GameData.BattleStateData.BattleSeed = seed;
 
-            List<int> aircraftIds = new List<int>();
+            List<int> fightCounts = new List<int>();
             for (int i = 0; i < GameData.BattleStateData.BattleSeats.Length; i++)
             {
                 if (GameData.BattleStateData.BattleSeats[i].is_ai)
                 {
-                    aircraftIds.Add(99999);
+                    fightCounts.Add(99999);
                 }
                 else
                 {
-                    aircraftIds.Add(GameData.BattleStateData.BattleSeats[i].a_total_fight_count);
+                    fightCounts.Add(GameData.BattleStateData.BattleSeats[i].a_total_fight_count);
                 }
             }
-            aircraftIds.Sort();
-            int minFightTotalCount = aircraftIds.First();
+            fightCounts.Sort();
+            int minFightTotalCount = fightCounts.First();
             // 最小次数是0的话，表示本场战斗有新人用户
             int robotLevel = SingletonPtr<ProfileData>.Instance.GetLevelByExp(minFightTotalCount);
             int ai_matching_type = 1;
@@ -153,12 +153,12 @@ namespace LANVAZA
                 }
             }
             System.Random random = new System.Random(seed);
-            List<lanvaza_aircraft_ai_robot> list = new List<lanvaza_aircraft_ai_robot>(LANVAZAUtil.FindAll(SingletonPtr<ConfigData>.Instance.lanvaza_aircraft_ai_robots, (c)=> { return c.matching_type == ai_matching_type; }));
+            List<lanvaza_aircraft_ai_robot> robots = new List<lanvaza_aircraft_ai_robot>(LANVAZAUtil.FindAll(SingletonPtr<ConfigData>.Instance.lanvaza_aircraft_ai_robots, (c)=> { return c.matching_type == ai_matching_type; }));
             for (int i = 0; i < seat.Length; i++)
             {
                 if (seat[i].is_ai)
                 {
-                    seat[i].SetAIData(random, list);
+                    seat[i].SetAIData(random, robots);
                 }
                 seat[i].Faction = seat[i].seat_id;
                 seat[i].InitConfig();
