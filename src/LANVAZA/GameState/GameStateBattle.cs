@@ -13,7 +13,7 @@ namespace LANVAZA.GameState
         private List<lanvaza_monster> monsterDatas;
         private GameObject[] monsterAssets;
 
-        private PlayerFightInfo[] aircraftDatas;
+        private PlayerFightInfo[] battleSeats;
         private List<string> skinAssetPaths;
 
         private List<DropOutInfo> dropOutInfos;
@@ -89,7 +89,7 @@ namespace LANVAZA.GameState
                         if (dropoutItem.uObjs != null)
                         {
                             lanvaza_medicine medicineData = dropoutItem.itemData as lanvaza_medicine;
-                            dropoutItem.uObjs[1] = (loadAssetInfos[assetOffsetIndex].assetObject as UGUIAtlas)[medicineData.asset.sprite] as Object;
+                            dropoutItem.uObjs[1] = (loadAssetInfos[assetOffsetIndex].assetObject as UGUIAtlas)[medicineData.asset.sprite];
                             assetOffsetIndex++;
                         }
                     }
@@ -134,62 +134,62 @@ namespace LANVAZA.GameState
         //创建子弹对象池
         private void CreateBulletPool()
         {
-            Dictionary<string, string> dict = new Dictionary<string, string>();
+            Dictionary<string, string> poolKeyByAsset = new Dictionary<string, string>();
             #region 玩家子弹
-            for (int i = 0; i < aircraftDatas.Length; i++)
+            for (int i = 0; i < battleSeats.Length; i++)
             {
                 //特殊的技能子弹
-                lanvaza_aircraft_bullet bulletData = aircraftDatas[i].AircraftBulletConfig;
+                lanvaza_aircraft_bullet bulletData = battleSeats[i].AircraftBulletConfig;
                 if (bulletData != null)
                 {
                     //具体等级子弹
                     lanvaza_bullet_level[] bulletLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_bullet_levels, (c) => { return c.bullet_id == bulletData.id; });
                     for (int j = 0; j < bulletLevelDatas.Length; j++)
                     {
-                        if (!dict.ContainsKey(bulletLevelDatas[j].battle_asset))
+                        if (!poolKeyByAsset.ContainsKey(bulletLevelDatas[j].battle_asset))
                         {
-                            dict.Add(bulletLevelDatas[j].battle_asset, "POOL_BATTLE_BULLET" + bulletLevelDatas[j].battle_asset);
+                            poolKeyByAsset.Add(bulletLevelDatas[j].battle_asset, "POOL_BATTLE_BULLET" + bulletLevelDatas[j].battle_asset);
                         }
                     }
                     //技能爆炸
-                    if (!dict.ContainsKey(bulletData.boom_asset))
+                    if (!poolKeyByAsset.ContainsKey(bulletData.boom_asset))
                     {
-                        dict.Add(bulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + bulletData.boom_asset);
+                        poolKeyByAsset.Add(bulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + bulletData.boom_asset);
                     }
                 }
                 //技能子弹
-                lanvaza_skill skillData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skills, (c) => { return c.id == aircraftDatas[i].AircraftConfig.skill_id; });
+                lanvaza_skill skillData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skills, (c) => { return c.id == battleSeats[i].AircraftConfig.skill_id; });
                 if (skillData != null && skillData.skill_bullet_id > 0)
                 {
                     //技能子弹及爆炸
                     lanvaza_skill_bullet skillBulletData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skill_bullets, (c) => { return c.id == skillData.skill_bullet_id; });
                     if (skillBulletData != null)
                     {
-                        if (!dict.ContainsKey(skillBulletData.asset))
+                        if (!poolKeyByAsset.ContainsKey(skillBulletData.asset))
                         {
-                            dict.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
+                            poolKeyByAsset.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
                         }
-                        if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !dict.ContainsKey(skillBulletData.boom_asset))
+                        if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !poolKeyByAsset.ContainsKey(skillBulletData.boom_asset))
                         {
-                            dict.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
+                            poolKeyByAsset.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
                         }
                     }
                 }
                 //僚机配置
-                lanvaza_wingplane_level[] wingPlaneData = aircraftDatas[i].WingPlaneLevelConfig;
+                lanvaza_wingplane_level[] wingPlaneData = battleSeats[i].WingPlaneLevelConfig;
                 if (wingPlaneData != null)
                 {
                     for (int j = 0; j < wingPlaneData.Length; j++)
                     {
                         //子弹
-                        if (!dict.ContainsKey(wingPlaneData[j].bullet_asset))
+                        if (!poolKeyByAsset.ContainsKey(wingPlaneData[j].bullet_asset))
                         {
-                            dict.Add(wingPlaneData[j].bullet_asset, "POOL_BATTLE_BULLET" + wingPlaneData[j].bullet_asset);
+                            poolKeyByAsset.Add(wingPlaneData[j].bullet_asset, "POOL_BATTLE_BULLET" + wingPlaneData[j].bullet_asset);
                         }
                         //爆炸
-                        if (!dict.ContainsKey(wingPlaneData[j].bullet_boom_asset))
+                        if (!poolKeyByAsset.ContainsKey(wingPlaneData[j].bullet_boom_asset))
                         {
-                            dict.Add(wingPlaneData[j].bullet_boom_asset, "POOL_BATTLE_BULLET_BOOM" + wingPlaneData[j].bullet_boom_asset);
+                            poolKeyByAsset.Add(wingPlaneData[j].bullet_boom_asset, "POOL_BATTLE_BULLET_BOOM" + wingPlaneData[j].bullet_boom_asset);
                         }
                         //技能
                         lanvaza_skill wingPlaneSkillData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skills, (c) => { return c.id == wingPlaneData[j].skill_id; });
@@ -199,13 +199,13 @@ namespace LANVAZA.GameState
                             lanvaza_skill_bullet skillBulletData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skill_bullets, (c) => { return c.id == wingPlaneSkillData.skill_bullet_id; });
                             if (skillBulletData != null)
                             {
-                                if (!dict.ContainsKey(skillBulletData.asset))
+                                if (!poolKeyByAsset.ContainsKey(skillBulletData.asset))
                                 {
-                                    dict.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
+                                    poolKeyByAsset.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
                                 }
-                                if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !dict.ContainsKey(skillBulletData.boom_asset))
+                                if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !poolKeyByAsset.ContainsKey(skillBulletData.boom_asset))
                                 {
-                                    dict.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
+                                    poolKeyByAsset.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
                                 }
                             }
                         }
@@ -230,25 +230,25 @@ namespace LANVAZA.GameState
                         lanvaza_skill_bullet skillBulletData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skill_bullets, (c) => { return c.id == skillData.skill_bullet_id; });
                         if (skillBulletData != null)
                         {
-                            if (!dict.ContainsKey(skillBulletData.asset))
+                            if (!poolKeyByAsset.ContainsKey(skillBulletData.asset))
                             {
-                                dict.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
+                                poolKeyByAsset.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
                             }
-                            if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !dict.ContainsKey(skillBulletData.boom_asset))
+                            if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !poolKeyByAsset.ContainsKey(skillBulletData.boom_asset))
                             {
-                                dict.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
+                                poolKeyByAsset.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
                             }
                         }
                     }
                 }
             }
             #endregion
-            if (dict.Count > 0)
+            if (poolKeyByAsset.Count > 0)
             {
-                string[] keys = new string[dict.Count];
-                dict.Keys.CopyTo(keys, 0);
-                string[] poolKeys = new string[dict.Count];
-                dict.Values.CopyTo(poolKeys, 0);
+                string[] keys = new string[poolKeyByAsset.Count];
+                poolKeyByAsset.Keys.CopyTo(keys, 0);
+                string[] poolKeys = new string[poolKeyByAsset.Count];
+                poolKeyByAsset.Values.CopyTo(poolKeys, 0);
                 asyncRequests.Add(Singleton<LoadAssetManager>.Instance.LoadAssetsAsync(keys, (loadAssetInfos) =>
                 {
                     for (int i = 0; i < poolKeys.Length; i++)
@@ -267,18 +267,18 @@ namespace LANVAZA.GameState
         private void CreateWeatherPool()
         {
             Dictionary<string, WeatherType> assetMap = new Dictionary<string, WeatherType>();
-            lanvaza_weather[] WeatherDatas = ConfigData.Instance.lanvaza_weathers;
-            for (int i = 0; i < WeatherDatas.Length; i++)
+            lanvaza_weather[] weatherDatas = ConfigData.Instance.lanvaza_weathers;
+            for (int i = 0; i < weatherDatas.Length; i++)
             {
-                if (!assetMap.ContainsKey(WeatherDatas[i].asset))
+                if (!assetMap.ContainsKey(weatherDatas[i].asset))
                 {
-                    assetMap.Add(WeatherDatas[i].asset, (WeatherType)WeatherDatas[i].type);
+                    assetMap.Add(weatherDatas[i].asset, (WeatherType)weatherDatas[i].type);
                 }
             }
-            WeatherType[] WeatherTypes = new WeatherType[assetMap.Count];
+            WeatherType[] weatherTypes = new WeatherType[assetMap.Count];
             string[] keys = new string[assetMap.Count];
             assetMap.Keys.CopyTo(keys, 0);
-            assetMap.Values.CopyTo(WeatherTypes, 0);
+            assetMap.Values.CopyTo(weatherTypes, 0);
             if (assetMap.Count > 0)
             {
                 asyncRequests.Add(Singleton<LoadAssetManager>.Instance.LoadAssetsAsync(keys, (loadAssetInfos) =>
@@ -337,12 +337,12 @@ namespace LANVAZA.GameState
         //创建机体数据及其模型路径
         private void CreateAircraftData(List<string> assetPaths)
         {
-            aircraftDatas = GameData.BattleStateData.BattleSeats;
+            battleSeats = GameData.BattleStateData.BattleSeats;
             skinAssetPaths = new List<string>();
-            for (int i = 0; i < aircraftDatas.Length; i++)
+            for (int i = 0; i < battleSeats.Length; i++)
             {
                 //机体皮肤模型路径
-                lanvaza_aircraft_skin skinData = aircraftDatas[i].AircraftSkinConfig;
+                lanvaza_aircraft_skin skinData = battleSeats[i].AircraftSkinConfig;
                 if (skinData != null)
                 {
                     lanvaza_skin_level[] skinLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_skin_levels, (c) => { return c.skin_id == skinData.id; });
@@ -355,7 +355,7 @@ namespace LANVAZA.GameState
                     }
                 }
                 //僚机模型路径
-                lanvaza_wingplane_level[] wingPlaneData = aircraftDatas[i].WingPlaneLevelConfig;
+                lanvaza_wingplane_level[] wingPlaneData = battleSeats[i].WingPlaneLevelConfig;
                 if (wingPlaneData != null)
                 {
                     for (int j = 0; j < wingPlaneData.Length; j++)
@@ -506,7 +506,7 @@ namespace LANVAZA.GameState
             int energyRecoverRate = ConfigData.Instance.lanvaza_global.battle_energy_recover_rate;
             int energyConsumeRate = ConfigData.Instance.lanvaza_global.battle_energy_consume_rate;
             Transform aircraftLayer = battleCanvas.Find("AircraftLayer");
-            for (int i = 0; i < aircraftDatas.Length; i++)
+            for (int i = 0; i < battleSeats.Length; i++)
             {
                 GameObject layer = new GameObject("Layer" + i, typeof(RectTransform));
                 Transform layerTrans = layer.transform;
@@ -521,43 +521,43 @@ namespace LANVAZA.GameState
 
                 Aircraft aircraftCS = Singleton<CharacterManager>.Instance.CreateCharacter<Aircraft>(aircraft);
 
-                aircraftCS.CharacterData.InitIdentity(aircraftDatas[i].seat_id, aircraftDatas[i].Faction, aircraftCS.GetType().Name);
-                battle_area bornArea = bornAreas[(aircraftDatas[i].Faction - 1) % bornAreas.Length];
+                aircraftCS.CharacterData.InitIdentity(battleSeats[i].seat_id, battleSeats[i].Faction, aircraftCS.GetType().Name);
+                battle_area bornArea = bornAreas[(battleSeats[i].Faction - 1) % bornAreas.Length];
                 BuffInfoLANVAZA bornBuffInfo = BuffInfoFactory.CreateBuffInfo(ConfigData.Instance.lanvaza_global.battle_aircraft_revive_buff_id);
                 BuffInfoLANVAZA levelUpBuffInfo = BuffInfoFactory.CreateBuffInfo(ConfigData.Instance.lanvaza_global.battle_aircraft_levelup_buff_id);
                 BuffInfoLANVAZA energyBuffInfo = BuffInfoFactory.CreateBuffInfo(ConfigData.Instance.lanvaza_global.battle_energy_buff_id);
 
-                lanvaza_aircraft aircraft_cfg = aircraftDatas[i].AircraftConfig;
-                lanvaza_aircraft_skin aircraft_skin_cfg = aircraftDatas[i].AircraftSkinConfig;
-                lanvaza_aircraft_bullet aircraft_bullet_cfg = aircraftDatas[i].AircraftBulletConfig;
+                lanvaza_aircraft aircraft_cfg = battleSeats[i].AircraftConfig;
+                lanvaza_aircraft_skin aircraft_skin_cfg = battleSeats[i].AircraftSkinConfig;
+                lanvaza_aircraft_bullet aircraft_bullet_cfg = battleSeats[i].AircraftBulletConfig;
 
                 lanvaza_aircraft_level[] aircraftLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_aircraft_levels, (c) => { return c.aircraft_id == aircraft_cfg.id; });
                 lanvaza_skin_level[] skinLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_skin_levels, (c) => { return c.skin_id == aircraft_skin_cfg.id; });
                 lanvaza_bullet_level[] bulletLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_bullet_levels, (c) => { return c.bullet_id == aircraft_bullet_cfg.id; });
                 lanvaza_level_experience[] levelUpExperienceDatas = ConfigData.Instance.lanvaza_level_experiences;
-                aircraftCS.CharacterData.PlayerAvatarId = aircraftDatas[i].cur_avatar_id;
-                aircraftCS.CharacterData.PlayerName = aircraftDatas[i].nickname;
+                aircraftCS.CharacterData.PlayerAvatarId = battleSeats[i].cur_avatar_id;
+                aircraftCS.CharacterData.PlayerName = battleSeats[i].nickname;
                 aircraftCS.CharacterData.InitConfigData(bornArea, activityArea, bornSafeLockLimit, bornBuffInfo, levelUpBuffInfo);
                 aircraftCS.CharacterData.InitSkillData(BattleSkillFactory.CreateBattleSkill(aircraftCS, aircraftCS, aircraft_cfg.skill_id));
                 aircraftCS.CharacterData.InitEnergyData(maxEnergy, energyBuffInfo, energyRecoverRate, energyConsumeRate);
                 aircraftCS.CharacterData.InitAttributeData(aircraft_skin_cfg, aircraft_bullet_cfg, aircraftLevelDatas, skinLevelDatas, bulletLevelDatas, levelUpExperienceDatas);
-				if (aircraftDatas[i].WingPlaneLevelConfig != null)
+				if (battleSeats[i].WingPlaneLevelConfig != null)
 				{
-                    BattleWingPlane[] battleWingPlanes = new BattleWingPlane[aircraftDatas[i].WingPlaneLevelConfig.Length];
+                    BattleWingPlane[] battleWingPlanes = new BattleWingPlane[battleSeats[i].WingPlaneLevelConfig.Length];
 					for (int j = 0; j < battleWingPlanes.Length; j++)
 					{
 						IntVector2 localPosition = new IntVector2(aircraftCS.transform.Find("Model/WingPlane/" + j).localPosition);
-						battleWingPlanes[j] = new BattleWingPlane(aircraftCS, aircraftDatas[i].WingPlaneLevelConfig[j], localPosition);
+						battleWingPlanes[j] = new BattleWingPlane(aircraftCS, battleSeats[i].WingPlaneLevelConfig[j], localPosition);
 					}
 					aircraftCS.CharacterData.InitWingPlaneData(battleWingPlanes);
 				}
-				if (aircraftDatas[i].seat_id == GameData.BattleStateData.SelfSeatId)
+				if (battleSeats[i].seat_id == GameData.BattleStateData.SelfSeatId)
                 {
                     aircraftCS.SetSelfPlayer();
                 }
-                if (aircraftDatas[i].AircraftAiRobot != null)
+                if (battleSeats[i].AircraftAiRobot != null)
                 {
-                    aircraftCS.SetAircraftAI(new AircraftBehaviorConfig[] { new AircraftBehaviorConfig(System.Array.Find(ConfigData.Instance.lanvaza_aircraft_ais, (c) => { return c.id == aircraftDatas[i].AircraftAiRobot.ai_tree_id; })) });
+                    aircraftCS.SetAircraftAI(new AircraftBehaviorConfig[] { new AircraftBehaviorConfig(System.Array.Find(ConfigData.Instance.lanvaza_aircraft_ais, (c) => { return c.id == battleSeats[i].AircraftAiRobot.ai_tree_id; })) });
                 }
                 aircraftCS.CharacterTrigger.SetTriggerInfos(TriggerInfoFactory.GetTriggerInfos(aircraftCS));
             }
@@ -576,7 +576,7 @@ namespace LANVAZA.GameState
         //创建玩家对象池
         private void CreateAircraftBoomPool(GameObject prefab)
         {
-            int aircraftCount = aircraftDatas.Length;
+            int aircraftCount = battleSeats.Length;
             Singleton<PoolManager>.Instance.CreateGameObjectPool("POOL_BATTLE_AIRCRAFT_BOOM", prefab, aircraftCount, aircraftCount * 2);
         }
 
