@@ -433,7 +433,7 @@ namespace LANVAZA.GameState
 
                     Medicine medicineCS = Singleton<CharacterManager>.Instance.CreateCharacter<Medicine>(medicine);
 
-                    int gameActorType = 200;
+                    int gameActorType = LANVAZAConst.FACTION_MEDICINE;
                     int gameActorId = gameActorType;
                     if (dropOutInfo != null)
                     {
@@ -471,7 +471,7 @@ namespace LANVAZA.GameState
 
                 Monster monsterCS = Singleton<CharacterManager>.Instance.CreateCharacter<Monster>(monster);
 
-                int gameActorType = 100;
+                int gameActorType = LANVAZAConst.FACTION_MONSTER;
                 int gameActorId = gameActorType + i;
                 monsterCS.CharacterData.InitIdentity(gameActorId, gameActorType, monsterCS.GetType().Name);
                 int index = monsterDatas.FindIndex((c) => { return c.id == monsterBornAreas[i].monster_id; });
@@ -595,7 +595,7 @@ namespace LANVAZA.GameState
             {
                 randomSpawnIndex.Insert(Singleton<CharacterManager>.Instance.GetNextRandom(0, randomSpawnIndex.Count), index);
             }
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < (int)WeatherType.num; i++)
             {
                 lanvaza_weather[] weatherData = System.Array.FindAll(ConfigData.Instance.lanvaza_weathers, (c) => { return c.type == i; });
                 for (int j = 0; j < ConfigData.Instance.lanvaza_global.weather_data.maxnum; j++)
@@ -611,7 +611,7 @@ namespace LANVAZA.GameState
                     weatherTrans.SetParent(layer);
                     weather.layer = layer.gameObject.layer;
                     weatherTrans.localPosition = Vector3.zero;
-                    int gameActorType = 300;
+                    int gameActorType = LANVAZAConst.FACTION_WEATHER;
                     int gameActorId = gameActorType + weatherData[weatherIndex].id;
                     Weather weatherCS = Singleton<CharacterManager>.Instance.CreateCharacter<Weather>(weather);
                     weatherCS.CharacterData.InitIdentity(gameActorId, gameActorType, weatherCS.GetType().Name);
