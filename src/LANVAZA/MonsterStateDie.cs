@@ -98,7 +98,7 @@ namespace LANVAZA
             // 创建药商物品角色
             Medicine instanceMedicine = Singleton<CharacterManager>.Instance.CreateCharacter<Medicine>(instanceModel);
             // 药商编号从200开始计算
-            int idBase = 200;
+            int idBase = LANVAZAConst.FACTION_MEDICINE;
             lanvaza_medicine medicineData = dropOutItem.itemData as lanvaza_medicine;
             int characterId = idBase + medicineData.id;
             instanceMedicine.CharacterData.InitIdentity(characterId, idBase, instanceMedicine.GetType().Name);
