@@ -139,9 +139,9 @@ namespace LANVAZA
             character.NotifyEvent("CHARACTER_UPDATE_EXP", null);
         }
 
-        public override void ChangeCurrHp(CharacterLANVAZA hurtForm, int hpDelta)
+        public override void ChangeCurrHp(CharacterLANVAZA hurtFrom, int hpDelta)
         {
-            base.ChangeCurrHp(hurtForm, hpDelta);
+            base.ChangeCurrHp(hurtFrom, hpDelta);
             if (hpDelta > 0)
             {
                 string desc = "HP" + hpDelta.ToString("+#;-#;");
@@ -222,10 +222,10 @@ namespace LANVAZA
 
         public void ChangeEnergyValue(int delta)
         {
-            int v = Mathf.Min(energyValue + delta, energyMaximum);
-            if (this.energyValue != v)
+            int newEnergy = Mathf.Min(energyValue + delta, energyMaximum);
+            if (this.energyValue != newEnergy)
             {
-                this.energyValue = v;
+                this.energyValue = newEnergy;
             }
         }
 

@@ -22,11 +22,11 @@ namespace LANVAZA
             while (totalTime >= interval)
             {
                 totalTime -= interval;
-                EcecuteDot(characters, hurtFrom, hitterAttribute, plies);
+                ExecuteDot(characters, hurtFrom, hitterAttribute, plies);
             }
         }
 
-        public void EcecuteDot(List<CharacterLANVAZA> characters,
+        public void ExecuteDot(List<CharacterLANVAZA> characters,
             CharacterLANVAZA hurtFrom, BattleAttribute hitterAttribute, int plies)
         {
             for (int i = 0; i < characters.Count; i++)
@@ -35,7 +35,7 @@ namespace LANVAZA
             }
         }
 
-        public static BuffDot BulidBuffDot(int[] dot_params)
+        public static BuffDot BuildBuffDot(int[] dot_params)
         {
             if (dot_params == null)
             {

@@ -4,8 +4,6 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using GameFramework;
 using UnityEngine;
-using System.Collections.Generic;
-using UnityEngine; // required for generic variables
 
 
 namespace LANVAZA
@@ -316,7 +314,7 @@ namespace LANVAZA
         /// <summary>
         /// 技能信息
         /// </summary>
-        public BattleSkillSlot[] Skillinfo
+        public BattleSkillSlot[] SkillInfo
         {
             get { return skillinfo; }
             set { skillinfo = value; isInput = true; }

@@ -37,7 +37,7 @@ namespace LANVAZA
                     //遍历Buff属性进行层数处理
                     for (int i = 0; i < addPlies; i++)
                     {
-                        existsBuff.OnAddPlise();
+                        existsBuff.OnAddPlies();
                     }
                     existsBuff.OnRefresh();
                 }
@@ -80,7 +80,7 @@ namespace LANVAZA
                         buffInfo.CurrPlies = i;
                         break;
                     }
-                    buffInfo.OnAddPlise();
+                    buffInfo.OnAddPlies();
                 }
             }
         }
@@ -166,8 +166,7 @@ namespace LANVAZA
 
         public virtual BuffInfoLANVAZA[] GetCanBeLootBuffInfos()
         {
-            BuffInfoLANVAZA[] canBeLootBuffs = System.Array.FindAll(buffInfos.ToArray(), c => c.CanBeLoot == 1);
-            return canBeLootBuffs;
+            return System.Array.FindAll(buffInfos.ToArray(), c => c.CanBeLoot == 1);
         }
 
         public virtual void BeLootBuff(CharacterBuffLANVAZA buffManager)

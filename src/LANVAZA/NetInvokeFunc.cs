@@ -21,59 +21,59 @@ namespace LANVAZA
         }
 
         // 当连接游戏服错误时
-        public static void ConnetctGameServiceError(SocketError errorCode)
+        public static void ConnectGameServiceError(SocketError errorCode)
         {
             ThreadPoolManager.Instance.QueueOnU3DThread(null,
                 (obj) =>
                 {
-                    UIManager.Instance.OpenMessageBox("无法连接游戏服", "retry", RetryReconnetctGameService, string.Empty);
+                    UIManager.Instance.OpenMessageBox("无法连接游戏服", "retry", RetryReconnectGameService, string.Empty);
                     UIManager.Instance.CloseNetworkWaitMask();
                 });
         }
 
-        public static void RetryReconnetctGameService()
+        public static void RetryReconnectGameService()
         {
-            TcpSocketInvokeElement socketInvokeElement = GetReconnetctGameServiceInvokeElement();
+            TcpSocketInvokeElement socketInvokeElement = GetReconnectGameServiceInvokeElement();
             UIManager.Instance.CloseMessageBox();
             UIManager.Instance.OpenNetworkWaitMask();
 
             if (!TcpSocketManager.Instance.RetryReconnect(socketInvokeElement))
             {
-                ConnetctGameServiceError(SocketError.Shutdown);
+                ConnectGameServiceError(SocketError.Shutdown);
             }
         }
 
 
         // 当连接游戏服成功时
-        public static void ConnetctGameServiceCompleted()
+        public static void ConnectGameServiceCompleted()
         {
             TcpSocketManager.Instance.ConnectCompleted();
             TcpSendMsgFunc.SendLoginHandshake();
         }
 
         // 当重连游戏服成功时
-        public static void ReconnetctGameServiceCompleted()
+        public static void ReconnectGameServiceCompleted()
         {
             TcpSocketManager.Instance.ReconnectCompleted();
             TcpSendMsgFunc.SendLoginHandshake();
         }
 
         // 得到连接游戏服时的回调
-        public static TcpSocketInvokeElement GetConnetctGameServiceInvokeElement()
+        public static TcpSocketInvokeElement GetConnectGameServiceInvokeElement()
         {
             TcpSocketInvokeElement ele = new TcpSocketInvokeElement();
-            ele.OnSocketCompleted += ConnetctGameServiceCompleted;
-            ele.OnSocketError += ConnetctGameServiceError;
+            ele.OnSocketCompleted += ConnectGameServiceCompleted;
+            ele.OnSocketError += ConnectGameServiceError;
 
             return ele;
         }
 
         // 得到重连游戏服时的回调
-        public static TcpSocketInvokeElement GetReconnetctGameServiceInvokeElement()
+        public static TcpSocketInvokeElement GetReconnectGameServiceInvokeElement()
         {
             TcpSocketInvokeElement ele = new TcpSocketInvokeElement();
-            ele.OnSocketCompleted += ReconnetctGameServiceCompleted;
-            ele.OnSocketError += ConnetctGameServiceError;
+            ele.OnSocketCompleted += ReconnectGameServiceCompleted;
+            ele.OnSocketError += ConnectGameServiceError;
 
             return ele;
         }

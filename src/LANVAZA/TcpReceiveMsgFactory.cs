@@ -14,7 +14,7 @@ namespace LANVAZA
             GameFramework.TcpReceiveMsg outMsg;
             string jsonStr = Xxtea.XXTEA.DecryptToString(bytes, "TEA_KEY_PLACEHOLDER");
             TcpReceiveMsgWrap wrap = new TcpReceiveMsgWrap();
-            wrap.Prase(jsonStr);
+            wrap.Parse(jsonStr);
             if (string.IsNullOrEmpty(wrap.name) || wrap.name == "heartbeat")
             {
                 return null;
@@ -28,28 +28,28 @@ namespace LANVAZA
                 strBuilder.Append(wrap.action);
             }
 
-            var tp = Type.GetType(strBuilder.ToString());
-            if (tp == null || !tp.IsSubclassOf(typeof(TcpReceiveMsgLANVAZA)))
+            var msgType = Type.GetType(strBuilder.ToString());
+            if (msgType == null || !msgType.IsSubclassOf(typeof(TcpReceiveMsgLANVAZA)))
             {
                 return null;
             }
             else
             {
-                object obj;
+                object msgObject;
                 if (!string.IsNullOrEmpty(wrap.args))
                 {
-                    obj = UnityEngine.JsonUtility.FromJson(wrap.args, tp);
-                    if (obj == null)
+                    msgObject = UnityEngine.JsonUtility.FromJson(wrap.args, msgType);
+                    if (msgObject == null)
                     {
                         return null;
                     }
 
-                    outMsg = obj as TcpReceiveMsgLANVAZA;
+                    outMsg = msgObject as TcpReceiveMsgLANVAZA;
                 }
                 else
                 {
-                    obj = Activator.CreateInstance(tp);
-                    outMsg = obj as TcpReceiveMsgLANVAZA;
+                    msgObject = Activator.CreateInstance(msgType);
+                    outMsg = msgObject as TcpReceiveMsgLANVAZA;
                 }
             }
 
@@ -174,7 +174,7 @@ namespace LANVAZA
             /// <summary>
             /// 仅用于解析键值对结构
             /// </summary>
-            public void Prase(string jsonStr)
+            public void Parse(string jsonStr)
             {
                 readState = ReadState.None;
                 reader = new System.IO.StringReader(jsonStr);
@@ -444,7 +444,7 @@ namespace LANVAZA
 
         public override bool ProcessAction()
         {
-            if (GameData.MainMenuStateData.loadingCompeleted
+            if (GameData.MainMenuStateData.loadingCompleted
                 && !GameData.MainMenuStateData.isTfarePrepareUIOpen
                 && !GameFramework.Singleton<GameFramework.UIManager>.Instance.HasOpen("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_Tfare_Prepare.prefab")
                 && !in_tfare

@@ -13,7 +13,7 @@ namespace LANVAZA.GameState
         private List<lanvaza_monster> monsterDatas;
         private GameObject[] monsterAssets;
 
-        private PlayerFightInfo[] aircraftDatas;
+        private PlayerFightInfo[] battleSeats;
         private List<string> skinAssetPaths;
 
         private List<DropOutInfo> dropOutInfos;
@@ -32,7 +32,7 @@ namespace LANVAZA.GameState
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/TeamMatching/Resources/TeamMatching/UI_TeamMatching_Loading.prefab", false);
             }
             asyncRequests = new Dictionary<IProgress, float>();
-            Facade.Instance.SendMessageCommand("StartLoading", Loading_Routine());
+            Facade.Instance.SendMessageCommand("StartLoading", LoadingRoutine());
             //播放战斗背景音乐
             Singleton<MusicManager>.Instance.PlayBackgroundMusic("Assets/Resources/Audios/Battle/audio_bgm_battle.mp3");
             //设置物理碰撞关系
@@ -89,7 +89,7 @@ namespace LANVAZA.GameState
                         if (dropoutItem.uObjs != null)
                         {
                             lanvaza_medicine medicineData = dropoutItem.itemData as lanvaza_medicine;
-                            dropoutItem.uObjs[1] = (loadAssetInfos[assetOffsetIndex].assetObject as UGUIAtlas)[medicineData.asset.sprite] as Object;
+                            dropoutItem.uObjs[1] = (loadAssetInfos[assetOffsetIndex].assetObject as UGUIAtlas)[medicineData.asset.sprite];
                             assetOffsetIndex++;
                         }
                     }
@@ -134,62 +134,62 @@ namespace LANVAZA.GameState
         //创建子弹对象池
         private void CreateBulletPool()
         {
-            Dictionary<string, string> dict = new Dictionary<string, string>();
+            Dictionary<string, string> poolKeyByAsset = new Dictionary<string, string>();
             #region 玩家子弹
-            for (int i = 0; i < aircraftDatas.Length; i++)
+            for (int i = 0; i < battleSeats.Length; i++)
             {
                 //特殊的技能子弹
-                lanvaza_aircraft_bullet bulletData = aircraftDatas[i].AircraftBulletConfig;
+                lanvaza_aircraft_bullet bulletData = battleSeats[i].AircraftBulletConfig;
                 if (bulletData != null)
                 {
                     //具体等级子弹
                     lanvaza_bullet_level[] bulletLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_bullet_levels, (c) => { return c.bullet_id == bulletData.id; });
                     for (int j = 0; j < bulletLevelDatas.Length; j++)
                     {
-                        if (!dict.ContainsKey(bulletLevelDatas[j].battle_asset))
+                        if (!poolKeyByAsset.ContainsKey(bulletLevelDatas[j].battle_asset))
                         {
-                            dict.Add(bulletLevelDatas[j].battle_asset, "POOL_BATTLE_BULLET" + bulletLevelDatas[j].battle_asset);
+                            poolKeyByAsset.Add(bulletLevelDatas[j].battle_asset, "POOL_BATTLE_BULLET" + bulletLevelDatas[j].battle_asset);
                         }
                     }
                     //技能爆炸
-                    if (!dict.ContainsKey(bulletData.boom_asset))
+                    if (!poolKeyByAsset.ContainsKey(bulletData.boom_asset))
                     {
-                        dict.Add(bulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + bulletData.boom_asset);
+                        poolKeyByAsset.Add(bulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + bulletData.boom_asset);
                     }
                 }
                 //技能子弹
-                lanvaza_skill skillData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skills, (c) => { return c.id == aircraftDatas[i].AircraftConfig.skill_id; });
+                lanvaza_skill skillData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skills, (c) => { return c.id == battleSeats[i].AircraftConfig.skill_id; });
                 if (skillData != null && skillData.skill_bullet_id > 0)
                 {
                     //技能子弹及爆炸
                     lanvaza_skill_bullet skillBulletData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skill_bullets, (c) => { return c.id == skillData.skill_bullet_id; });
                     if (skillBulletData != null)
                     {
-                        if (!dict.ContainsKey(skillBulletData.asset))
+                        if (!poolKeyByAsset.ContainsKey(skillBulletData.asset))
                         {
-                            dict.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
+                            poolKeyByAsset.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
                         }
-                        if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !dict.ContainsKey(skillBulletData.boom_asset))
+                        if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !poolKeyByAsset.ContainsKey(skillBulletData.boom_asset))
                         {
-                            dict.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
+                            poolKeyByAsset.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
                         }
                     }
                 }
                 //僚机配置
-                lanvaza_wingplane_level[] wingPlaneData = aircraftDatas[i].WingPlaneLevelConfig;
+                lanvaza_wingplane_level[] wingPlaneData = battleSeats[i].WingPlaneLevelConfig;
                 if (wingPlaneData != null)
                 {
                     for (int j = 0; j < wingPlaneData.Length; j++)
                     {
                         //子弹
-                        if (!dict.ContainsKey(wingPlaneData[j].bullet_asset))
+                        if (!poolKeyByAsset.ContainsKey(wingPlaneData[j].bullet_asset))
                         {
-                            dict.Add(wingPlaneData[j].bullet_asset, "POOL_BATTLE_BULLET" + wingPlaneData[j].bullet_asset);
+                            poolKeyByAsset.Add(wingPlaneData[j].bullet_asset, "POOL_BATTLE_BULLET" + wingPlaneData[j].bullet_asset);
                         }
                         //爆炸
-                        if (!dict.ContainsKey(wingPlaneData[j].bullet_boom_asset))
+                        if (!poolKeyByAsset.ContainsKey(wingPlaneData[j].bullet_boom_asset))
                         {
-                            dict.Add(wingPlaneData[j].bullet_boom_asset, "POOL_BATTLE_BULLET_BOOM" + wingPlaneData[j].bullet_boom_asset);
+                            poolKeyByAsset.Add(wingPlaneData[j].bullet_boom_asset, "POOL_BATTLE_BULLET_BOOM" + wingPlaneData[j].bullet_boom_asset);
                         }
                         //技能
                         lanvaza_skill wingPlaneSkillData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skills, (c) => { return c.id == wingPlaneData[j].skill_id; });
@@ -199,13 +199,13 @@ namespace LANVAZA.GameState
                             lanvaza_skill_bullet skillBulletData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skill_bullets, (c) => { return c.id == wingPlaneSkillData.skill_bullet_id; });
                             if (skillBulletData != null)
                             {
-                                if (!dict.ContainsKey(skillBulletData.asset))
+                                if (!poolKeyByAsset.ContainsKey(skillBulletData.asset))
                                 {
-                                    dict.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
+                                    poolKeyByAsset.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
                                 }
-                                if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !dict.ContainsKey(skillBulletData.boom_asset))
+                                if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !poolKeyByAsset.ContainsKey(skillBulletData.boom_asset))
                                 {
-                                    dict.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
+                                    poolKeyByAsset.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
                                 }
                             }
                         }
@@ -230,25 +230,25 @@ namespace LANVAZA.GameState
                         lanvaza_skill_bullet skillBulletData = LANVAZAUtil.Find(ConfigData.Instance.lanvaza_skill_bullets, (c) => { return c.id == skillData.skill_bullet_id; });
                         if (skillBulletData != null)
                         {
-                            if (!dict.ContainsKey(skillBulletData.asset))
+                            if (!poolKeyByAsset.ContainsKey(skillBulletData.asset))
                             {
-                                dict.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
+                                poolKeyByAsset.Add(skillBulletData.asset, "POOL_BATTLE_BULLET" + skillBulletData.asset);
                             }
-                            if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !dict.ContainsKey(skillBulletData.boom_asset))
+                            if (!string.IsNullOrEmpty(skillBulletData.boom_asset) && !poolKeyByAsset.ContainsKey(skillBulletData.boom_asset))
                             {
-                                dict.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
+                                poolKeyByAsset.Add(skillBulletData.boom_asset, "POOL_BATTLE_BULLET_BOOM" + skillBulletData.boom_asset);
                             }
                         }
                     }
                 }
             }
             #endregion
-            if (dict.Count > 0)
+            if (poolKeyByAsset.Count > 0)
             {
-                string[] keys = new string[dict.Count];
-                dict.Keys.CopyTo(keys, 0);
-                string[] poolKeys = new string[dict.Count];
-                dict.Values.CopyTo(poolKeys, 0);
+                string[] keys = new string[poolKeyByAsset.Count];
+                poolKeyByAsset.Keys.CopyTo(keys, 0);
+                string[] poolKeys = new string[poolKeyByAsset.Count];
+                poolKeyByAsset.Values.CopyTo(poolKeys, 0);
                 asyncRequests.Add(Singleton<LoadAssetManager>.Instance.LoadAssetsAsync(keys, (loadAssetInfos) =>
                 {
                     for (int i = 0; i < poolKeys.Length; i++)
@@ -267,18 +267,18 @@ namespace LANVAZA.GameState
         private void CreateWeatherPool()
         {
             Dictionary<string, WeatherType> assetMap = new Dictionary<string, WeatherType>();
-            lanvaza_weather[] WeatherDatas = ConfigData.Instance.lanvaza_weathers;
-            for (int i = 0; i < WeatherDatas.Length; i++)
+            lanvaza_weather[] weatherDatas = ConfigData.Instance.lanvaza_weathers;
+            for (int i = 0; i < weatherDatas.Length; i++)
             {
-                if (!assetMap.ContainsKey(WeatherDatas[i].asset))
+                if (!assetMap.ContainsKey(weatherDatas[i].asset))
                 {
-                    assetMap.Add(WeatherDatas[i].asset, (WeatherType)WeatherDatas[i].type);
+                    assetMap.Add(weatherDatas[i].asset, (WeatherType)weatherDatas[i].type);
                 }
             }
-            WeatherType[] WeatherTypes = new WeatherType[assetMap.Count];
+            WeatherType[] weatherTypes = new WeatherType[assetMap.Count];
             string[] keys = new string[assetMap.Count];
             assetMap.Keys.CopyTo(keys, 0);
-            assetMap.Values.CopyTo(WeatherTypes, 0);
+            assetMap.Values.CopyTo(weatherTypes, 0);
             if (assetMap.Count > 0)
             {
                 asyncRequests.Add(Singleton<LoadAssetManager>.Instance.LoadAssetsAsync(keys, (loadAssetInfos) =>
@@ -307,7 +307,7 @@ namespace LANVAZA.GameState
         //创建战斗挂点
         private void CreateBattleRoot(GameObject prefab)
         {
-            battleRoot = GameObject.Instantiate(prefab) as GameObject;
+            battleRoot = GameObject.Instantiate(prefab);
             GameData.BattleStateData.BattleRoot = battleRoot;
             battleRoot.AddComponent(typeof(LANVAZA.BattleInfoController));
             battleCanvas = battleRoot.transform.Find("BattleCanvas");
@@ -337,12 +337,12 @@ namespace LANVAZA.GameState
         //创建机体数据及其模型路径
         private void CreateAircraftData(List<string> assetPaths)
         {
-            aircraftDatas = GameData.BattleStateData.BattleSeats;
+            battleSeats = GameData.BattleStateData.BattleSeats;
             skinAssetPaths = new List<string>();
-            for (int i = 0; i < aircraftDatas.Length; i++)
+            for (int i = 0; i < battleSeats.Length; i++)
             {
                 //机体皮肤模型路径
-                lanvaza_aircraft_skin skinData = aircraftDatas[i].AircraftSkinConfig;
+                lanvaza_aircraft_skin skinData = battleSeats[i].AircraftSkinConfig;
                 if (skinData != null)
                 {
                     lanvaza_skin_level[] skinLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_skin_levels, (c) => { return c.skin_id == skinData.id; });
@@ -355,7 +355,7 @@ namespace LANVAZA.GameState
                     }
                 }
                 //僚机模型路径
-                lanvaza_wingplane_level[] wingPlaneData = aircraftDatas[i].WingPlaneLevelConfig;
+                lanvaza_wingplane_level[] wingPlaneData = battleSeats[i].WingPlaneLevelConfig;
                 if (wingPlaneData != null)
                 {
                     for (int j = 0; j < wingPlaneData.Length; j++)
@@ -426,14 +426,14 @@ namespace LANVAZA.GameState
             {
                 for (int y = 0; y + medicineData.bottom <= medicineData.top; y += medicineData.spacing)
                 {
-                    GameObject medicine = GameObject.Instantiate(medicinePrefab) as GameObject;
+                    GameObject medicine = GameObject.Instantiate(medicinePrefab);
 
                     medicine.transform.SetParent(medicineLayer);
                     medicine.transform.localScale = Vector3.one;
 
                     Medicine medicineCS = Singleton<CharacterManager>.Instance.CreateCharacter<Medicine>(medicine);
 
-                    int gameActorType = 200;
+                    int gameActorType = LANVAZAConst.FACTION_MEDICINE;
                     int gameActorId = gameActorType;
                     if (dropOutInfo != null)
                     {
@@ -465,13 +465,13 @@ namespace LANVAZA.GameState
                 {
                     continue;
                 }
-                GameObject monster = GameObject.Instantiate(prefab) as GameObject;
+                GameObject monster = GameObject.Instantiate(prefab);
                 monster.transform.SetParent(monsterLayer);
                 monster.transform.localScale = Vector3.one;
 
                 Monster monsterCS = Singleton<CharacterManager>.Instance.CreateCharacter<Monster>(monster);
 
-                int gameActorType = 100;
+                int gameActorType = LANVAZAConst.FACTION_MONSTER;
                 int gameActorId = gameActorType + i;
                 monsterCS.CharacterData.InitIdentity(gameActorId, gameActorType, monsterCS.GetType().Name);
                 int index = monsterDatas.FindIndex((c) => { return c.id == monsterBornAreas[i].monster_id; });
@@ -506,7 +506,7 @@ namespace LANVAZA.GameState
             int energyRecoverRate = ConfigData.Instance.lanvaza_global.battle_energy_recover_rate;
             int energyConsumeRate = ConfigData.Instance.lanvaza_global.battle_energy_consume_rate;
             Transform aircraftLayer = battleCanvas.Find("AircraftLayer");
-            for (int i = 0; i < aircraftDatas.Length; i++)
+            for (int i = 0; i < battleSeats.Length; i++)
             {
                 GameObject layer = new GameObject("Layer" + i, typeof(RectTransform));
                 Transform layerTrans = layer.transform;
@@ -515,49 +515,49 @@ namespace LANVAZA.GameState
                 layerTrans.localScale = Vector3.one;
                 layerTrans.localPosition = Vector3.zero;
 
-                GameObject aircraft = GameObject.Instantiate(prefab) as GameObject;
+                GameObject aircraft = GameObject.Instantiate(prefab);
                 aircraft.transform.SetParent(layerTrans);
                 aircraft.transform.localScale = Vector3.one;
 
                 Aircraft aircraftCS = Singleton<CharacterManager>.Instance.CreateCharacter<Aircraft>(aircraft);
 
-                aircraftCS.CharacterData.InitIdentity(aircraftDatas[i].seat_id, aircraftDatas[i].Faction, aircraftCS.GetType().Name);
-                battle_area bornArea = bornAreas[(aircraftDatas[i].Faction - 1) % bornAreas.Length];
+                aircraftCS.CharacterData.InitIdentity(battleSeats[i].seat_id, battleSeats[i].Faction, aircraftCS.GetType().Name);
+                battle_area bornArea = bornAreas[(battleSeats[i].Faction - 1) % bornAreas.Length];
                 BuffInfoLANVAZA bornBuffInfo = BuffInfoFactory.CreateBuffInfo(ConfigData.Instance.lanvaza_global.battle_aircraft_revive_buff_id);
                 BuffInfoLANVAZA levelUpBuffInfo = BuffInfoFactory.CreateBuffInfo(ConfigData.Instance.lanvaza_global.battle_aircraft_levelup_buff_id);
                 BuffInfoLANVAZA energyBuffInfo = BuffInfoFactory.CreateBuffInfo(ConfigData.Instance.lanvaza_global.battle_energy_buff_id);
 
-                lanvaza_aircraft aircraft_cfg = aircraftDatas[i].AircraftConfig;
-                lanvaza_aircraft_skin aircraft_skin_cfg = aircraftDatas[i].AircraftSkinConfig;
-                lanvaza_aircraft_bullet aircraft_bullet_cfg = aircraftDatas[i].AircraftBulletConfig;
+                lanvaza_aircraft aircraft_cfg = battleSeats[i].AircraftConfig;
+                lanvaza_aircraft_skin aircraft_skin_cfg = battleSeats[i].AircraftSkinConfig;
+                lanvaza_aircraft_bullet aircraft_bullet_cfg = battleSeats[i].AircraftBulletConfig;
 
                 lanvaza_aircraft_level[] aircraftLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_aircraft_levels, (c) => { return c.aircraft_id == aircraft_cfg.id; });
                 lanvaza_skin_level[] skinLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_skin_levels, (c) => { return c.skin_id == aircraft_skin_cfg.id; });
                 lanvaza_bullet_level[] bulletLevelDatas = LANVAZAUtil.FindAll(ConfigData.Instance.lanvaza_bullet_levels, (c) => { return c.bullet_id == aircraft_bullet_cfg.id; });
                 lanvaza_level_experience[] levelUpExperienceDatas = ConfigData.Instance.lanvaza_level_experiences;
-                aircraftCS.CharacterData.PlayerAvatarId = aircraftDatas[i].cur_avatar_id;
-                aircraftCS.CharacterData.PlayerName = aircraftDatas[i].nickname;
+                aircraftCS.CharacterData.PlayerAvatarId = battleSeats[i].cur_avatar_id;
+                aircraftCS.CharacterData.PlayerName = battleSeats[i].nickname;
                 aircraftCS.CharacterData.InitConfigData(bornArea, activityArea, bornSafeLockLimit, bornBuffInfo, levelUpBuffInfo);
                 aircraftCS.CharacterData.InitSkillData(BattleSkillFactory.CreateBattleSkill(aircraftCS, aircraftCS, aircraft_cfg.skill_id));
                 aircraftCS.CharacterData.InitEnergyData(maxEnergy, energyBuffInfo, energyRecoverRate, energyConsumeRate);
                 aircraftCS.CharacterData.InitAttributeData(aircraft_skin_cfg, aircraft_bullet_cfg, aircraftLevelDatas, skinLevelDatas, bulletLevelDatas, levelUpExperienceDatas);
-				if (aircraftDatas[i].WingPlaneLevelConfig != null)
+				if (battleSeats[i].WingPlaneLevelConfig != null)
 				{
-                    BattleWingPlane[] battleWingPlanes = new BattleWingPlane[aircraftDatas[i].WingPlaneLevelConfig.Length];
+                    BattleWingPlane[] battleWingPlanes = new BattleWingPlane[battleSeats[i].WingPlaneLevelConfig.Length];
 					for (int j = 0; j < battleWingPlanes.Length; j++)
 					{
 						IntVector2 localPosition = new IntVector2(aircraftCS.transform.Find("Model/WingPlane/" + j).localPosition);
-						battleWingPlanes[j] = new BattleWingPlane(aircraftCS, aircraftDatas[i].WingPlaneLevelConfig[j], localPosition);
+						battleWingPlanes[j] = new BattleWingPlane(aircraftCS, battleSeats[i].WingPlaneLevelConfig[j], localPosition);
 					}
 					aircraftCS.CharacterData.InitWingPlaneData(battleWingPlanes);
 				}
-				if (aircraftDatas[i].seat_id == GameData.BattleStateData.SelfSeatId)
+				if (battleSeats[i].seat_id == GameData.BattleStateData.SelfSeatId)
                 {
                     aircraftCS.SetSelfPlayer();
                 }
-                if (aircraftDatas[i].AircraftAiRobot != null)
+                if (battleSeats[i].AircraftAiRobot != null)
                 {
-                    aircraftCS.SetAircraftAI(new AircraftBehaviorConfig[] { new AircraftBehaviorConfig(System.Array.Find(ConfigData.Instance.lanvaza_aircraft_ais, (c) => { return c.id == aircraftDatas[i].AircraftAiRobot.ai_tree_id; })) });
+                    aircraftCS.SetAircraftAI(new AircraftBehaviorConfig[] { new AircraftBehaviorConfig(System.Array.Find(ConfigData.Instance.lanvaza_aircraft_ais, (c) => { return c.id == battleSeats[i].AircraftAiRobot.ai_tree_id; })) });
                 }
                 aircraftCS.CharacterTrigger.SetTriggerInfos(TriggerInfoFactory.GetTriggerInfos(aircraftCS));
             }
@@ -576,7 +576,7 @@ namespace LANVAZA.GameState
         //创建玩家对象池
         private void CreateAircraftBoomPool(GameObject prefab)
         {
-            int aircraftCount = aircraftDatas.Length;
+            int aircraftCount = battleSeats.Length;
             Singleton<PoolManager>.Instance.CreateGameObjectPool("POOL_BATTLE_AIRCRAFT_BOOM", prefab, aircraftCount, aircraftCount * 2);
         }
 
@@ -595,7 +595,7 @@ namespace LANVAZA.GameState
             {
                 randomSpawnIndex.Insert(Singleton<CharacterManager>.Instance.GetNextRandom(0, randomSpawnIndex.Count), index);
             }
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < (int)WeatherType.num; i++)
             {
                 lanvaza_weather[] weatherData = System.Array.FindAll(ConfigData.Instance.lanvaza_weathers, (c) => { return c.type == i; });
                 for (int j = 0; j < ConfigData.Instance.lanvaza_global.weather_data.maxnum; j++)
@@ -606,12 +606,12 @@ namespace LANVAZA.GameState
                     {
                         continue;
                     }
-                    GameObject weather = GameObject.Instantiate(GameData.BattleStateData.WeatherCache[weatherData[weatherIndex].asset]) as GameObject;
+                    GameObject weather = GameObject.Instantiate(GameData.BattleStateData.WeatherCache[weatherData[weatherIndex].asset]);
                     Transform weatherTrans = weather.transform;
                     weatherTrans.SetParent(layer);
                     weather.layer = layer.gameObject.layer;
                     weatherTrans.localPosition = Vector3.zero;
-                    int gameActorType = 300;
+                    int gameActorType = LANVAZAConst.FACTION_WEATHER;
                     int gameActorId = gameActorType + weatherData[weatherIndex].id;
                     Weather weatherCS = Singleton<CharacterManager>.Instance.CreateCharacter<Weather>(weather);
                     weatherCS.CharacterData.InitIdentity(gameActorId, gameActorType, weatherCS.GetType().Name);
@@ -621,9 +621,9 @@ namespace LANVAZA.GameState
             }
         }
 
-        private IEnumerator Loading_Routine()
+        private IEnumerator LoadingRoutine()
         {
-            GameData.BattleStateData.loadingCompeleted = false;
+            GameData.BattleStateData.loadingCompleted = false;
             float progress = 0;
             while (progress < 0.999999f)
             {
@@ -687,7 +687,7 @@ namespace LANVAZA.GameState
                     TcpSendMsgFunc.SendTeamRoomEndLoading();
                 }
             }
-            GameData.BattleStateData.loadingCompeleted = true;
+            GameData.BattleStateData.loadingCompleted = true;
         }
 
         //初始化背景
@@ -702,7 +702,7 @@ namespace LANVAZA.GameState
             RectTransform down = boundaryBackgroud.Find("Down").GetComponent<RectTransform>();
             RectTransform left = boundaryBackgroud.Find("Left").GetComponent<RectTransform>();
             RectTransform right = boundaryBackgroud.Find("Right").GetComponent<RectTransform>();
-            Transform playerElement = battleCanvas.Find("BackgroudElement");
+            Transform backgroundElement = battleCanvas.Find("BackgroudElement");
             Transform boundary = boundaryBackgroud.Find("Boundary");
             boundary.GetComponent<RectTransform>().sizeDelta = new Vector2(activityArea.right - activityArea.left + 20, activityArea.top - activityArea.bottom + 20);
             boundary.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
@@ -730,11 +730,11 @@ namespace LANVAZA.GameState
                 int y2 = islandsList[i].y1 > islandsList[i].y2 ? islandsList[i].y1 : islandsList[i].y2;
                 int x = Singleton<CharacterManager>.Instance.GetNextRandom(x1, x2);
                 int y = Singleton<CharacterManager>.Instance.GetNextRandom(y1, y2);
-                GameObject loadTemp = LoadAssetManager.Instance.LoadAsset<GameObject>(islandsList[i].asset);
-                GameObject temp = GameObject.Instantiate(loadTemp) as GameObject;
-                temp.transform.SetParent(playerElement);
-                temp.transform.localScale = Vector3.one;
-                temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
+                GameObject islandAsset = LoadAssetManager.Instance.LoadAsset<GameObject>(islandsList[i].asset);
+                GameObject island = GameObject.Instantiate(islandAsset);
+                island.transform.SetParent(backgroundElement);
+                island.transform.localScale = Vector3.one;
+                island.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
             }
             #endregion
             #region 生成云朵
@@ -748,16 +748,16 @@ namespace LANVAZA.GameState
                 int y2 = cloudsList[i].y1 > cloudsList[i].y2 ? cloudsList[i].y1 : cloudsList[i].y2;
                 int x = Singleton<CharacterManager>.Instance.GetNextRandom(x1, x2);
                 int y = Singleton<CharacterManager>.Instance.GetNextRandom(y1, y2);
-                GameObject loadTemp = LoadAssetManager.Instance.LoadAsset<GameObject>(cloudsList[i].asset);
-                GameObject temp = GameObject.Instantiate(loadTemp) as GameObject;
-                temp.transform.SetParent(playerElement);
-                temp.transform.localScale = Vector3.one;
-                temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
-                temp.AddComponent(typeof(BackGroudMove));
-                BackGroudMove t = temp.GetComponent<BackGroudMove>();
-                t.MoveTime = 20;
-                t.point1 = new Vector2(x1, y1);
-                t.point2 = new Vector2(x2, y2);
+                GameObject cloudAsset = LoadAssetManager.Instance.LoadAsset<GameObject>(cloudsList[i].asset);
+                GameObject cloud = GameObject.Instantiate(cloudAsset);
+                cloud.transform.SetParent(backgroundElement);
+                cloud.transform.localScale = Vector3.one;
+                cloud.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
+                cloud.AddComponent(typeof(BackGroudMove));
+                BackGroudMove cloudMove = cloud.GetComponent<BackGroudMove>();
+                cloudMove.MoveTime = 20;
+                cloudMove.point1 = new Vector2(x1, y1);
+                cloudMove.point2 = new Vector2(x2, y2);
             }
             #endregion
         }

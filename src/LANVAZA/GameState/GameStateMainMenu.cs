@@ -19,7 +19,7 @@ namespace LANVAZA.GameState
                 LANVAZAConst.UI_BattleWait,
                 LANVAZAConst.UI_Chat
             };
-            var LoadingProgress = UIManager.Instance.PushUIInfoCacheAsync(uiNames, (uiInfos) =>
+            var loadingProgress = UIManager.Instance.PushUIInfoCacheAsync(uiNames, (uiInfos) =>
             {
                 MusicManager.Instance.PlayBackgroundMusic(LANVAZAConst.MAINMENU_BGM);
                 UIManager.Instance.OpenUI(LANVAZAConst.UI_MainMenuBackground);
@@ -28,7 +28,7 @@ namespace LANVAZA.GameState
                 UIManager.Instance.CloseUI(LANVAZAConst.UI_Chat);
 
                 TcpSendMsgFunc.SendTaskProfile();
-                TcpSendMsgFunc.SendAvtivityProfile();
+                TcpSendMsgFunc.SendActivityProfile();
                 TcpSendMsgFunc.SendPlayerProfile();
 
                 Resources.UnloadUnusedAssets();
@@ -52,7 +52,7 @@ namespace LANVAZA.GameState
                 };
                 UIManager.Instance.PushUIInfoCacheAsync(uiNames);
             });
-            Facade.Instance.SendMessageCommand("StartLoading", Loading_Routine(LoadingProgress));
+            Facade.Instance.SendMessageCommand("StartLoading", LoadingRoutine(loadingProgress));
         }
 
         public void Exit()
@@ -60,9 +60,9 @@ namespace LANVAZA.GameState
             LANVAZAUtil.ClearGameCache();
         }
 
-        IEnumerator Loading_Routine(IProgress asyncRequest)
+        IEnumerator LoadingRoutine(IProgress asyncRequest)
         {
-            GameData.MainMenuStateData.loadingCompeleted = false;
+            GameData.MainMenuStateData.loadingCompleted = false;
             float progress = 0;
             while (progress < 1.0f)
             {
@@ -73,7 +73,7 @@ namespace LANVAZA.GameState
             yield return null;
             UIManager.Instance.CloseUI(LANVAZAConst.UI_Loading, true);
             asyncRequest = null;
-            GameData.MainMenuStateData.loadingCompeleted = true;
+            GameData.MainMenuStateData.loadingCompleted = true;
         }
     }
 }
