@@ -11,19 +11,19 @@ namespace LANVAZA.UI
 {
     public class HangarViewScript
     {
-        private GameObject aircraftsPanrent;
+        private GameObject aircraftsParent;
         private GameObject fightTag;
         private GameObject fightingImage;
         private Image girlImage;
         private Transform effect_use;
         private Transform effect_unlock;
 
-        private Text glodNum, diamondNum;
+        private Text goldNum, diamondNum;
         private Button descriptionButton, fightButton;
         private Image moneyIconImage;
         private Text moneyNumText;
 
-        private List<Transform> aircrafButtonTransforms = new List<Transform>();
+        private List<Transform> aircraftButtonTransforms = new List<Transform>();
 
         private Dictionary<int, Sprite> aircraftAvatarAssetsMap = new Dictionary<int, Sprite>();
         private Dictionary<int, Sprite> aircraftGirlAssetsMap = new Dictionary<int, Sprite>();
@@ -59,8 +59,8 @@ namespace LANVAZA.UI
             });
 
             // 钻石金币界面按钮
-            Button glod = view.transform.Find("Top/BG/Glod/Button").GetComponent<Button>();
-            glod.onClick.AddListener(() => {
+            Button gold = view.transform.Find("Top/BG/Glod/Button").GetComponent<Button>();
+            gold.onClick.AddListener(() => {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio(@"Assets/Resources/Audios/MainMenu/click.wav");
                 UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Hangar/Resources/Hangar/UI_Hangar.prefab", true);
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab");
@@ -78,11 +78,11 @@ namespace LANVAZA.UI
 
         private void SetLocalComponentAndTransform(CustomView view)
         {
-            aircraftsPanrent = view.transform.Find("Bottom/ScrollView/Viewport/Aircrafts").gameObject;
+            aircraftsParent = view.transform.Find("Bottom/ScrollView/Viewport/Aircrafts").gameObject;
             fightingImage = view.transform.Find("Bottom/Fight").gameObject;
             girlImage = view.transform.Find("Bottom/Girl").GetComponent<Image>();
 
-            glodNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
+            goldNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
             diamondNum = view.transform.Find("Top/BG/Diamond/Num").GetComponent<Text>();
 
             childViewTransforms[0] = view.transform.Find("Center/Label/Description");
@@ -123,10 +123,10 @@ namespace LANVAZA.UI
 
         private void InitAircrafts(CustomView view)
         {
-            Transform aircraft0 = aircraftsPanrent.transform.Find("aircraft0");
+            Transform aircraft0 = aircraftsParent.transform.Find("aircraft0");
             for (int i = 0; i < ConfigData.Instance.lanvaza_aircrafts.Length; i++)
             {
-                if (i > aircrafButtonTransforms.Count - 1)
+                if (i > aircraftButtonTransforms.Count - 1)
                 {
                     Transform aircraftClone;
                     if (i == 0)
@@ -137,7 +137,7 @@ namespace LANVAZA.UI
                     aircraftClone.SetParent(aircraft0.parent);
                     aircraftClone.localScale = aircraft0.localScale;
                     aircraftClone.name = "aircraft" + i.ToString();
-                    aircrafButtonTransforms.Add(aircraftClone);
+                    aircraftButtonTransforms.Add(aircraftClone);
                     LANVAZAUtil.SetAircraftAvatar(aircraftClone.Find("avatar").GetComponent<Image>(), ConfigData.Instance.lanvaza_aircrafts[i].id);
                 }
             }
@@ -148,9 +148,9 @@ namespace LANVAZA.UI
         {
             UpdateProfileItem(view, message);
 
-            for (int i = 0; i < aircrafButtonTransforms.Count; i++)
+            for (int i = 0; i < aircraftButtonTransforms.Count; i++)
             {
-                Transform aircraftClone = aircrafButtonTransforms[i];
+                Transform aircraftClone = aircraftButtonTransforms[i];
                 if (Array.Find(ProfileData.Instance.ProfileAircrafts, (c) => c.id == ConfigData.Instance.lanvaza_aircrafts[i].id) == null)
                     aircraftClone.Find("Lock").gameObject.SetActive(true);
                 else
@@ -230,22 +230,22 @@ namespace LANVAZA.UI
 
         private void SetDefaultSelectAircraft()
         {
-            for (int listId = 0; listId < aircrafButtonTransforms.Count; listId++)
+            for (int listId = 0; listId < aircraftButtonTransforms.Count; listId++)
             {
                 if (ConfigData.Instance.lanvaza_aircrafts[listId].id == ProfileData.Instance.ProfilePlayer.cur_aircraft_id)
                 {
                     SelectAircraft(curSelectAircraft);
                 }
                 else
-                    aircrafButtonTransforms[listId].Find("select").gameObject.SetActive(false);
+                    aircraftButtonTransforms[listId].Find("select").gameObject.SetActive(false);
             }
         }
 
         private void SelectAircraft(int listId)
         {
-            aircrafButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(false);
+            aircraftButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(false);
             curSelectAircraft = listId;
-            aircrafButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(true);
+            aircraftButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(true);
 
             LANVAZAUtil.SetAircraftGirl(girlImage, ConfigData.Instance.lanvaza_aircrafts[curSelectAircraft].id);
             SetCurHangarViewState(HangarViewState.Hangar_Description);
@@ -255,13 +255,13 @@ namespace LANVAZA.UI
         {
             if (fightTag != null)
                 fightTag.SetActive(false);
-            fightTag = aircrafButtonTransforms[listId].Find("Fight").gameObject;
+            fightTag = aircraftButtonTransforms[listId].Find("Fight").gameObject;
             fightTag.SetActive(true);
         }
 
         public void UpdateProfileItem(CustomView view, IMessage message)
         {
-            this.glodNum.text = ProfileData.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
+            this.goldNum.text = ProfileData.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
             this.diamondNum.text = ProfileData.Instance.GetMoneyNumByType((int)MoneyType.diamond).ToString();
         }
 

@@ -330,7 +330,7 @@ namespace LANVAZA.UI
         }
 
 
-        IEnumerator ClodDown()
+        IEnumerator CoolDown()
         {
             while (GameData.MainMenuStateData.Reduce_award_time > 0)
             {

@@ -8,7 +8,7 @@ namespace LANVAZA.UI
     {
         private CustomView view;
         private Text contentText;
-        private float lineHight;   // 一行文字的高度
+        private float lineHeight;   // 一行文字的高度
         private Button button1;
         private Button button2;
 
@@ -20,7 +20,7 @@ namespace LANVAZA.UI
         {
             contentText = view.transform.Find("Center/Content").GetComponent<Text>();
             contentText.text = string.Empty;
-            lineHight = contentText.preferredHeight;
+            lineHeight = contentText.preferredHeight;
             button1 = view.transform.Find("Center/Button1").GetComponent<Button>();
             button2 = view.transform.Find("Center/Button2").GetComponent<Button>();
         }
@@ -29,7 +29,7 @@ namespace LANVAZA.UI
         {
             object[] paras = message.Body as object[];
             contentText.text = paras[0] as string;
-            contentText.alignment = contentText.preferredHeight > lineHight ? TextAnchor.MiddleLeft : TextAnchor.MiddleCenter;
+            contentText.alignment = contentText.preferredHeight > lineHeight ? TextAnchor.MiddleLeft : TextAnchor.MiddleCenter;
             button1.onClick.RemoveAllListeners();
             var onButton1Clicked = paras[2] as UnityEngine.Events.UnityAction;
             onButton1Clicked += ()=>{

@@ -13,7 +13,7 @@ namespace LANVAZA.UI{
         private Transform itemTemp;
 
         private Text month;
-        private Text receviedNum;
+        private Text receivedNum;
 
         public MonthViewScript()
         {
@@ -25,7 +25,7 @@ namespace LANVAZA.UI{
             awardInfos = ConfigData.Instance.lanvaza_activity_awards;
             itemTemp = view.transform.Find("ScrollView/Viewport/content/temp");
             month = view.transform.Find("Image/month").GetComponent<Text>();
-            receviedNum = view.transform.Find("Image/num").GetComponent<Text>();
+            receivedNum = view.transform.Find("Image/num").GetComponent<Text>();
             for (int i = 0; i < monthInfo.awards.Length; i++)
             {
                 monthItemList.Add(new MonthItem());
@@ -49,7 +49,7 @@ namespace LANVAZA.UI{
 
         public void RefreshCurView(CustomView view, IMessage message)
         {
-            int recivedCount = 0;
+            int receivedCount = 0;
             ActivityProfile monthData = LANVAZAUtil.Find<ActivityProfile>(GameData.MainMenuStateData.ActivityProfiles, (ActivityProfile c) => { return c.type == 2; });
             month.text = monthData.month.ToString();
             for (int i = 0; i < monthItemList.Count; i++)
@@ -69,7 +69,7 @@ namespace LANVAZA.UI{
                 else if (status == (int)AcitivyAwardStatus.Recevied)
                 {
                     monthItemList[i].recevied.gameObject.SetActive(true);
-                    recivedCount++;
+                    receivedCount++;
                 }
                 else if (status == (int)AcitivyAwardStatus.Normal)
                 {
@@ -85,7 +85,7 @@ namespace LANVAZA.UI{
                 {
                 }
             }
-            receviedNum.text = recivedCount.ToString();
+            receivedNum.text = receivedCount.ToString();
         }
     }
 

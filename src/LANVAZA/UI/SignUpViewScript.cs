@@ -27,11 +27,11 @@ namespace LANVAZA.UI {
         /// Five stat rows, indexed like PropertyValue: 0 Attack, 1 Speed, 2 CriticalStrike, 3 Hp, 4
         /// Defense, as SetUIElement fills them.
         /// </summary>
-        GameObject[] propertyoObjects = new GameObject[5];
+        GameObject[] propertyObjects = new GameObject[5];
 
         Image previewSpine;
         Transform skinModel;
-        Image grilImage;
+        Image girlImage;
         Text descriptionText;
         Image propertyInfoImage;
         List<SignUpAircraftInfo> aircraftInfos;
@@ -109,14 +109,14 @@ namespace LANVAZA.UI {
                         UnityEngine.Object.Destroy(child.gameObject);
                     }
                     UnityEngine.Object.Instantiate(aircraftInfos[airInfo].model, skinModel);
-                    grilImage.sprite = aircraftInfos[airInfo].girl;
+                    girlImage.sprite = aircraftInfos[airInfo].girl;
                     descriptionText.text = aircraftInfos[airInfo].Description;
                     LANVAZAUtil.SetAircraftProperty(propertyInfoImage, selectAircraftId);
-                    for (int j = 0; j < propertyoObjects.Length; j++)
+                    for (int j = 0; j < propertyObjects.Length; j++)
                     {
                         int value = aircraftInfos[airInfo].PropertyValue[j];
-                        propertyoObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
-                        propertyoObjects[j].GetComponent<Slider>().value = value / 300f;
+                        propertyObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
+                        propertyObjects[j].GetComponent<Slider>().value = value / 300f;
                     }
                 });
                 #endregion
@@ -128,15 +128,15 @@ namespace LANVAZA.UI {
                 {
                     aircraftSelectButtons[0].transform.localScale = new Vector3(1.1f, 1.1f, 1);
                     selectAircraftId = aircraftsIds[0];
-                    grilImage.sprite = aircraftInfos[0].girl;
+                    girlImage.sprite = aircraftInfos[0].girl;
                     UnityEngine.Object.Instantiate(aircraftInfos[0].model, skinModel);
                     descriptionText.text = aircraftInfos[0].Description;
                     LANVAZAUtil.SetAircraftProperty(propertyInfoImage, selectAircraftId);
-                    for (int j = 0; j < propertyoObjects.Length; j++)
+                    for (int j = 0; j < propertyObjects.Length; j++)
                     {
                         int value = aircraftInfos[0].PropertyValue[j];
-                        propertyoObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
-                        propertyoObjects[j].GetComponent<Slider>().value = value / 300f;
+                        propertyObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
+                        propertyObjects[j].GetComponent<Slider>().value = value / 300f;
                     }
                 }
                 #endregion
@@ -180,7 +180,7 @@ namespace LANVAZA.UI {
 
                     // Uses the weighted length, so the limit allows 12 ASCII characters or 6
                     // characters above code 127.
-                    if (NameLenth(signUpNickName) > 12)
+                    if (NameLength(signUpNickName) > 12)
                     {
                         Singleton<UIManager>.Instance.OpenMessageBox("名字大于12个字符，请重新输入",
                         "关闭", Singleton<UIManager>.Instance.CloseMessageBox);
@@ -224,7 +224,7 @@ namespace LANVAZA.UI {
             nickNameInput = view.transform.Find("Bottom/InputField").GetComponent<InputField>();
             skinModel = view.transform.Find("Center/Model");
             previewSpine = view.transform.Find("Center/Model/aircraft").GetComponent<Image>();
-            grilImage = view.transform.Find("Bottom/Girl").GetComponent<Image>();
+            girlImage = view.transform.Find("Bottom/Girl").GetComponent<Image>();
             descriptionText = view.transform.Find("Bottom/Description/descriptionText").GetComponent<Text>();
             propertyInfoImage = view.transform.Find("Center/Property/info_tu/info").GetComponent<Image>();
 
@@ -234,11 +234,11 @@ namespace LANVAZA.UI {
                 aircraftSelectButtons.Add(view.transform.Find("Center/Aircrafts/aircraft" + i).GetComponent<Button>());
             }
 
-            propertyoObjects[3] = view.transform.Find("Center/Property/info/Hp").gameObject;
-            propertyoObjects[0] = view.transform.Find("Center/Property/info/Attack").gameObject;
-            propertyoObjects[1] = view.transform.Find("Center/Property/info/Speed").gameObject;
-            propertyoObjects[2] = view.transform.Find("Center/Property/info/CriticalStrike").gameObject;
-            propertyoObjects[4] = view.transform.Find("Center/Property/info/Defense").gameObject;
+            propertyObjects[3] = view.transform.Find("Center/Property/info/Hp").gameObject;
+            propertyObjects[0] = view.transform.Find("Center/Property/info/Attack").gameObject;
+            propertyObjects[1] = view.transform.Find("Center/Property/info/Speed").gameObject;
+            propertyObjects[2] = view.transform.Find("Center/Property/info/CriticalStrike").gameObject;
+            propertyObjects[4] = view.transform.Find("Center/Property/info/Defense").gameObject;
 
             // Prefills the field so the player can confirm without typing a name.
             string nickName = LANVAZAUtil.GetRandomName(_rnd);
@@ -249,7 +249,7 @@ namespace LANVAZA.UI {
         /// Counts characters above code 127 as two and all others as one; for example "飞机ab" gives
         /// 2+2+1+1 = 6. Each UTF-16 code unit is counted, so a surrogate pair counts as 4.
         /// </summary>
-        private int NameLenth(string name)
+        private int NameLength(string name)
         {
             int length = 0;
             for (int i = 0; i < name.Length; i++)

@@ -101,14 +101,14 @@ namespace LANVAZA.UI
 			});
 
 			// 子pageButton
-			Button GlodPageButton = view.transform.Find("Center/PanelBg/GoldButton").GetComponent<Button>();
+			Button GoldPageButton = view.transform.Find("Center/PanelBg/GoldButton").GetComponent<Button>();
 			Button DiamondPageButton = view.transform.Find("Center/PanelBg/DiamondButton").GetComponent<Button>();
 			       
             this.pageButtons.Add(DiamondPageButton);
-            this.pageButtons.Add(GlodPageButton);
+            this.pageButtons.Add(GoldPageButton);
 
-            GlodPageButton.onClick.RemoveAllListeners();
-			GlodPageButton.onClick.AddListener(() =>
+            GoldPageButton.onClick.RemoveAllListeners();
+			GoldPageButton.onClick.AddListener(() =>
 			{
 				GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
 				this.SelectPage(StorePageType.Gold);

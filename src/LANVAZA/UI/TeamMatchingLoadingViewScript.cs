@@ -13,7 +13,7 @@ namespace LANVAZA.UI
         public Text aircraft_name;
         public Transform aircraft;
         public Slider loading_progress;
-        public Transform rooTransform;
+        public Transform rootTransform;
     }
     public class TeamMatchingLoadingViewScript
     {
@@ -35,7 +35,7 @@ namespace LANVAZA.UI
                 if (GameData.BattleStateData.BattleSeats[i].Faction == BattleFaction.Blue)
                 {
                     bluenum++;
-                    player.rooTransform = view.transform.Find("Top/TopTeam/Player" + (bluenum));
+                    player.rootTransform = view.transform.Find("Top/TopTeam/Player" + (bluenum));
                     player.aircraft_name = view.transform.Find("Top/TopTeam/Player" + (bluenum) + "/aircraft/Text").GetComponent<Text>();
                     player.player_name = view.transform.Find("Top/TopTeam/Player" + (bluenum) + "/name").GetComponent<Text>();
                     player.aircraft = view.transform.Find("Top/TopTeam/Player" + (bluenum) + "/aircraft");
@@ -45,7 +45,7 @@ namespace LANVAZA.UI
                 else if (GameData.BattleStateData.BattleSeats[i].Faction == BattleFaction.Red)
                 {
                     rednum++;
-                    player.rooTransform = view.transform.Find("Bottom/BottomTeam/Player" + (rednum));
+                    player.rootTransform = view.transform.Find("Bottom/BottomTeam/Player" + (rednum));
                     player.aircraft_name = view.transform.Find("Bottom/BottomTeam/Player" + (rednum) + "/aircraft/Text").GetComponent<Text>();
                     player.player_name = view.transform.Find("Bottom/BottomTeam/Player" + (rednum) + "/name").GetComponent<Text>();
                     player.aircraft = view.transform.Find("Bottom/BottomTeam/Player" + (rednum) + "/aircraft");
@@ -59,7 +59,7 @@ namespace LANVAZA.UI
                     player.seatId = GameData.BattleStateData.BattleSeats[i].seat_id;
                     LANVAZAUtil.SetAircraftMode(player.aircraft, GameData.BattleStateData.BattleSeats[i].AircraftSkinConfig.id);
                     player.loading_progress.value = 0;
-                    player.rooTransform.gameObject.SetActive(true);
+                    player.rootTransform.gameObject.SetActive(true);
                     playerItems.Add(player);
                 }
 

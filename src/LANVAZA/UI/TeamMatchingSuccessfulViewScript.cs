@@ -8,47 +8,47 @@ namespace LANVAZA.UI
 {
     public class TeamMatchingSuccessfulViewScript
      {
-        public Dictionary<int, bool> seatComfirmMap;
+        public Dictionary<int, bool> seatConfirmMap;
 
-        private int coldDownTime = 10;
+        private int coolDownTime = 10;
         private Text confirmNumText;
-        private Text clodDownText;
+        private Text coolDownText;
         private Button confirmButton;
         private Button cancelButton;
 
         public void Awake(CustomView view)
         {
-            this.seatComfirmMap = new Dictionary<int, bool>();
+            this.seatConfirmMap = new Dictionary<int, bool>();
             this.confirmNumText = view.transform.Find("Center/ConfirmNum").GetComponent<Text>();
-            this.clodDownText = view.transform.Find("Center/Time").GetComponent<Text>();
+            this.coolDownText = view.transform.Find("Center/Time").GetComponent<Text>();
             this.UpdateView(view);
             this.SetButtonEvent(view);
 
-            view.StartCoroutine(this.ClodDown(view));
+            view.StartCoroutine(this.CoolDown(view));
         }
 
         public void TeamRoomComfirm(CustomView view, IMessage message)
         {
             int seatId = (int)((object[])message.Body)[0];
-            bool isComfirm = (bool)((object[])message.Body)[1];
-            if (!this.seatComfirmMap.ContainsKey(seatId))
+            bool isConfirm = (bool)((object[])message.Body)[1];
+            if (!this.seatConfirmMap.ContainsKey(seatId))
             {
-                this.seatComfirmMap.Add(seatId, isComfirm);
+                this.seatConfirmMap.Add(seatId, isConfirm);
                 this.UpdateView(view);
             }
         }
 
         public void TeamRoomCancelFight(CustomView view, IMessage message)
         {
-            view.StartCoroutine(this.CloseViewDely(view, 1f, (bool)message.Body));
+            view.StartCoroutine(this.CloseViewDelay(view, 1f, (bool)message.Body));
         }
 
-        private IEnumerator CloseViewDely(CustomView view, float dely, bool isconfirm)
+        private IEnumerator CloseViewDelay(CustomView view, float delay, bool isconfirm)
         {
             //显示1s 后隐藏
-            this.seatComfirmMap.Add(0, false);
+            this.seatConfirmMap.Add(0, false);
             this.UpdateView(view);
-            yield return new WaitForSeconds(dely);
+            yield return new WaitForSeconds(delay);
             Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/TeamMatching/Resources/TeamMatching/UI_TeamMatching_Successful.prefab", true);
             Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_BattleWait.prefab", true);
             if (isconfirm)
@@ -64,12 +64,12 @@ namespace LANVAZA.UI
             }
         }
 
-        private IEnumerator ClodDown(CustomView view)
+        private IEnumerator CoolDown(CustomView view)
         {
-            while (this.coldDownTime > 0)
+            while (this.coolDownTime > 0)
             {
-                this.clodDownText.text = this.coldDownTime.ToString();
-                this.coldDownTime--;
+                this.coolDownText.text = this.coolDownTime.ToString();
+                this.coolDownTime--;
                 yield return new WaitForSeconds(1f);
             }
 
@@ -80,13 +80,13 @@ namespace LANVAZA.UI
         {
             Transform seats = view.transform.Find("Center/Seats");
             int i = 0;
-            foreach (var seat in this.seatComfirmMap)
+            foreach (var seat in this.seatConfirmMap)
             {
                 Image img = seats.Find("player" + (i + 1)).GetComponent<Image>();
                 img.sprite = Singleton<LoadAssetManager>.Instance.LoadAsset<UGUIAtlas>("Sprites/UI_TeamMatching")[seat.Value ? "ico20" : "ico21"];
                 i++;
             }
-            this.confirmNumText.text = this.seatComfirmMap.Count.ToString() + "/10";
+            this.confirmNumText.text = this.seatConfirmMap.Count.ToString() + "/10";
         }
 
 
@@ -111,7 +111,7 @@ namespace LANVAZA.UI
             confirmButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
-                if (!this.seatComfirmMap.ContainsKey(GameData.BattleStateData.SelfSeatId))
+                if (!this.seatConfirmMap.ContainsKey(GameData.BattleStateData.SelfSeatId))
                 {
                     TcpSendMsgFunc.SendTeamRoomComfirm(true);
                     this.HideButton();

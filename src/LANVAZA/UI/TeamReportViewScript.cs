@@ -80,14 +80,14 @@ namespace LANVAZA.UI
                 winTeamFaction = leftTeamFaction + rightTeamFaction + 1;
             }
 
-            InitReprotInfo(view);
+            InitReportInfo(view);
         }
 
-        private void InitReprotInfo(CustomView view)
+        private void InitReportInfo(CustomView view)
         {
             TeamFightResult[] allResult = new TeamFightResult[BattleStateData.BattleSeats.Length];
 
-            float maxKillRaio = 0;
+            float maxKillRatio = 0;
             int maxKillNum = 0;
             List<int> mvpList = new List<int>();
             List<int> murderers = new List<int>();
@@ -138,13 +138,13 @@ namespace LANVAZA.UI
 
                 int tmpDeadNum = (reportInfo.deadNum == 0) ? 1 : reportInfo.deadNum;
 
-                if ((float)reportInfo.killNum / tmpDeadNum > maxKillRaio)
+                if ((float)reportInfo.killNum / tmpDeadNum > maxKillRatio)
                 {
-                    maxKillRaio = (float)reportInfo.killNum / tmpDeadNum;
+                    maxKillRatio = (float)reportInfo.killNum / tmpDeadNum;
                     mvpList.Clear();
                     mvpList.Add(player.seat_id - 1);
                 }
-                else if ((float)reportInfo.killNum / tmpDeadNum == maxKillRaio)
+                else if ((float)reportInfo.killNum / tmpDeadNum == maxKillRatio)
                 {
                     mvpList.Add(player.seat_id - 1);
                 }

@@ -40,7 +40,7 @@ namespace LANVAZA.UI
 
         public void SendResultToServer()
         {
-            float maxKillRaio = 0;
+            float maxKillRatio = 0;
             int leftTeamFaction = BattleStateData.BattleSeats[0].Faction;
             int rightTeamFaction = Array.Find(BattleStateData.BattleSeats, (c) => c.Faction != leftTeamFaction).Faction;
 
@@ -119,13 +119,13 @@ namespace LANVAZA.UI
 
                 int tmpDeadNum = (reportInfo.deadNum == 0) ? 1 : reportInfo.deadNum;
 
-                if ((float)reportInfo.killNum / tmpDeadNum > maxKillRaio)
+                if ((float)reportInfo.killNum / tmpDeadNum > maxKillRatio)
                 {
-                    maxKillRaio = (float)reportInfo.killNum / tmpDeadNum;
+                    maxKillRatio = (float)reportInfo.killNum / tmpDeadNum;
                     mvpList.Clear();
                     mvpList.Add(player.seat_id - 1);
                 }
-                else if ((float)reportInfo.killNum / tmpDeadNum == maxKillRaio)
+                else if ((float)reportInfo.killNum / tmpDeadNum == maxKillRatio)
                 {
                     mvpList.Add(player.seat_id - 1);
                 }

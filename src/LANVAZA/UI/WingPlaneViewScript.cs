@@ -30,7 +30,7 @@ namespace LANVAZA.UI
         private Slider bulletSpeed;
         private Slider crit;
 
-        private Text glodNum; //金币数量文本
+        private Text goldNum; //金币数量文本
         private Text diamondNum; //砖石数量文本
 
         private Text skillnameText;     //技能名称
@@ -60,7 +60,7 @@ namespace LANVAZA.UI
         //设置需要的控件和模型(只获取一次)
         public void SetLocalComponentAndTransform(CustomView view)
         {
-            glodNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
+            goldNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
             diamondNum = view.transform.Find("Top/BG/Diamond/Num").GetComponent<Text>();
 
             effect_use = view.transform.Find("Effect/use_success");
@@ -405,7 +405,7 @@ namespace LANVAZA.UI
 
         public void UpdateProfileItem(CustomView view, IMessage message)
         {
-            glodNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(1).ToString();
+            goldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(1).ToString();
             diamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(2).ToString();
         }
 
