@@ -80,8 +80,8 @@ namespace LANVAZA.UI
                 Text targetText = taskPanelList[i].transform.Find("TargetText").GetComponent<Text>();
                 Image icon = taskPanelList[i].transform.Find("Icon/Image").GetComponent<Image>();
 
-                Button goButton = taskPanelList[i].transform.Find("ConfirmButton").GetComponent<Button>();
-                Button conButton = taskPanelList[i].transform.Find("GoToButton").GetComponent<Button>();
+                Button confirmButton = taskPanelList[i].transform.Find("ConfirmButton").GetComponent<Button>();
+                Button goToButton = taskPanelList[i].transform.Find("GoToButton").GetComponent<Button>();
                 Transform awards = taskPanelList[i].transform.Find("AwardList");
 
                 // Each row starts visible and is hidden further down if it is claimed or locked.
@@ -95,13 +95,13 @@ namespace LANVAZA.UI
                     // and that button closes this screen and reopens the main menu.
                     if (currentTaskInfo.progress < taskList[i].progress)
                     {
-                        goButton.gameObject.SetActive(false);
-                        conButton.gameObject.SetActive(true);
+                        confirmButton.gameObject.SetActive(false);
+                        goToButton.gameObject.SetActive(true);
 
                         // Rows are reused across refreshes and tab switches, so old handlers are
                         // cleared first; otherwise one click would run several stacked handlers.
-                        conButton.onClick.RemoveAllListeners();
-                        conButton.onClick.AddListener(() =>
+                        goToButton.onClick.RemoveAllListeners();
+                        goToButton.onClick.AddListener(() =>
                         {
                             UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Achievement/Resources/Achievement/UI_Achievement.prefab", true);
                             UIManager.Instance.OpenUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
@@ -111,11 +111,11 @@ namespace LANVAZA.UI
                     {
                         if (!currentTaskInfo.is_received)
                         {
-                            conButton.gameObject.SetActive(false);
-                            goButton.gameObject.SetActive(true);
+                            goToButton.gameObject.SetActive(false);
+                            confirmButton.gameObject.SetActive(true);
 
-                            goButton.onClick.RemoveAllListeners();
-                            goButton.onClick.AddListener(() =>
+                            confirmButton.onClick.RemoveAllListeners();
+                            confirmButton.onClick.AddListener(() =>
                             {
                                 // The handler finds its row through the clicked button's parent
                                 // instead of the loop index. It then sends the claim request and

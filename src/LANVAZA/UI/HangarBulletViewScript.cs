@@ -15,7 +15,7 @@ namespace LANVAZA.UI
         private Image bulletPreview;
         private Transform bulletDefaultItem;
         private Transform curSelectBullet;
-        private Transform curUseSkin;
+        private Transform curUseBullet;
         private Text descriptionText;
 
         private List<Transform> bulletItemsList = new List<Transform>();
@@ -68,7 +68,7 @@ namespace LANVAZA.UI
                         if (bulletItemsList[j] == curItem)
                         {
                             Debug.Log("select bullet " + j);
-                            SelectSkin(j, bulletConfigList[j].id);
+                            SelectBullet(j, bulletConfigList[j].id);
                             break;
                         }
                     }
@@ -97,17 +97,17 @@ namespace LANVAZA.UI
                         //判断是否是第一次进入panel
                         if (curSelectBullet == null)
                         {
-                            SelectSkin(i, bulletConfigList[i].id);
+                            SelectBullet(i, bulletConfigList[i].id);
                         }
                         //判断是否使用过皮肤
-                        if (curUseSkin == null)
+                        if (curUseBullet == null)
                         {
-                            curUseSkin = use.transform;
+                            curUseBullet = use.transform;
                         }
                         else
                         {
-                            curUseSkin.GetComponent<Button>().interactable = true;
-                            curUseSkin = use.transform;
+                            curUseBullet.GetComponent<Button>().interactable = true;
+                            curUseBullet = use.transform;
                         }
 
                         use.interactable = false;
@@ -163,7 +163,7 @@ namespace LANVAZA.UI
                 }
                 if (curSelectBullet == null && i == bulletConfigList.Length - 1)
                 {
-                    if(bulletItemsList[0] != null) SelectSkin(0, bulletConfigList[0].id);
+                    if(bulletItemsList[0] != null) SelectBullet(0, bulletConfigList[0].id);
                 }
 
             }
@@ -190,7 +190,7 @@ namespace LANVAZA.UI
             }
         }
         //选择使用皮肤框
-        private void SelectSkin(int itemIndex,int goodsId)
+        private void SelectBullet(int itemIndex,int bulletId)
         {
             if (curSelectBullet != null)
             {
@@ -198,7 +198,7 @@ namespace LANVAZA.UI
             }
             curSelectBullet = bulletItemsList[itemIndex].Find("select");
             curSelectBullet.gameObject.SetActive(true);
-            lanvaza_goods goodsInfo = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_goodss, c => c.item_id == goodsId);
+            lanvaza_goods goodsInfo = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_goodss, c => c.item_id == bulletId);
             SetPreView(goodsInfo);
             SetContext(goodsInfo.item_id);
         }

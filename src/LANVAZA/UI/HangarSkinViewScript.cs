@@ -179,13 +179,13 @@ namespace LANVAZA.UI
 			}
 		}
 
-		private void SelectSkin(int itemIndex, int goodsId)
+		private void SelectSkin(int itemIndex, int skinId)
 		{
             if (curSelectSkin != null)
 				curSelectSkin.gameObject.SetActive(false);
 			curSelectSkin = skinItemsList[itemIndex].Find("select");
 			curSelectSkin.gameObject.SetActive(true);
-			lanvaza_goods goodsInfo = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_goodss, c => c.item_id == goodsId);
+			lanvaza_goods goodsInfo = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_goodss, c => c.item_id == skinId);
 			SetPreView(goodsInfo);
 			SetContext(goodsInfo.item_id);
 		}

@@ -87,15 +87,15 @@ namespace LANVAZA.UI {
                     Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                     // The clicked button is taken from the EventSystem's selected object rather
                     // than the loop variable, then mapped back to its index by FindIndex.
-                    var currentServer = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform;
-                    var airInfo = aircraftSelectButtons.FindIndex(c => c == currentServer.GetComponent<Button>());
-                    selectAircraftId = aircraftsIds[airInfo];
+                    var clickedButton = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform;
+                    var clickedIndex = aircraftSelectButtons.FindIndex(c => c == clickedButton.GetComponent<Button>());
+                    selectAircraftId = aircraftsIds[clickedIndex];
                     // Every button is reset to normal size and only the clicked one is enlarged to
                     // 1.1, so exactly one looks selected.
                     foreach (var item in aircraftSelectButtons)
                     {
                         item.transform.localScale = new Vector3(1f, 1f, 1);
-                        if (currentServer == item.transform)
+                        if (clickedButton == item.transform)
                         {
                             item.transform.localScale = new Vector3(1.1f, 1.1f, 1);
                         }
@@ -108,13 +108,13 @@ namespace LANVAZA.UI {
                         // newly chosen model stays.
                         UnityEngine.Object.Destroy(child.gameObject);
                     }
-                    UnityEngine.Object.Instantiate(aircraftInfos[airInfo].model, skinModel);
-                    girlImage.sprite = aircraftInfos[airInfo].girl;
-                    descriptionText.text = aircraftInfos[airInfo].Description;
+                    UnityEngine.Object.Instantiate(aircraftInfos[clickedIndex].model, skinModel);
+                    girlImage.sprite = aircraftInfos[clickedIndex].girl;
+                    descriptionText.text = aircraftInfos[clickedIndex].Description;
                     LANVAZAUtil.SetAircraftProperty(propertyInfoImage, selectAircraftId);
                     for (int j = 0; j < propertyObjects.Length; j++)
                     {
-                        int value = aircraftInfos[airInfo].PropertyValue[j];
+                        int value = aircraftInfos[clickedIndex].PropertyValue[j];
                         propertyObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
                         propertyObjects[j].GetComponent<Slider>().value = value / 300f;
                     }

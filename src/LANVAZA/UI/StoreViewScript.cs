@@ -37,7 +37,7 @@ namespace LANVAZA.UI
 			TcpSendMsgFunc.SendShopBuyCoin(goodsId);
         }
 
-        private void InitTask(List<lanvaza_goods> goodsList)
+        private void InitGoods(List<lanvaza_goods> goodsList)
 		{
 			ZFXDUIUtil.InitPanelCount(ref panelList, goodsList.ToArray(), panelTemp);
 			for (int i = 0; i < goodsList.Count; i++)
@@ -181,8 +181,8 @@ namespace LANVAZA.UI
             this.curStorePageView = type;
             switch (type)
             {
-                case StorePageType.Diamond:  this.InitTask(this.diamondList); break;
-                case StorePageType.Gold: this.InitTask(this.goldList); break;
+                case StorePageType.Diamond:  this.InitGoods(this.diamondList); break;
+                case StorePageType.Gold: this.InitGoods(this.goldList); break;
             }
             if (this.curSelectPageButton != null)
             {
