@@ -169,11 +169,11 @@ namespace LANVAZA.UI
                 {
                     // Slots are looked up by name, so a task with three awards needs Award0 to
                     // Award2 under AwardList.
-                    Transform temp = awards.Find("Award" + j);
-                    LANVAZAUtil.SetMoneyIcon(temp.Find("Icon").GetComponent<Image>(), taskList[i].awards[j].money_type);
-                    temp.Find("Num").GetComponent<Text>().text = "x " + taskList[i].awards[j].money_number;
+                    Transform awardSlot = awards.Find("Award" + j);
+                    LANVAZAUtil.SetMoneyIcon(awardSlot.Find("Icon").GetComponent<Image>(), taskList[i].awards[j].money_type);
+                    awardSlot.Find("Num").GetComponent<Text>().text = "x " + taskList[i].awards[j].money_number;
 
-                    temp.gameObject.SetActive(true);
+                    awardSlot.gameObject.SetActive(true);
                 }
             }
         }

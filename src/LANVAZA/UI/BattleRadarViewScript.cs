@@ -89,10 +89,10 @@ namespace LANVAZA.UI
 
         public void SetFaction()
         {
-            var dd = indication.GetComponent<Image>();
+            var indicationImage = indication.GetComponent<Image>();
             if (targetCharacter.CharacterData.faction != selfCharacter.CharacterData.faction)
             {
-                dd.sprite = LoadAssetManager.Instance.LoadAsset<UGUIAtlas>("Sprites/UI_Battle")["ico48"];
+                indicationImage.sprite = LoadAssetManager.Instance.LoadAsset<UGUIAtlas>("Sprites/UI_Battle")["ico48"];
             }
         }
 
@@ -114,10 +114,10 @@ namespace LANVAZA.UI
                 if (screenPosition.x < boundary.left || screenPosition.x > boundary.right || screenPosition.y < boundary.bottom || screenPosition.y > boundary.top)
                 {
                     indication.gameObject.SetActive(true);
-                    float a = boundary.right == 0 ? 0 : Mathf.Abs(screenPosition.x / boundary.right);
-                    float b = boundary.top == 0 ? 0 : Mathf.Abs(screenPosition.y / boundary.top);
-                    float c = a > b ? a : b;
-                    screenPosition = c == 0 ? Vector3.zero : screenPosition / c;
+                    float xRatio = boundary.right == 0 ? 0 : Mathf.Abs(screenPosition.x / boundary.right);
+                    float yRatio = boundary.top == 0 ? 0 : Mathf.Abs(screenPosition.y / boundary.top);
+                    float maxRatio = xRatio > yRatio ? xRatio : yRatio;
+                    screenPosition = maxRatio == 0 ? Vector3.zero : screenPosition / maxRatio;
                     indication.localPosition = screenPosition;
                     float angle = Vector3.Angle(Vector3.up, screenPosition);
                     indication.localEulerAngles = new Vector3(0, 0, screenPosition.x > 0 ? -angle : angle);
@@ -188,10 +188,10 @@ namespace LANVAZA.UI
                 if (screenPosition.x < boundary.left || screenPosition.x > boundary.right || screenPosition.y < boundary.bottom || screenPosition.y > boundary.top)
                 {
                     indication.gameObject.SetActive(true);
-                    float a = boundary.right == 0 ? 0 : Mathf.Abs(screenPosition.x / boundary.right);
-                    float b = boundary.top == 0 ? 0 : Mathf.Abs(screenPosition.y / boundary.top);
-                    float c = a > b ? a : b;
-                    screenPosition = c == 0 ? Vector3.zero : screenPosition / c;
+                    float xRatio = boundary.right == 0 ? 0 : Mathf.Abs(screenPosition.x / boundary.right);
+                    float yRatio = boundary.top == 0 ? 0 : Mathf.Abs(screenPosition.y / boundary.top);
+                    float maxRatio = xRatio > yRatio ? xRatio : yRatio;
+                    screenPosition = maxRatio == 0 ? Vector3.zero : screenPosition / maxRatio;
                     indication.localPosition = screenPosition;
                     float angle = Vector3.Angle(Vector3.up, screenPosition);
                     indication.localEulerAngles = new Vector3(0, 0, screenPosition.x > 0 ? -angle : angle);

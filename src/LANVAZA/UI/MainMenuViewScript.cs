@@ -115,8 +115,8 @@ namespace LANVAZA.UI
                                     String.Empty, null);
                             });
 
-                            var leah_num_tip = teamMode_btn_tip.transform.Find("xian/Text").GetComponent<Text>();
-                            leah_num_tip.text = string.Format(leah_num_tip.text, teamModeLimitLevel);
+                            var limitLevelText = teamMode_btn_tip.transform.Find("xian/Text").GetComponent<Text>();
+                            limitLevelText.text = string.Format(limitLevelText.text, teamModeLimitLevel);
                         }
 
 
@@ -145,8 +145,8 @@ namespace LANVAZA.UI
                                     String.Empty, null);
                             });
 
-                            var leah_num_tip = wingPlane_btn_tip.transform.Find("xian/Text").GetComponent<Text>();
-                            leah_num_tip.text = string.Format(leah_num_tip.text, wingplaneLimitLevel);
+                            var limitLevelText = wingPlane_btn_tip.transform.Find("xian/Text").GetComponent<Text>();
+                            limitLevelText.text = string.Format(limitLevelText.text, wingplaneLimitLevel);
                         }
 
 
@@ -202,8 +202,8 @@ namespace LANVAZA.UI
 
         private void SetButtonEvent(CustomView view)
         {
-            var button0 = view.transform.Find("Center/Right/Button0").GetComponent<Button>();
-            button0.onClick.AddListener(() => 
+            var chaosButton = view.transform.Find("Center/Right/Button0").GetComponent<Button>();
+            chaosButton.onClick.AddListener(() => 
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 TcpSendMsgFunc.SendChaosRoomGetIn();
@@ -225,8 +225,8 @@ namespace LANVAZA.UI
                 GameFramework.Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/PlayerInfo/Resources/PlayerInfo/UI_PlayerInfo.prefab", UIManager.PopUI_OpenRoutine(), false);
             });
 
-            var button2 = view.transform.Find("Center/Right/Button2").GetComponent<Button>();
-            button2.onClick.AddListener(() =>
+            var hangarButton = view.transform.Find("Center/Right/Button2").GetComponent<Button>();
+            hangarButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameFramework.Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
@@ -234,25 +234,25 @@ namespace LANVAZA.UI
             });
 
 
-            var button4 = view.transform.Find("Center/Left/Button0").GetComponent<Button>();        //任务系统
-            task_btn_prompt = button4.transform.Find("Prompt").gameObject;
-            button4.onClick.AddListener(() =>
+            var taskButton = view.transform.Find("Center/Left/Button0").GetComponent<Button>();        //任务系统
+            task_btn_prompt = taskButton.transform.Find("Prompt").gameObject;
+            taskButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameFramework.Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
                 GameFramework.Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Achievement/Resources/Achievement/UI_Achievement.prefab", false);
                 TcpSendMsgFunc.SendTaskProfile();
             });
-            var button5 = view.transform.Find("Center/Left/Button1").GetComponent<Button>();        //商城
-            button5.onClick.AddListener(() =>
+            var storeButton = view.transform.Find("Center/Left/Button1").GetComponent<Button>();        //商城
+            storeButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameFramework.Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
                 GameFramework.Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
             });
-            var button6 = view.transform.Find("Center/Left/Button2").GetComponent<Button>();        //活动系统
-            activity_btn_prompt = button6.transform.Find("Prompt").gameObject;
-            button6.onClick.AddListener(() =>
+            var activityButton = view.transform.Find("Center/Left/Button2").GetComponent<Button>();        //活动系统
+            activity_btn_prompt = activityButton.transform.Find("Prompt").gameObject;
+            activityButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameFramework.Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
@@ -260,8 +260,8 @@ namespace LANVAZA.UI
             });
 
             //获取金币
-            var button8 = view.transform.Find("Top/GameMoney/GameCoin/Button").GetComponent<Button>();
-            button8.onClick.AddListener(() =>
+            var goldButton = view.transform.Find("Top/GameMoney/GameCoin/Button").GetComponent<Button>();
+            goldButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
 
@@ -271,8 +271,8 @@ namespace LANVAZA.UI
                 Facade.Instance.SendMessageCommand("SetCurStorePage", 1);
             });
             //获取钻石
-            var button9 = view.transform.Find("Top/GameMoney/GameDiamond/Button").GetComponent<Button>();
-            button9.onClick.AddListener(() =>
+            var diamondButton = view.transform.Find("Top/GameMoney/GameDiamond/Button").GetComponent<Button>();
+            diamondButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameFramework.Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
@@ -281,8 +281,8 @@ namespace LANVAZA.UI
 
             });
             //聊天
-            var button10 = view.transform.Find("Bottom/Chat/ChatButton").GetComponent<Button>();
-            button10.onClick.AddListener(() =>
+            var chatButton = view.transform.Find("Bottom/Chat/ChatButton").GetComponent<Button>();
+            chatButton.onClick.AddListener(() =>
             {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameFramework.Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Chat/Resources/Chat/UI_Chat.prefab", false);

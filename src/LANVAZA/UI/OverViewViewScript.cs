@@ -51,9 +51,9 @@ namespace LANVAZA.UI
 
 
             pageList[curPageIndex].gameObject.SetActive(true);
-            SkeletonGraphic girl2 = pageList[curPageIndex].Find("girl").GetComponent<SkeletonGraphic>();
-            girl2.AnimationState.SetAnimation(0, "talk", true);
-            girl2.AnimationState.AddAnimation(0, "stand", true, 0);
+            SkeletonGraphic firstPageGirl = pageList[curPageIndex].Find("girl").GetComponent<SkeletonGraphic>();
+            firstPageGirl.AnimationState.SetAnimation(0, "talk", true);
+            firstPageGirl.AnimationState.AddAnimation(0, "stand", true, 0);
         }
         #endregion
     }

@@ -32,12 +32,12 @@ namespace LANVAZA.UI
             var curAward = LANVAZAUtil.Find(SingletonPtr<ConfigData>.Instance.lanvaza_activity_awards, (lanvaza_activity_award c) => { return c.id == awardId; });
             for (int i = 0; i < curAward.awards.Length; i++)
             {
-                Transform temp = GameObject.Instantiate(tempItem) as Transform;
-                temp.SetParent(tempItem.parent);
-                temp.localScale = tempItem.localScale;
-                temp.gameObject.SetActive(true);
-                LANVAZAUtil.SetMoneyIcon(temp.Find("icon").GetComponent<Image>(), curAward.awards[i].id);
-                temp.Find("num").GetComponent<Text>().text = "x" + curAward.awards[i].number.ToString();
+                Transform awardItem = GameObject.Instantiate(tempItem) as Transform;
+                awardItem.SetParent(tempItem.parent);
+                awardItem.localScale = tempItem.localScale;
+                awardItem.gameObject.SetActive(true);
+                LANVAZAUtil.SetMoneyIcon(awardItem.Find("icon").GetComponent<Image>(), curAward.awards[i].id);
+                awardItem.Find("num").GetComponent<Text>().text = "x" + curAward.awards[i].number.ToString();
             }
         }
     }

@@ -28,13 +28,13 @@ namespace LANVAZA.UI
         {
             for (int i = 0; i < info.awards.Length; i++)
             {
-                RechargeItem _item = new RechargeItem();
-                itemList.Add(_item);
-                Transform can = GameObject.Instantiate(itemTemp);
-                can.SetParent(itemTemp.parent);
-                can.localScale = itemTemp.localScale;
-                can.gameObject.SetActive(true);
-                itemList[i].ItemTransform = can;
+                RechargeItem item = new RechargeItem();
+                itemList.Add(item);
+                Transform newItem = GameObject.Instantiate(itemTemp);
+                newItem.SetParent(itemTemp.parent);
+                newItem.localScale = itemTemp.localScale;
+                newItem.gameObject.SetActive(true);
+                itemList[i].ItemTransform = newItem;
             }
             for (int j = 0; j < itemList.Count; j++)
             {

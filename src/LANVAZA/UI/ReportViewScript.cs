@@ -26,14 +26,14 @@ namespace LANVAZA.UI
 
         public void InitReprotInfo(CustomView view) 
         {
-            foreach( KeyValuePair < Character, BattleChaosLeaderBoardInfo > i in GameData.BattleStateData.LeaderBoardInfoMap)
+            foreach( KeyValuePair < Character, BattleChaosLeaderBoardInfo > entry in GameData.BattleStateData.LeaderBoardInfoMap)
             {
                 ReportData data                 = new ReportData();
-                var c                           = i.Key as Aircraft;
+                var aircraft                    = entry.Key as Aircraft;
 
-                data.PlayerId            = c.CharacterData.id;
-                data.PlayerName          = c.CharacterData.PlayerName;
-                data.PlayerScore         = i.Value.Score;
+                data.PlayerId            = aircraft.CharacterData.id;
+                data.PlayerName          = aircraft.CharacterData.PlayerName;
+                data.PlayerScore         = entry.Value.Score;
                 allReportData.Add(data);
             }
 
@@ -52,10 +52,10 @@ namespace LANVAZA.UI
             for(int i = 0; i < allReportData.Count; ++i)
             {
                 allReportData[i].PlayerRank     = i+1;
-                var tmpAward                    = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_report_awards, delegate (lanvaza_report_award c) { return c.id == (100 + i); }).awards;
-                foreach (var k in tmpAward)
+                var awards                      = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_report_awards, delegate (lanvaza_report_award c) { return c.id == (100 + i); }).awards;
+                foreach (var award in awards)
                 {
-                    if (k.type == 0)
+                    if (award.type == 0)
                     {
                         results[allReportData[i].PlayerId - 1]              = new ChaosFightResult();
                         results[allReportData[i].PlayerId - 1].rank         = allReportData[i].PlayerRank;
@@ -63,8 +63,8 @@ namespace LANVAZA.UI
                         results[allReportData[i].PlayerId - 1].kill_count   = allReportData[i].PlayerScore;
                         if (LANVAZAUtil.Find(GameData.BattleStateData.BattleSeats, (PlayerFightInfo c) => c.seat_id == allReportData[i].PlayerId).reduce_award_time <= 0)
                         {
-                            results[allReportData[i].PlayerId - 1].gold     = k.value;
-                            allReportData[i].PlayerMoneyAward                    = k.value;
+                            results[allReportData[i].PlayerId - 1].gold     = award.value;
+                            allReportData[i].PlayerMoneyAward                    = award.value;
                         }
                         else
                         {

@@ -65,17 +65,17 @@ namespace LANVAZA.UI {
             {
                 // Every id in init_aircrafts must exist in lanvaza_aircrafts; otherwise Find yields
                 // null and the following lines throw.
-                var airc = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_aircrafts, c => c.id == aircraftsIds[i]);
+                var aircraftConfig = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_aircrafts, c => c.id == aircraftsIds[i]);
                 var info = new SignUpAircraftInfo();
-                info.SetValue(airc);
-                info.model = LANVAZAUtil.SetAircraftMode(null, airc.default_skin_id);
-                info.girl = LANVAZAUtil.SetAircraftGirl(null, airc.id);
-                info.avatar = LANVAZAUtil.SetAircraftAvatar(null, airc.id);
+                info.SetValue(aircraftConfig);
+                info.model = LANVAZAUtil.SetAircraftMode(null, aircraftConfig.default_skin_id);
+                info.girl = LANVAZAUtil.SetAircraftGirl(null, aircraftConfig.id);
+                info.avatar = LANVAZAUtil.SetAircraftAvatar(null, aircraftConfig.id);
                 aircraftInfos.Add(info);
 
                 // Relies on SetUIElement having found exactly one button per id, so index i is
                 // valid here.
-                LANVAZAUtil.SetAircraftRoleIcon(aircraftSelectButtons[i].GetComponent<Image>(), airc.id);
+                LANVAZAUtil.SetAircraftRoleIcon(aircraftSelectButtons[i].GetComponent<Image>(), aircraftConfig.id);
                 
                 #region button add handler
 

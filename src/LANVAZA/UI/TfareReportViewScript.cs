@@ -145,10 +145,10 @@ namespace LANVAZA.UI
 
         public void RefreshTfareResultData(CustomView view, IMessage message)
         {
-            object[] sl = message.Body as object[];
-            bool is_next = ((bool)sl[0]);
-            int income = (int)sl[1];
-            int total = (int)sl[2];
+            object[] body = message.Body as object[];
+            bool is_next = ((bool)body[0]);
+            int income = (int)body[1];
+            int total = (int)body[2];
 
             if (is_next)
             {
