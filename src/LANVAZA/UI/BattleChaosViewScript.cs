@@ -46,8 +46,7 @@ namespace LANVAZA.UI
 
         public void SendBattleLeaderBoardInfo(CustomView view, IMessage message)
         {
-            List<BattleChaosLeaderBoardInfo> battleLeaderBoardInfos = message.Body as List<BattleChaosLeaderBoardInfo>;
-            RefreshLeaderBoardText(battleLeaderBoardInfos);
+            RefreshLeaderBoardText(message.Body as List<BattleChaosLeaderBoardInfo>);
         }
 
         private void RefreshLeaderBoardText(List<BattleChaosLeaderBoardInfo> infos)

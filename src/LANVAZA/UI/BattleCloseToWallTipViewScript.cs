@@ -47,8 +47,7 @@ namespace LANVAZA.UI
             {
                 //推出内容后并更新 其余的不可见
                 //item1 = Vector3  item2= int相对于三维空间的方向
-                var info = infosQueue.Dequeue();
-                List<object> param = info as List<object>;
+                List<object> param = infosQueue.Dequeue() as List<object>;
 
                 foreach (var tImg in tipImages)
                 {

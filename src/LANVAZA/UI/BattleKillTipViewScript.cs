@@ -31,12 +31,10 @@ namespace LANVAZA.UI
         {
             if (infosQueue.Count > 0)
             {
-                var info = infosQueue.Dequeue();
-                List<object> param = info as List<object>;
+                List<object> param = infosQueue.Dequeue() as List<object>;
 
                 //[播报类型，击杀玩家，被击杀玩家]
-                string format = string.Format(param[0] as string, param[1] as string, param[2] as string);
-                text.text = format;
+                text.text = string.Format(param[0] as string, param[1] as string, param[2] as string);
 
                 deltaTime = 0;
 

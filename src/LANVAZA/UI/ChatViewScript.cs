@@ -107,7 +107,7 @@ namespace LANVAZA.UI
         // 收到聊天信息
         public void ReceviedChatMessage(CustomView view, IMessage iMessage)
         {
-            RectTransform trans = GameObject.Instantiate(ChatContentElementTemp.contentTransform) as RectTransform;
+            RectTransform trans = GameObject.Instantiate(ChatContentElementTemp.contentTransform);
             trans.SetParent(ChatContentElementTemp.contentTransform.parent);
             trans.localScale = ChatContentElementTemp.contentTransform.localScale;
             var element = new ChatContentElement();
@@ -123,8 +123,7 @@ namespace LANVAZA.UI
                 chatContentElementList.RemoveAt(0);
             }
             chatContentElementList.Add(element);
-            var msg = iMessage.Body as string;
-            var chatMessage = JsonUtility.FromJson<ChatMessage>(msg);
+            var chatMessage = JsonUtility.FromJson<ChatMessage>(iMessage.Body as string);
             LANVAZAUtil.SetPlayerAvatar(element.avatar, chatMessage.avatar_id);
             element.avatar.GetComponent<RectTransform>().sizeDelta = new Vector2(72, 72);
             element.level.text = "Lv." + chatMessage.level.ToString();

@@ -32,8 +32,7 @@ namespace LANVAZA.UI{
         {
             for (int i = 0; i < info.awards.Length; i++)
             {
-                ConsumeItem item = new ConsumeItem();
-                itemList.Add(item);
+                itemList.Add(new ConsumeItem());
                 Transform newItem = UnityEngine.Object.Instantiate<Transform>(itemTemp);
                 newItem.SetParent(itemTemp.parent);
                 newItem.localScale = itemTemp.localScale;

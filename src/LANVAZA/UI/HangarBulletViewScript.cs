@@ -184,8 +184,7 @@ namespace LANVAZA.UI
                 Transform propertyPanel = bulletPanel.Find("PropertyBg/DescriptionBg/property");
                 for (int i = 0; i < propertyPanel.GetChildCount(); i++)
                 {
-                    Transform info = propertyPanel.Find(i.ToString());
-                    propertyList.Add(info);
+                    propertyList.Add(propertyPanel.Find(i.ToString()));
                 }
             }
         }
@@ -205,7 +204,7 @@ namespace LANVAZA.UI
 
         private void SetPreView(lanvaza_goods goodsInfo)
         {
-            lanvaza_aircraft_bullet bulletInfo = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_aircraft_bullets, c => c.id == goodsInfo.item_id);
+            Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_aircraft_bullets, c => c.id == goodsInfo.item_id);
             LANVAZAUtil.SetGoodsIcon(bulletPreview, goodsInfo.asset);
         }
         private void SetContext(int bulletId)

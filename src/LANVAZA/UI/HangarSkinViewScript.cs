@@ -173,8 +173,7 @@ namespace LANVAZA.UI
 				Transform property = skinPanel.Find("PropertyBg/DescriptionBg/property");
 				for (int i = 0; i < property.GetChildCount(); i++)
 				{
-					Transform label = property.Find(i.ToString());
-					propertyList.Add(label);
+					propertyList.Add(property.Find(i.ToString()));
 				}
 			}
 		}

@@ -348,8 +348,7 @@ namespace LANVAZA.UI
 
         public void ReceviedChatMessage(CustomView view, IMessage iMessage)
         {
-            var jsonStr = iMessage.Body as string;
-            ChatMessage message = JsonUtility.FromJson<ChatMessage>(jsonStr);
+            ChatMessage message = JsonUtility.FromJson<ChatMessage>(iMessage.Body as string);
             chatText.text = message.name + ":" + message.content;
         }
 

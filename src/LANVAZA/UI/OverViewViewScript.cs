@@ -21,8 +21,7 @@ namespace LANVAZA.UI
         {
             for (int i = 0; i < view.transform.Find("Center").childCount; i++)
             {
-                Transform child = view.transform.Find("Center/step" + (i + 1));
-                pageList.Add(child);
+                pageList.Add(view.transform.Find("Center/step" + (i + 1)));
             }
 
             nextBtn = view.transform.Find("Bottom/nextbutton").GetComponent<Button>();

@@ -32,7 +32,7 @@ namespace LANVAZA.UI
             var curAward = LANVAZAUtil.Find(SingletonPtr<ConfigData>.Instance.lanvaza_activity_awards, (lanvaza_activity_award c) => { return c.id == awardId; });
             for (int i = 0; i < curAward.awards.Length; i++)
             {
-                Transform awardItem = GameObject.Instantiate(tempItem) as Transform;
+                Transform awardItem = GameObject.Instantiate(tempItem);
                 awardItem.SetParent(tempItem.parent);
                 awardItem.localScale = tempItem.localScale;
                 awardItem.gameObject.SetActive(true);

@@ -28,8 +28,7 @@ namespace LANVAZA.UI
         {
             for (int i = 0; i < info.awards.Length; i++)
             {
-                RechargeItem item = new RechargeItem();
-                itemList.Add(item);
+                itemList.Add(new RechargeItem());
                 Transform newItem = GameObject.Instantiate(itemTemp);
                 newItem.SetParent(itemTemp.parent);
                 newItem.localScale = itemTemp.localScale;

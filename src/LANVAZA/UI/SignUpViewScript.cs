@@ -214,8 +214,7 @@ namespace LANVAZA.UI {
 
                 // Draws from the same shared _rnd as the name that fills the field when the screen
                 // opens.
-                string nickName = LANVAZAUtil.GetRandomName(_rnd);
-                nickNameInput.text = nickName;
+                nickNameInput.text = LANVAZAUtil.GetRandomName(_rnd);
             });
         }
 
@@ -241,8 +240,7 @@ namespace LANVAZA.UI {
             propertyObjects[4] = view.transform.Find("Center/Property/info/Defense").gameObject;
 
             // Prefills the field so the player can confirm without typing a name.
-            string nickName = LANVAZAUtil.GetRandomName(_rnd);
-            nickNameInput.text = nickName;
+            nickNameInput.text = LANVAZAUtil.GetRandomName(_rnd);
         }
 
         /// <summary>

@@ -34,7 +34,6 @@ namespace LANVAZA.UI
             int maxPlayer = (int)objs[0];
             int curPlayer = (int)objs[1];
             int countDown = (int)objs[2];
-            int planeid = (int)objs[3];
             content.text = string.Format(str, SingletonPtr<ConfigData>.Instance.lanvaza_global.tfare_mode_cost.number, curPlayer, maxPlayer, countDown);
         }
     }

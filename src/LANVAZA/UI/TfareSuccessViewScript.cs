@@ -31,7 +31,6 @@ namespace LANVAZA.UI
             int maxPlayer = (int)objs[0];
             int curPlayer = (int)objs[1];
             int countDown = (int)objs[2];
-            int planeid = (int)objs[3];
             curPlayerNum.text = curPlayer.ToString();
             this.countDown.text = countDown.ToString();
             maxPlayerNum.text = maxPlayer.ToString();
