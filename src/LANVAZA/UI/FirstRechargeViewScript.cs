@@ -44,7 +44,7 @@ namespace LANVAZA.UI{
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Activity/Resources/Activity/UI_Activity.prefab", false);
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
             });
             Button RecivedButton = view.transform.Find("RecivedButton").GetComponent<Button>();
             RecivedButton.onClick.RemoveAllListeners();

@@ -64,7 +64,7 @@ namespace LANVAZA.UI
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio(@"Assets/Resources/Audios/MainMenu/click.wav");
                 UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Hangar/Resources/Hangar/UI_Hangar.prefab", true);
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab");
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 1);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Gold);
             });
 
             Button diamond = view.transform.Find("Top/BG/Diamond/Button").GetComponent<Button>();
@@ -72,7 +72,7 @@ namespace LANVAZA.UI
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio(@"Assets/Resources/Audios/MainMenu/click.wav");
                 UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Hangar/Resources/Hangar/UI_Hangar.prefab", true);
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab");
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
             });
         }
 

@@ -160,8 +160,8 @@ namespace LANVAZA.UI
 
         private void RefreshItemProfile()
         {
-            goldText.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(1).ToString();
-            diamondText.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(2).ToString();
+            goldText.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
+            diamondText.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.diamond).ToString();
         }
 
         private void RefreshButtonTip()
@@ -188,7 +188,7 @@ namespace LANVAZA.UI
             {
                 foreach (var activity in GameData.MainMenuStateData.ActivityProfiles)
                 {
-                    if (LANVAZAUtil.Exists<ActivityAwardData>(activity.awardData, (c) => c.status == 3))
+                    if (LANVAZAUtil.Exists<ActivityAwardData>(activity.awardData, (c) => c.status == (int)AcitivyAwardStatus.Normal))
                     {
                         if (activity_btn_prompt != null)
                         {
@@ -268,7 +268,7 @@ namespace LANVAZA.UI
                 GameFramework.Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
                 GameFramework.Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
 
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 1);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Gold);
             });
             //获取钻石
             var diamondButton = view.transform.Find("Top/GameMoney/GameDiamond/Button").GetComponent<Button>();
@@ -277,7 +277,7 @@ namespace LANVAZA.UI
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 GameFramework.Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/MainMenu/Resources/MainMenu/UI_MainMenu.prefab", false);
                 GameFramework.Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
 
             });
             //聊天

@@ -82,7 +82,7 @@ namespace LANVAZA.UI
                 itemList[i].finish.gameObject.SetActive(false);
                 itemList[i].normal.gameObject.SetActive(false);
                 itemList[i].received.gameObject.SetActive(false);
-                if (status == 1)
+                if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
                     itemList[i].normal.gameObject.SetActive(true);
                     itemList[i].normal.transform.Find("Goto").GetComponent<Button>().onClick.RemoveAllListeners();
@@ -91,14 +91,14 @@ namespace LANVAZA.UI
                         Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                         Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/Activity/Resources/Activity/UI_Activity.prefab", false);
                         Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
-                        Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                        Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
                     });
                 }
-                else if (status == 2)
+                else if (status == (int)AcitivyAwardStatus.Recevied)
                 {
                     itemList[i].received.gameObject.SetActive(true);
                 }
-                else if (status == 3)
+                else if (status == (int)AcitivyAwardStatus.Normal)
                 {
                     itemList[i].finish.gameObject.SetActive(true);
                     itemList[i].finish.transform.Find("receive").GetComponent<Button>().onClick.RemoveAllListeners();
@@ -108,7 +108,7 @@ namespace LANVAZA.UI
                         TcpSendMsgFunc.SendAvtivityGetAward(activityData.id,awardsInfo.id);
                     });
                 }
-                else if (status == 4)
+                else if (status == (int)AcitivyAwardStatus.AbleRecevied)
                 {
                     itemList[i].received.gameObject.SetActive(true);
                 }

@@ -58,16 +58,16 @@ namespace LANVAZA.UI
                 dayItemList[i].outTime.gameObject.SetActive(false);
                 dayItemList[i].received.gameObject.SetActive(false);
                 dayItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
-                if (status == 1)
+                if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
                     dayItemList[i].blue.gameObject.SetActive(true);
                 }
-                else if (status == 2)
+                else if (status == (int)AcitivyAwardStatus.Recevied)
                 {
                     dayItemList[i].grid.gameObject.SetActive(true);
                     dayItemList[i].received.gameObject.SetActive(true);
                 }
-                else if (status == 3)
+                else if (status == (int)AcitivyAwardStatus.Normal)
                 {
                     dayItemList[i].yellow.gameObject.SetActive(true);
                     dayItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
@@ -77,7 +77,7 @@ namespace LANVAZA.UI
                         TcpSendMsgFunc.SendAvtivityGetAward(sevenDayData.id, awardsInfo.id);
                     });
                 }
-                else if (status == 4)
+                else if (status == (int)AcitivyAwardStatus.AbleRecevied)
                 {
                     dayItemList[i].grid.gameObject.SetActive(true);
                     dayItemList[i].outTime.gameObject.SetActive(true);

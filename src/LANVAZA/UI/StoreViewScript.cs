@@ -195,8 +195,8 @@ namespace LANVAZA.UI
 
         private void RefreshItemProfile()
 		{
-			this.gameGoldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(1).ToString();
-			this.gameDiamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(2).ToString();
+			this.gameGoldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
+			this.gameDiamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.diamond).ToString();
 		}
 
 		public void SetCurStorePage(CustomView view, IMessage message)

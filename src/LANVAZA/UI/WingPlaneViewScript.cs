@@ -224,7 +224,7 @@ namespace LANVAZA.UI
                 Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/WingPlane/Resources/WingPlane/UI_WingPlane.prefab", true);
                 Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
 
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 1);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Gold);
             });
 
             tempButton = view.transform.Find("Top/BG/Diamond/Button").GetComponent<Button>();
@@ -235,7 +235,7 @@ namespace LANVAZA.UI
                 Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/WingPlane/Resources/WingPlane/UI_WingPlane.prefab", true);
                 Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
 
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
             });
         }
 
@@ -405,8 +405,8 @@ namespace LANVAZA.UI
 
         public void UpdateProfileItem(CustomView view, IMessage message)
         {
-            goldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(1).ToString();
-            diamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(2).ToString();
+            goldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
+            diamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.diamond).ToString();
         }
 
         public void UseSuccess(CustomView view, IMessage message)
