@@ -46,16 +46,16 @@ namespace LANVAZA.UI{
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
                 Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
             });
-            Button RecivedButton = view.transform.Find("RecivedButton").GetComponent<Button>();
-            RecivedButton.onClick.RemoveAllListeners();
-            RecivedButton.onClick.AddListener(()=> 
+            Button ReceivedButton = view.transform.Find("RecivedButton").GetComponent<Button>();
+            ReceivedButton.onClick.RemoveAllListeners();
+            ReceivedButton.onClick.AddListener(()=> 
             {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 TcpSendMsgFunc.SendAvtivityGetAward(firstRechargeData.id, firstRechargeData.awardData[0].id);
             });
 
             RechargeButton.gameObject.SetActive(false);
-            RecivedButton.gameObject.SetActive(false);
+            ReceivedButton.gameObject.SetActive(false);
 
             if (firstRechargeData.awardData[0].status == (int)AcitivyAwardStatus.NotAchie)
             {
@@ -63,7 +63,7 @@ namespace LANVAZA.UI{
             }
             else if (firstRechargeData.awardData[0].status == (int)AcitivyAwardStatus.Normal)
             {
-                RecivedButton.gameObject.SetActive(true);
+                ReceivedButton.gameObject.SetActive(true);
             }
         }
     }

@@ -28,7 +28,7 @@ namespace LANVAZA.UI
         private Dictionary<int, Sprite> aircraftAvatarAssetsMap = new Dictionary<int, Sprite>();
         private Dictionary<int, Sprite> aircraftGirlAssetsMap = new Dictionary<int, Sprite>();
 
-        private Button[] childrenView = new Button[3];
+        private Button[] childViewButtons = new Button[3];
         private Transform[] childViewTransforms = new Transform[3];
 
         private int curSelectAircraft = 0;
@@ -99,14 +99,14 @@ namespace LANVAZA.UI
             effect_unlock = view.transform.Find("Effect/unlock_success");
 
 
-            childrenView[0] = view.transform.Find("Center/ButtonList/InfoButton").GetComponent<Button>();
-            childrenView[1] = view.transform.Find("Center/ButtonList/SkinButton").GetComponent<Button>();
-            childrenView[2] = view.transform.Find("Center/ButtonList/BulletButton").GetComponent<Button>();
-            childrenView[2].gameObject.SetActive(false);
+            childViewButtons[0] = view.transform.Find("Center/ButtonList/InfoButton").GetComponent<Button>();
+            childViewButtons[1] = view.transform.Find("Center/ButtonList/SkinButton").GetComponent<Button>();
+            childViewButtons[2] = view.transform.Find("Center/ButtonList/BulletButton").GetComponent<Button>();
+            childViewButtons[2].gameObject.SetActive(false);
 
-            childrenView[0].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Description));
-            childrenView[1].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Skin));
-            childrenView[2].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Bullet));
+            childViewButtons[0].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Description));
+            childViewButtons[1].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Skin));
+            childViewButtons[2].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Bullet));
         }
 
         private void LoadAssetsAndInit(CustomView view)
@@ -289,12 +289,12 @@ namespace LANVAZA.UI
             if (curHangarViewState != HangarViewState.None)
             {
                 childViewTransforms[(int)curHangarViewState].gameObject.SetActive(false);
-                childrenView[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(false);
+                childViewButtons[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(false);
             }
             curHangarViewState = state;
 
             childViewTransforms[(int)curHangarViewState].gameObject.SetActive(true);
-            childrenView[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(true);
+            childViewButtons[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(true);
 
 
             RefreshCurView(customView, null);

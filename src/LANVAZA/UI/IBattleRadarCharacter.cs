@@ -5,7 +5,7 @@ namespace LANVAZA.UI
 {
     public interface IBattleRadarCharacter
     {
-        void SetModel(int i);
+        void SetModel(int index);
         void Update();
     }
 }

@@ -36,7 +36,7 @@ namespace LANVAZA.UI{
                 monthItemList[i].ItemTransform = newItem;
                 monthItemList[i].cur = newItem.Find("cur").GetComponent<Image>();
                 monthItemList[i].num = newItem.Find("num").GetComponent<Text>();
-                monthItemList[i].recevied = newItem.Find("recevied").GetComponent<Image>();
+                monthItemList[i].received = newItem.Find("recevied").GetComponent<Image>();
                 monthItemList[i].vip = newItem.Find("vip").GetComponent<Image>();
                 monthItemList[i].icon = newItem.Find("icon").GetComponent<Image>();
             }
@@ -60,7 +60,7 @@ namespace LANVAZA.UI{
                 int status = LANVAZAUtil.Find<ActivityAwardData>(monthData.awardData, (ActivityAwardData c) => { return c.id == awardsInfo.id; }).status;
                 monthItemList[i].cur.gameObject.SetActive(false);
                 monthItemList[i].vip.gameObject.SetActive(false);
-                monthItemList[i].recevied.gameObject.SetActive(false);
+                monthItemList[i].received.gameObject.SetActive(false);
                 monthItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
                 if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
@@ -68,7 +68,7 @@ namespace LANVAZA.UI{
                 }
                 else if (status == (int)AcitivyAwardStatus.Recevied)
                 {
-                    monthItemList[i].recevied.gameObject.SetActive(true);
+                    monthItemList[i].received.gameObject.SetActive(true);
                     receivedCount++;
                 }
                 else if (status == (int)AcitivyAwardStatus.Normal)
@@ -94,7 +94,7 @@ namespace LANVAZA.UI{
         public Transform ItemTransform;
         public Image cur;
         public Image vip;
-        public Image recevied;
+        public Image received;
         public Image icon;
         public Text num;
     }

@@ -44,10 +44,10 @@ namespace LANVAZA.UI
                 lanvaza_activity_award awardsInfo = awardInfos.Find(c => c.id == sevenDayInfo.awards[i]);
                 for (int j = 0; j < awardsInfo.awards.Length; j++)
                 {
-                    Transform awards = dayItemList[i].awards.Find((j+1).ToString());
-                    awards.gameObject.SetActive(true);
-                    LANVAZAUtil.SetMoneyIcon(awards.Find("icon").GetComponent<Image>(), awardsInfo.awards[j].id);
-                    awards.Find("num").GetComponent<Text>().text ="x " + awardsInfo.awards[j].number;
+                    Transform awardSlot = dayItemList[i].awards.Find((j+1).ToString());
+                    awardSlot.gameObject.SetActive(true);
+                    LANVAZAUtil.SetMoneyIcon(awardSlot.Find("icon").GetComponent<Image>(), awardsInfo.awards[j].id);
+                    awardSlot.Find("num").GetComponent<Text>().text ="x " + awardsInfo.awards[j].number;
                 }
 
                 ActivityAwardData awardData = sevenDayData.awardData.Find(c => c.id == awardsInfo.id);
