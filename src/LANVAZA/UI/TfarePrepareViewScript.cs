@@ -29,12 +29,12 @@ namespace LANVAZA.UI
 
         public void RefreshTfareData(CustomView view,IMessage message)
         {
-            string str = "赏金大赛即将开始，大量金币等你领取。\n是否消耗{0}钻石报名比赛？\n（{1}/{2}）{3}秒";
-            var objs = message.Body as object[];
-            int maxPlayer = (int)objs[0];
-            int curPlayer = (int)objs[1];
-            int countDown = (int)objs[2];
-            content.text = string.Format(str, SingletonPtr<ConfigData>.Instance.lanvaza_global.tfare_mode_cost.number, curPlayer, maxPlayer, countDown);
+            string contentFormat = "赏金大赛即将开始，大量金币等你领取。\n是否消耗{0}钻石报名比赛？\n（{1}/{2}）{3}秒";
+            var body = message.Body as object[];
+            int maxPlayer = (int)body[0];
+            int curPlayer = (int)body[1];
+            int countDown = (int)body[2];
+            content.text = string.Format(contentFormat, SingletonPtr<ConfigData>.Instance.lanvaza_global.tfare_mode_cost.number, curPlayer, maxPlayer, countDown);
         }
     }
 }

@@ -27,10 +27,10 @@ namespace LANVAZA.UI
 
         public void RefreshTfareData(CustomView view, IMessage message)
         {
-            var objs = message.Body as object[];
-            int maxPlayer = (int)objs[0];
-            int curPlayer = (int)objs[1];
-            int countDown = (int)objs[2];
+            var body = message.Body as object[];
+            int maxPlayer = (int)body[0];
+            int curPlayer = (int)body[1];
+            int countDown = (int)body[2];
             curPlayerNum.text = curPlayer.ToString();
             this.countDown.text = countDown.ToString();
             maxPlayerNum.text = maxPlayer.ToString();

@@ -246,14 +246,14 @@ namespace LANVAZA.UI
             {
                 Transform wingPlaneClone = wingPlaneTransforms[i];
 
-                int tempWingPlaneId = SingletonPtr<ConfigData>.Instance.lanvaza_wingplanes[i].id;
-                LANVAZAUtil.SetWingPlane(wingPlaneClone.Find("avatar").GetComponent<Image>(), tempWingPlaneId);
+                int wingPlaneId = SingletonPtr<ConfigData>.Instance.lanvaza_wingplanes[i].id;
+                LANVAZAUtil.SetWingPlane(wingPlaneClone.Find("avatar").GetComponent<Image>(), wingPlaneId);
 
                 if (SingletonPtr<ProfileData>.Instance.ProfilePlayer.wing_plane != null 
                     && LANVAZAUtil.Exists<ProfileWingPlane>(SingletonPtr<ProfileData>.Instance.ProfilePlayer.wing_plane,
                     delegate(ProfileWingPlane c)
                     {
-                        return c.id == tempWingPlaneId;
+                        return c.id == wingPlaneId;
                     }))
                 {
                     wingPlaneClone.Find("Lock").gameObject.SetActive(false);
@@ -262,7 +262,7 @@ namespace LANVAZA.UI
                         && LANVAZAUtil.Exists<ProfileWingPlane>(SingletonPtr<ProfileData>.Instance.ProfilePlayer.cur_wing_plane,
                     delegate(ProfileWingPlane c)
                     {
-                        return c.id == tempWingPlaneId;
+                        return c.id == wingPlaneId;
                     }))
                     {
                         wingPlaneClone.Find("Fight").gameObject.SetActive(true);
