@@ -25,52 +25,52 @@ namespace LANVAZA.UI{
                     defaultPage = (ActivityType)i;
                 }
             }
-            pageList[0].page = view.transform.Find("Center/SevenDayPanel");
-            pageList[0].selectButton = view.transform.Find("Center/CommonBg/ButtonList/SevenDayButton").GetComponent<Button>();
-            pageList[0].page.gameObject.SetActive(false);
+            pageList[(int)ActivityType.SevenDay].page = view.transform.Find("Center/SevenDayPanel");
+            pageList[(int)ActivityType.SevenDay].selectButton = view.transform.Find("Center/CommonBg/ButtonList/SevenDayButton").GetComponent<Button>();
+            pageList[(int)ActivityType.SevenDay].page.gameObject.SetActive(false);
             if (!LANVAZAUtil.Exists<ActivityProfile>(GameData.MainMenuStateData.ActivityProfiles, (ActivityProfile c) => { return c.type == 1; }))
             {
-                pageList[0].selectButton.gameObject.SetActive(false);
+                pageList[(int)ActivityType.SevenDay].selectButton.gameObject.SetActive(false);
             }
             //连续登录满月
-            pageList[1].page = view.transform.Find("Center/MonthPanel");
-            pageList[1].selectButton = view.transform.Find("Center/CommonBg/ButtonList/MonthButton").GetComponent<Button>();
-            pageList[1].page.gameObject.SetActive(false);
+            pageList[(int)ActivityType.Month].page = view.transform.Find("Center/MonthPanel");
+            pageList[(int)ActivityType.Month].selectButton = view.transform.Find("Center/CommonBg/ButtonList/MonthButton").GetComponent<Button>();
+            pageList[(int)ActivityType.Month].page.gameObject.SetActive(false);
             if (!LANVAZAUtil.Exists<ActivityProfile>(GameData.MainMenuStateData.ActivityProfiles, (ActivityProfile c) => { return c.type == 2; }))
             {
-                pageList[1].selectButton.gameObject.SetActive(false);
+                pageList[(int)ActivityType.Month].selectButton.gameObject.SetActive(false);
             }
 
             //累计充值
-            pageList[3].page = view.transform.Find("Center/RechargePanel");
-            pageList[3].selectButton = view.transform.Find("Center/CommonBg/ButtonList/RechargeButton").GetComponent<Button>();
-            pageList[3].page.gameObject.SetActive(false);
+            pageList[(int)ActivityType.Recharge].page = view.transform.Find("Center/RechargePanel");
+            pageList[(int)ActivityType.Recharge].selectButton = view.transform.Find("Center/CommonBg/ButtonList/RechargeButton").GetComponent<Button>();
+            pageList[(int)ActivityType.Recharge].page.gameObject.SetActive(false);
             if (!LANVAZAUtil.Exists<ActivityProfile>(GameData.MainMenuStateData.ActivityProfiles, (ActivityProfile c) => { return c.type == 4 || c.type == 3; }))
             {
-                pageList[3].selectButton.gameObject.SetActive(false);
+                pageList[(int)ActivityType.Recharge].selectButton.gameObject.SetActive(false);
             }
             //每日累计充值和累计充值
-            pageList[2].page = pageList[3].page;
-            pageList[2].selectButton = pageList[3].selectButton;
+            pageList[(int)ActivityType.DayRecharge].page = pageList[(int)ActivityType.Recharge].page;
+            pageList[(int)ActivityType.DayRecharge].selectButton = pageList[(int)ActivityType.Recharge].selectButton;
 
             //累计消费、累计每日消费
-            pageList[6].page = view.transform.Find("Center/ConsumePanel");
-            pageList[6].selectButton = view.transform.Find("Center/CommonBg/ButtonList/ConsumeButton").GetComponent<Button>();
-            pageList[6].page.gameObject.SetActive(false);
+            pageList[(int)ActivityType.Consume].page = view.transform.Find("Center/ConsumePanel");
+            pageList[(int)ActivityType.Consume].selectButton = view.transform.Find("Center/CommonBg/ButtonList/ConsumeButton").GetComponent<Button>();
+            pageList[(int)ActivityType.Consume].page.gameObject.SetActive(false);
             if (!LANVAZAUtil.Exists<ActivityProfile>(GameData.MainMenuStateData.ActivityProfiles, (ActivityProfile c) => { return c.type == 7 || c.type == 8; }))
             {
-                pageList[6].selectButton.gameObject.SetActive(false);
+                pageList[(int)ActivityType.Consume].selectButton.gameObject.SetActive(false);
             }
-            pageList[7].page = pageList[6].page;
-            pageList[7].selectButton = pageList[6].selectButton;
+            pageList[(int)ActivityType.DayConsume].page = pageList[(int)ActivityType.Consume].page;
+            pageList[(int)ActivityType.DayConsume].selectButton = pageList[(int)ActivityType.Consume].selectButton;
 
             //首次充值
-            pageList[4].page = view.transform.Find("Center/FirstRechargePanel");
-            pageList[4].selectButton = view.transform.Find("Center/CommonBg/ButtonList/FirstRechargeButton").GetComponent<Button>();
-            pageList[4].page.gameObject.SetActive(false);
+            pageList[(int)ActivityType.FirstRecharge].page = view.transform.Find("Center/FirstRechargePanel");
+            pageList[(int)ActivityType.FirstRecharge].selectButton = view.transform.Find("Center/CommonBg/ButtonList/FirstRechargeButton").GetComponent<Button>();
+            pageList[(int)ActivityType.FirstRecharge].page.gameObject.SetActive(false);
             if (!LANVAZAUtil.Exists<ActivityProfile>(GameData.MainMenuStateData.ActivityProfiles, (ActivityProfile c) => { return c.type==5; }))
             {
-                pageList[4].selectButton.gameObject.SetActive(false);
+                pageList[(int)ActivityType.FirstRecharge].selectButton.gameObject.SetActive(false);
             }
             InitButtonEvent(view);
         }
@@ -86,27 +86,27 @@ namespace LANVAZA.UI{
 
         private void InitButtonEvent(CustomView view)
         {
-            pageList[0].selectButton.onClick.AddListener(() => 
+            pageList[(int)ActivityType.SevenDay].selectButton.onClick.AddListener(() => 
             {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 SelectPage(ActivityType.SevenDay); 
             });
-            pageList[1].selectButton.onClick.AddListener(() => 
+            pageList[(int)ActivityType.Month].selectButton.onClick.AddListener(() => 
             {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 SelectPage(ActivityType.Month); 
             });
-            pageList[3].selectButton.onClick.AddListener(() => 
+            pageList[(int)ActivityType.Recharge].selectButton.onClick.AddListener(() => 
             {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 SelectPage(ActivityType.Recharge); 
             });
-            pageList[6].selectButton.onClick.AddListener(() => 
+            pageList[(int)ActivityType.Consume].selectButton.onClick.AddListener(() => 
             {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 SelectPage(ActivityType.Consume); 
             });
-            pageList[4].selectButton.onClick.AddListener(() => 
+            pageList[(int)ActivityType.FirstRecharge].selectButton.onClick.AddListener(() => 
             {
                 AudioManager.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                 SelectPage(ActivityType.FirstRecharge); 
@@ -138,11 +138,11 @@ namespace LANVAZA.UI{
 
         public void RefreshCurView(CustomView view, IMessage message)
         {
-            pageList[0].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
-            pageList[1].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
-            pageList[3].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
-            pageList[4].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
-            pageList[6].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
+            pageList[(int)ActivityType.SevenDay].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
+            pageList[(int)ActivityType.Month].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
+            pageList[(int)ActivityType.Recharge].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
+            pageList[(int)ActivityType.FirstRecharge].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
+            pageList[(int)ActivityType.Consume].selectButton.transform.Find("Prompt").gameObject.SetActive(false);
             for (int i = 0; i < GameData.MainMenuStateData.ActivityProfiles.Length; i++)
             {
                 int type = GameData.MainMenuStateData.ActivityProfiles[i].type;
@@ -151,21 +151,21 @@ namespace LANVAZA.UI{
                     switch ((ActivityType)(type - 1))
                     {
                         case ActivityType.SevenDay:
-                            pageList[0].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
+                            pageList[(int)ActivityType.SevenDay].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
                             break;
                         case ActivityType.Month:
-                            pageList[1].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
+                            pageList[(int)ActivityType.Month].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
                             break;
                         case ActivityType.DayRecharge:
                         case ActivityType.Recharge:
-                            pageList[3].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
+                            pageList[(int)ActivityType.Recharge].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
                             break;
                         case ActivityType.FirstRecharge:
-                            pageList[4].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
+                            pageList[(int)ActivityType.FirstRecharge].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
                             break;
                         case ActivityType.Consume:
                         case ActivityType.DayConsume:
-                            pageList[6].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
+                            pageList[(int)ActivityType.Consume].selectButton.transform.Find("Prompt").gameObject.SetActive(true);
                             break;
                     }
                 }

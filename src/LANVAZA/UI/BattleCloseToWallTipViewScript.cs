@@ -28,10 +28,10 @@ namespace LANVAZA.UI
             stepInfo = new CharacterStepInfo("Assets/LANVAZA/UI/Battle/Resources/Battle/Tips/UI_Battle_CloseToWallTip.prefab", OnStepUpdate);
             stepInfo.Init();
 
-            tipImages.Insert(0, uiGameObject.transform.Find("Top/TopTip").GetComponent<Image>());
-            tipImages.Insert(1, uiGameObject.transform.Find("Bottom/BottomTip").GetComponent<Image>());
-            tipImages.Insert(2, uiGameObject.transform.Find("Center/LeftTip").GetComponent<Image>());
-            tipImages.Insert(3, uiGameObject.transform.Find("Center/RightTip").GetComponent<Image>());
+            tipImages.Insert((int)CloseToWallDir.Top_Tip, uiGameObject.transform.Find("Top/TopTip").GetComponent<Image>());
+            tipImages.Insert((int)CloseToWallDir.Bottom_Tip, uiGameObject.transform.Find("Bottom/BottomTip").GetComponent<Image>());
+            tipImages.Insert((int)CloseToWallDir.Left_Tip, uiGameObject.transform.Find("Center/LeftTip").GetComponent<Image>());
+            tipImages.Insert((int)CloseToWallDir.Right_Tip, uiGameObject.transform.Find("Center/RightTip").GetComponent<Image>());
 
             foreach (var tImg in tipImages)
             {

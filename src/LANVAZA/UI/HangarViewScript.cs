@@ -28,8 +28,8 @@ namespace LANVAZA.UI
         private Dictionary<int, Sprite> aircraftAvatarAssetsMap = new Dictionary<int, Sprite>();
         private Dictionary<int, Sprite> aircraftGirlAssetsMap = new Dictionary<int, Sprite>();
 
-        private Button[] childViewButtons = new Button[3];
-        private Transform[] childViewTransforms = new Transform[3];
+        private Button[] childViewButtons = new Button[(int)HangarViewState.Num];
+        private Transform[] childViewTransforms = new Transform[(int)HangarViewState.Num];
 
         private int curSelectAircraft = 0;
         private HangarViewState curHangarViewState = HangarViewState.None;
@@ -85,9 +85,9 @@ namespace LANVAZA.UI
             goldNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
             diamondNum = view.transform.Find("Top/BG/Diamond/Num").GetComponent<Text>();
 
-            childViewTransforms[0] = view.transform.Find("Center/Label/Description");
-            childViewTransforms[1] = view.transform.Find("Center/Label/Skin");
-            childViewTransforms[2] = view.transform.Find("Center/Label/Bullet");
+            childViewTransforms[(int)HangarViewState.Hangar_Description] = view.transform.Find("Center/Label/Description");
+            childViewTransforms[(int)HangarViewState.Hangar_Skin] = view.transform.Find("Center/Label/Skin");
+            childViewTransforms[(int)HangarViewState.Hangar_Bullet] = view.transform.Find("Center/Label/Bullet");
 
             descriptionButton = view.transform.Find("Center/DesButton").GetComponent<Button>();
             fightButton = view.transform.Find("Center/FightButton").GetComponent<Button>();
@@ -99,14 +99,14 @@ namespace LANVAZA.UI
             effect_unlock = view.transform.Find("Effect/unlock_success");
 
 
-            childViewButtons[0] = view.transform.Find("Center/ButtonList/InfoButton").GetComponent<Button>();
-            childViewButtons[1] = view.transform.Find("Center/ButtonList/SkinButton").GetComponent<Button>();
-            childViewButtons[2] = view.transform.Find("Center/ButtonList/BulletButton").GetComponent<Button>();
-            childViewButtons[2].gameObject.SetActive(false);
+            childViewButtons[(int)HangarViewState.Hangar_Description] = view.transform.Find("Center/ButtonList/InfoButton").GetComponent<Button>();
+            childViewButtons[(int)HangarViewState.Hangar_Skin] = view.transform.Find("Center/ButtonList/SkinButton").GetComponent<Button>();
+            childViewButtons[(int)HangarViewState.Hangar_Bullet] = view.transform.Find("Center/ButtonList/BulletButton").GetComponent<Button>();
+            childViewButtons[(int)HangarViewState.Hangar_Bullet].gameObject.SetActive(false);
 
-            childViewButtons[0].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Description));
-            childViewButtons[1].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Skin));
-            childViewButtons[2].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Bullet));
+            childViewButtons[(int)HangarViewState.Hangar_Description].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Description));
+            childViewButtons[(int)HangarViewState.Hangar_Skin].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Skin));
+            childViewButtons[(int)HangarViewState.Hangar_Bullet].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Bullet));
         }
 
         private void LoadAssetsAndInit(CustomView view)
