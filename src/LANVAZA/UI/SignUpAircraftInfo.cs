@@ -27,17 +27,17 @@ namespace LANVAZA.UI
         public Image Spine;
         public string Description;
         public string AircraftName;
-        public int[] PropertyValue = new int[5];
+        public int[] PropertyValue = new int[(int)property_value_type.num];
 
         public void SetValue(lanvaza_aircraft info)
         {
             Description = info.description;
             AircraftName = info.name;
-            PropertyValue[0] = info.att;
-            PropertyValue[1] = info.movespeed;
-            PropertyValue[2] = info.crit;
-            PropertyValue[3] = info.hp;
-            PropertyValue[4] = info.def;
+            PropertyValue[(int)property_value_type.att] = info.att;
+            PropertyValue[(int)property_value_type.spe] = info.movespeed;
+            PropertyValue[(int)property_value_type.crit] = info.crit;
+            PropertyValue[(int)property_value_type.hp] = info.hp;
+            PropertyValue[(int)property_value_type.def] = info.def;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace LANVAZA.UI {
         /// Five stat rows, indexed like PropertyValue: 0 Attack, 1 Speed, 2 CriticalStrike, 3 Hp, 4
         /// Defense, as SetUIElement fills them.
         /// </summary>
-        GameObject[] propertyObjects = new GameObject[5];
+        GameObject[] propertyObjects = new GameObject[(int)SignUpAircraftInfo.property_value_type.num];
 
         Image previewSpine;
         Transform skinModel;
@@ -233,11 +233,11 @@ namespace LANVAZA.UI {
                 aircraftSelectButtons.Add(view.transform.Find("Center/Aircrafts/aircraft" + i).GetComponent<Button>());
             }
 
-            propertyObjects[3] = view.transform.Find("Center/Property/info/Hp").gameObject;
-            propertyObjects[0] = view.transform.Find("Center/Property/info/Attack").gameObject;
-            propertyObjects[1] = view.transform.Find("Center/Property/info/Speed").gameObject;
-            propertyObjects[2] = view.transform.Find("Center/Property/info/CriticalStrike").gameObject;
-            propertyObjects[4] = view.transform.Find("Center/Property/info/Defense").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.hp] = view.transform.Find("Center/Property/info/Hp").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.att] = view.transform.Find("Center/Property/info/Attack").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.spe] = view.transform.Find("Center/Property/info/Speed").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.crit] = view.transform.Find("Center/Property/info/CriticalStrike").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.def] = view.transform.Find("Center/Property/info/Defense").gameObject;
 
             // Prefills the field so the player can confirm without typing a name.
             nickNameInput.text = LANVAZAUtil.GetRandomName(_rnd);
