@@ -15,7 +15,7 @@ namespace LANVAZA.UI
         //方位：上下左右
         private List<Image> tipImages = new List<Image>(4);
 
-        static int perMillisecond = 1000;
+        static int animationDuration = 1000;
 
         public BattleCloseToWallTipViewScript()
         {
@@ -33,9 +33,9 @@ namespace LANVAZA.UI
             tipImages.Insert((int)CloseToWallDir.Left_Tip, uiGameObject.transform.Find("Center/LeftTip").GetComponent<Image>());
             tipImages.Insert((int)CloseToWallDir.Right_Tip, uiGameObject.transform.Find("Center/RightTip").GetComponent<Image>());
 
-            foreach (var tImg in tipImages)
+            foreach (var tipImage in tipImages)
             {
-                tImg.gameObject.SetActive(false);
+                tipImage.gameObject.SetActive(false);
             }
 
             durationTime = 10000000;
@@ -49,9 +49,9 @@ namespace LANVAZA.UI
                 //item1 = Vector3  item2= int相对于三维空间的方向
                 List<object> param = infosQueue.Dequeue() as List<object>;
 
-                foreach (var tImg in tipImages)
+                foreach (var tipImage in tipImages)
                 {
-                    tImg.gameObject.SetActive(false);
+                    tipImage.gameObject.SetActive(false);
                 }
 
                 if (Convert.ToInt32(param[1]) < tipImages.Count)
@@ -82,11 +82,11 @@ namespace LANVAZA.UI
             }
             else
             {
-                foreach (var tImg in tipImages)
+                foreach (var tipImage in tipImages)
                 {
-                    float alpha = (float)(deltaTime % perMillisecond >= perMillisecond / 2 ? perMillisecond - deltaTime % perMillisecond : deltaTime % perMillisecond) / (perMillisecond / 2);
+                    float alpha = (float)(deltaTime % animationDuration >= animationDuration / 2 ? animationDuration - deltaTime % animationDuration : deltaTime % animationDuration) / (animationDuration / 2);
 
-                    tImg.color = new Color(tImg.color.r, tImg.color.g, tImg.color.b, alpha);
+                    tipImage.color = new Color(tipImage.color.r, tipImage.color.g, tipImage.color.b, alpha);
                 }
             }                      
         }
