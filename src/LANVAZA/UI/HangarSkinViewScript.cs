@@ -173,19 +173,18 @@ namespace LANVAZA.UI
 				Transform property = skinPanel.Find("PropertyBg/DescriptionBg/property");
 				for (int i = 0; i < property.GetChildCount(); i++)
 				{
-					Transform label = property.Find(i.ToString());
-					propertyList.Add(label);
+					propertyList.Add(property.Find(i.ToString()));
 				}
 			}
 		}
 
-		private void SelectSkin(int itemIndex, int goodsId)
+		private void SelectSkin(int itemIndex, int skinId)
 		{
             if (curSelectSkin != null)
 				curSelectSkin.gameObject.SetActive(false);
 			curSelectSkin = skinItemsList[itemIndex].Find("select");
 			curSelectSkin.gameObject.SetActive(true);
-			lanvaza_goods goodsInfo = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_goodss, c => c.item_id == goodsId);
+			lanvaza_goods goodsInfo = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_goodss, c => c.item_id == skinId);
 			SetPreView(goodsInfo);
 			SetContext(goodsInfo.item_id);
 		}

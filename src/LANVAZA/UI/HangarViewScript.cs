@@ -11,25 +11,25 @@ namespace LANVAZA.UI
 {
     public class HangarViewScript
     {
-        private GameObject aircraftsPanrent;
+        private GameObject aircraftsParent;
         private GameObject fightTag;
         private GameObject fightingImage;
         private Image girlImage;
         private Transform effect_use;
         private Transform effect_unlock;
 
-        private Text glodNum, diamondNum;
+        private Text goldNum, diamondNum;
         private Button descriptionButton, fightButton;
         private Image moneyIconImage;
         private Text moneyNumText;
 
-        private List<Transform> aircrafButtonTransforms = new List<Transform>();
+        private List<Transform> aircraftButtonTransforms = new List<Transform>();
 
         private Dictionary<int, Sprite> aircraftAvatarAssetsMap = new Dictionary<int, Sprite>();
         private Dictionary<int, Sprite> aircraftGirlAssetsMap = new Dictionary<int, Sprite>();
 
-        private Button[] childrenView = new Button[3];
-        private Transform[] childViewTransforms = new Transform[3];
+        private Button[] childViewButtons = new Button[(int)HangarViewState.Num];
+        private Transform[] childViewTransforms = new Transform[(int)HangarViewState.Num];
 
         private int curSelectAircraft = 0;
         private HangarViewState curHangarViewState = HangarViewState.None;
@@ -59,12 +59,12 @@ namespace LANVAZA.UI
             });
 
             // 钻石金币界面按钮
-            Button glod = view.transform.Find("Top/BG/Glod/Button").GetComponent<Button>();
-            glod.onClick.AddListener(() => {
+            Button gold = view.transform.Find("Top/BG/Glod/Button").GetComponent<Button>();
+            gold.onClick.AddListener(() => {
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio(@"Assets/Resources/Audios/MainMenu/click.wav");
                 UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Hangar/Resources/Hangar/UI_Hangar.prefab", true);
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab");
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 1);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Gold);
             });
 
             Button diamond = view.transform.Find("Top/BG/Diamond/Button").GetComponent<Button>();
@@ -72,22 +72,22 @@ namespace LANVAZA.UI
                 GameFramework.Singleton<AudioManager>.Instance.PlayAudio(@"Assets/Resources/Audios/MainMenu/click.wav");
                 UIManager.Instance.CloseUI("Assets/LANVAZA/UI/Hangar/Resources/Hangar/UI_Hangar.prefab", true);
                 UIManager.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab");
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
             });
         }
 
         private void SetLocalComponentAndTransform(CustomView view)
         {
-            aircraftsPanrent = view.transform.Find("Bottom/ScrollView/Viewport/Aircrafts").gameObject;
+            aircraftsParent = view.transform.Find("Bottom/ScrollView/Viewport/Aircrafts").gameObject;
             fightingImage = view.transform.Find("Bottom/Fight").gameObject;
             girlImage = view.transform.Find("Bottom/Girl").GetComponent<Image>();
 
-            glodNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
+            goldNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
             diamondNum = view.transform.Find("Top/BG/Diamond/Num").GetComponent<Text>();
 
-            childViewTransforms[0] = view.transform.Find("Center/Label/Description");
-            childViewTransforms[1] = view.transform.Find("Center/Label/Skin");
-            childViewTransforms[2] = view.transform.Find("Center/Label/Bullet");
+            childViewTransforms[(int)HangarViewState.Hangar_Description] = view.transform.Find("Center/Label/Description");
+            childViewTransforms[(int)HangarViewState.Hangar_Skin] = view.transform.Find("Center/Label/Skin");
+            childViewTransforms[(int)HangarViewState.Hangar_Bullet] = view.transform.Find("Center/Label/Bullet");
 
             descriptionButton = view.transform.Find("Center/DesButton").GetComponent<Button>();
             fightButton = view.transform.Find("Center/FightButton").GetComponent<Button>();
@@ -99,14 +99,14 @@ namespace LANVAZA.UI
             effect_unlock = view.transform.Find("Effect/unlock_success");
 
 
-            childrenView[0] = view.transform.Find("Center/ButtonList/InfoButton").GetComponent<Button>();
-            childrenView[1] = view.transform.Find("Center/ButtonList/SkinButton").GetComponent<Button>();
-            childrenView[2] = view.transform.Find("Center/ButtonList/BulletButton").GetComponent<Button>();
-            childrenView[2].gameObject.SetActive(false);
+            childViewButtons[(int)HangarViewState.Hangar_Description] = view.transform.Find("Center/ButtonList/InfoButton").GetComponent<Button>();
+            childViewButtons[(int)HangarViewState.Hangar_Skin] = view.transform.Find("Center/ButtonList/SkinButton").GetComponent<Button>();
+            childViewButtons[(int)HangarViewState.Hangar_Bullet] = view.transform.Find("Center/ButtonList/BulletButton").GetComponent<Button>();
+            childViewButtons[(int)HangarViewState.Hangar_Bullet].gameObject.SetActive(false);
 
-            childrenView[0].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Description));
-            childrenView[1].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Skin));
-            childrenView[2].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Bullet));
+            childViewButtons[(int)HangarViewState.Hangar_Description].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Description));
+            childViewButtons[(int)HangarViewState.Hangar_Skin].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Skin));
+            childViewButtons[(int)HangarViewState.Hangar_Bullet].onClick.AddListener(() => SetCurHangarViewState(HangarViewState.Hangar_Bullet));
         }
 
         private void LoadAssetsAndInit(CustomView view)
@@ -123,10 +123,10 @@ namespace LANVAZA.UI
 
         private void InitAircrafts(CustomView view)
         {
-            Transform aircraft0 = aircraftsPanrent.transform.Find("aircraft0");
+            Transform aircraft0 = aircraftsParent.transform.Find("aircraft0");
             for (int i = 0; i < ConfigData.Instance.lanvaza_aircrafts.Length; i++)
             {
-                if (i > aircrafButtonTransforms.Count - 1)
+                if (i > aircraftButtonTransforms.Count - 1)
                 {
                     Transform aircraftClone;
                     if (i == 0)
@@ -137,7 +137,7 @@ namespace LANVAZA.UI
                     aircraftClone.SetParent(aircraft0.parent);
                     aircraftClone.localScale = aircraft0.localScale;
                     aircraftClone.name = "aircraft" + i.ToString();
-                    aircrafButtonTransforms.Add(aircraftClone);
+                    aircraftButtonTransforms.Add(aircraftClone);
                     LANVAZAUtil.SetAircraftAvatar(aircraftClone.Find("avatar").GetComponent<Image>(), ConfigData.Instance.lanvaza_aircrafts[i].id);
                 }
             }
@@ -148,9 +148,9 @@ namespace LANVAZA.UI
         {
             UpdateProfileItem(view, message);
 
-            for (int i = 0; i < aircrafButtonTransforms.Count; i++)
+            for (int i = 0; i < aircraftButtonTransforms.Count; i++)
             {
-                Transform aircraftClone = aircrafButtonTransforms[i];
+                Transform aircraftClone = aircraftButtonTransforms[i];
                 if (Array.Find(ProfileData.Instance.ProfileAircrafts, (c) => c.id == ConfigData.Instance.lanvaza_aircrafts[i].id) == null)
                     aircraftClone.Find("Lock").gameObject.SetActive(true);
                 else
@@ -230,22 +230,22 @@ namespace LANVAZA.UI
 
         private void SetDefaultSelectAircraft()
         {
-            for (int listId = 0; listId < aircrafButtonTransforms.Count; listId++)
+            for (int listId = 0; listId < aircraftButtonTransforms.Count; listId++)
             {
                 if (ConfigData.Instance.lanvaza_aircrafts[listId].id == ProfileData.Instance.ProfilePlayer.cur_aircraft_id)
                 {
                     SelectAircraft(curSelectAircraft);
                 }
                 else
-                    aircrafButtonTransforms[listId].Find("select").gameObject.SetActive(false);
+                    aircraftButtonTransforms[listId].Find("select").gameObject.SetActive(false);
             }
         }
 
         private void SelectAircraft(int listId)
         {
-            aircrafButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(false);
+            aircraftButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(false);
             curSelectAircraft = listId;
-            aircrafButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(true);
+            aircraftButtonTransforms[curSelectAircraft].Find("select").gameObject.SetActive(true);
 
             LANVAZAUtil.SetAircraftGirl(girlImage, ConfigData.Instance.lanvaza_aircrafts[curSelectAircraft].id);
             SetCurHangarViewState(HangarViewState.Hangar_Description);
@@ -255,13 +255,13 @@ namespace LANVAZA.UI
         {
             if (fightTag != null)
                 fightTag.SetActive(false);
-            fightTag = aircrafButtonTransforms[listId].Find("Fight").gameObject;
+            fightTag = aircraftButtonTransforms[listId].Find("Fight").gameObject;
             fightTag.SetActive(true);
         }
 
         public void UpdateProfileItem(CustomView view, IMessage message)
         {
-            this.glodNum.text = ProfileData.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
+            this.goldNum.text = ProfileData.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
             this.diamondNum.text = ProfileData.Instance.GetMoneyNumByType((int)MoneyType.diamond).ToString();
         }
 
@@ -289,12 +289,12 @@ namespace LANVAZA.UI
             if (curHangarViewState != HangarViewState.None)
             {
                 childViewTransforms[(int)curHangarViewState].gameObject.SetActive(false);
-                childrenView[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(false);
+                childViewButtons[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(false);
             }
             curHangarViewState = state;
 
             childViewTransforms[(int)curHangarViewState].gameObject.SetActive(true);
-            childrenView[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(true);
+            childViewButtons[(int)curHangarViewState].transform.Find("select").gameObject.SetActive(true);
 
 
             RefreshCurView(customView, null);

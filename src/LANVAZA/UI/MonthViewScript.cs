@@ -13,7 +13,7 @@ namespace LANVAZA.UI{
         private Transform itemTemp;
 
         private Text month;
-        private Text receviedNum;
+        private Text receivedNum;
 
         public MonthViewScript()
         {
@@ -25,7 +25,7 @@ namespace LANVAZA.UI{
             awardInfos = ConfigData.Instance.lanvaza_activity_awards;
             itemTemp = view.transform.Find("ScrollView/Viewport/content/temp");
             month = view.transform.Find("Image/month").GetComponent<Text>();
-            receviedNum = view.transform.Find("Image/num").GetComponent<Text>();
+            receivedNum = view.transform.Find("Image/num").GetComponent<Text>();
             for (int i = 0; i < monthInfo.awards.Length; i++)
             {
                 monthItemList.Add(new MonthItem());
@@ -36,7 +36,7 @@ namespace LANVAZA.UI{
                 monthItemList[i].ItemTransform = newItem;
                 monthItemList[i].cur = newItem.Find("cur").GetComponent<Image>();
                 monthItemList[i].num = newItem.Find("num").GetComponent<Text>();
-                monthItemList[i].recevied = newItem.Find("recevied").GetComponent<Image>();
+                monthItemList[i].received = newItem.Find("recevied").GetComponent<Image>();
                 monthItemList[i].vip = newItem.Find("vip").GetComponent<Image>();
                 monthItemList[i].icon = newItem.Find("icon").GetComponent<Image>();
             }
@@ -49,7 +49,7 @@ namespace LANVAZA.UI{
 
         public void RefreshCurView(CustomView view, IMessage message)
         {
-            int recivedCount = 0;
+            int receivedCount = 0;
             ActivityProfile monthData = LANVAZAUtil.Find<ActivityProfile>(GameData.MainMenuStateData.ActivityProfiles, (ActivityProfile c) => { return c.type == 2; });
             month.text = monthData.month.ToString();
             for (int i = 0; i < monthItemList.Count; i++)
@@ -60,7 +60,7 @@ namespace LANVAZA.UI{
                 int status = LANVAZAUtil.Find<ActivityAwardData>(monthData.awardData, (ActivityAwardData c) => { return c.id == awardsInfo.id; }).status;
                 monthItemList[i].cur.gameObject.SetActive(false);
                 monthItemList[i].vip.gameObject.SetActive(false);
-                monthItemList[i].recevied.gameObject.SetActive(false);
+                monthItemList[i].received.gameObject.SetActive(false);
                 monthItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
                 if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
@@ -68,8 +68,8 @@ namespace LANVAZA.UI{
                 }
                 else if (status == (int)AcitivyAwardStatus.Recevied)
                 {
-                    monthItemList[i].recevied.gameObject.SetActive(true);
-                    recivedCount++;
+                    monthItemList[i].received.gameObject.SetActive(true);
+                    receivedCount++;
                 }
                 else if (status == (int)AcitivyAwardStatus.Normal)
                 {
@@ -85,7 +85,7 @@ namespace LANVAZA.UI{
                 {
                 }
             }
-            receviedNum.text = recivedCount.ToString();
+            receivedNum.text = receivedCount.ToString();
         }
     }
 
@@ -94,7 +94,7 @@ namespace LANVAZA.UI{
         public Transform ItemTransform;
         public Image cur;
         public Image vip;
-        public Image recevied;
+        public Image received;
         public Image icon;
         public Text num;
     }

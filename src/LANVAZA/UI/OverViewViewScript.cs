@@ -21,8 +21,7 @@ namespace LANVAZA.UI
         {
             for (int i = 0; i < view.transform.Find("Center").childCount; i++)
             {
-                Transform child = view.transform.Find("Center/step" + (i + 1));
-                pageList.Add(child);
+                pageList.Add(view.transform.Find("Center/step" + (i + 1)));
             }
 
             nextBtn = view.transform.Find("Bottom/nextbutton").GetComponent<Button>();
@@ -51,9 +50,9 @@ namespace LANVAZA.UI
 
 
             pageList[curPageIndex].gameObject.SetActive(true);
-            SkeletonGraphic girl2 = pageList[curPageIndex].Find("girl").GetComponent<SkeletonGraphic>();
-            girl2.AnimationState.SetAnimation(0, "talk", true);
-            girl2.AnimationState.AddAnimation(0, "stand", true, 0);
+            SkeletonGraphic firstPageGirl = pageList[curPageIndex].Find("girl").GetComponent<SkeletonGraphic>();
+            firstPageGirl.AnimationState.SetAnimation(0, "talk", true);
+            firstPageGirl.AnimationState.AddAnimation(0, "stand", true, 0);
         }
         #endregion
     }

@@ -28,13 +28,12 @@ namespace LANVAZA.UI
         {
             for (int i = 0; i < info.awards.Length; i++)
             {
-                RechargeItem _item = new RechargeItem();
-                itemList.Add(_item);
-                Transform can = GameObject.Instantiate(itemTemp);
-                can.SetParent(itemTemp.parent);
-                can.localScale = itemTemp.localScale;
-                can.gameObject.SetActive(true);
-                itemList[i].ItemTransform = can;
+                itemList.Add(new RechargeItem());
+                Transform newItem = GameObject.Instantiate(itemTemp);
+                newItem.SetParent(itemTemp.parent);
+                newItem.localScale = itemTemp.localScale;
+                newItem.gameObject.SetActive(true);
+                itemList[i].ItemTransform = newItem;
             }
             for (int j = 0; j < itemList.Count; j++)
             {
@@ -66,10 +65,10 @@ namespace LANVAZA.UI
                 lanvaza_activity_award awardsInfo = awardInfos.Find(c => c.id == info.awards[i]);
                 for (int j = 0; j < awardsInfo.awards.Length; j++)
                 {
-                    Transform awards = itemList[i].awards.Find((j+1).ToString());
-                    awards.gameObject.SetActive(true);
-                    LANVAZAUtil.SetMoneyIcon(awards.Find("icon").GetComponent<Image>(), awardsInfo.awards[j].id);
-                    awards.Find("num").GetComponent<Text>().text ="x " + awardsInfo.awards[j].number;
+                    Transform awardSlot = itemList[i].awards.Find((j+1).ToString());
+                    awardSlot.gameObject.SetActive(true);
+                    LANVAZAUtil.SetMoneyIcon(awardSlot.Find("icon").GetComponent<Image>(), awardsInfo.awards[j].id);
+                    awardSlot.Find("num").GetComponent<Text>().text ="x " + awardsInfo.awards[j].number;
                 }
                 itemList[i].title.text = awardsInfo.content;
                 if (awardsInfo.condition!=0)
@@ -83,7 +82,7 @@ namespace LANVAZA.UI
                 itemList[i].finish.gameObject.SetActive(false);
                 itemList[i].normal.gameObject.SetActive(false);
                 itemList[i].received.gameObject.SetActive(false);
-                if (status == 1)
+                if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
                     itemList[i].normal.gameObject.SetActive(true);
                     itemList[i].normal.transform.Find("Goto").GetComponent<Button>().onClick.RemoveAllListeners();
@@ -92,14 +91,14 @@ namespace LANVAZA.UI
                         Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                         Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/Activity/Resources/Activity/UI_Activity.prefab", false);
                         Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
-                        Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                        Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
                     });
                 }
-                else if (status == 2)
+                else if (status == (int)AcitivyAwardStatus.Recevied)
                 {
                     itemList[i].received.gameObject.SetActive(true);
                 }
-                else if (status == 3)
+                else if (status == (int)AcitivyAwardStatus.Normal)
                 {
                     itemList[i].finish.gameObject.SetActive(true);
                     itemList[i].finish.transform.Find("receive").GetComponent<Button>().onClick.RemoveAllListeners();
@@ -109,7 +108,7 @@ namespace LANVAZA.UI
                         TcpSendMsgFunc.SendActivityGetAward(activityData.id,awardsInfo.id);
                     });
                 }
-                else if (status == 4)
+                else if (status == (int)AcitivyAwardStatus.AbleRecevied)
                 {
                     itemList[i].received.gameObject.SetActive(true);
                 }

@@ -44,10 +44,10 @@ namespace LANVAZA.UI
                 lanvaza_activity_award awardsInfo = awardInfos.Find(c => c.id == sevenDayInfo.awards[i]);
                 for (int j = 0; j < awardsInfo.awards.Length; j++)
                 {
-                    Transform awards = dayItemList[i].awards.Find((j+1).ToString());
-                    awards.gameObject.SetActive(true);
-                    LANVAZAUtil.SetMoneyIcon(awards.Find("icon").GetComponent<Image>(), awardsInfo.awards[j].id);
-                    awards.Find("num").GetComponent<Text>().text ="x " + awardsInfo.awards[j].number;
+                    Transform awardSlot = dayItemList[i].awards.Find((j+1).ToString());
+                    awardSlot.gameObject.SetActive(true);
+                    LANVAZAUtil.SetMoneyIcon(awardSlot.Find("icon").GetComponent<Image>(), awardsInfo.awards[j].id);
+                    awardSlot.Find("num").GetComponent<Text>().text ="x " + awardsInfo.awards[j].number;
                 }
 
                 ActivityAwardData awardData = sevenDayData.awardData.Find(c => c.id == awardsInfo.id);
@@ -58,16 +58,16 @@ namespace LANVAZA.UI
                 dayItemList[i].outTime.gameObject.SetActive(false);
                 dayItemList[i].received.gameObject.SetActive(false);
                 dayItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
-                if (status == 1)
+                if (status == (int)AcitivyAwardStatus.NotAchie)
                 {
                     dayItemList[i].blue.gameObject.SetActive(true);
                 }
-                else if (status == 2)
+                else if (status == (int)AcitivyAwardStatus.Recevied)
                 {
                     dayItemList[i].grid.gameObject.SetActive(true);
                     dayItemList[i].received.gameObject.SetActive(true);
                 }
-                else if (status == 3)
+                else if (status == (int)AcitivyAwardStatus.Normal)
                 {
                     dayItemList[i].yellow.gameObject.SetActive(true);
                     dayItemList[i].ItemTransform.GetComponent<Button>().onClick.RemoveAllListeners();
@@ -77,7 +77,7 @@ namespace LANVAZA.UI
                         TcpSendMsgFunc.SendActivityGetAward(sevenDayData.id, awardsInfo.id);
                     });
                 }
-                else if (status == 4)
+                else if (status == (int)AcitivyAwardStatus.AbleRecevied)
                 {
                     dayItemList[i].grid.gameObject.SetActive(true);
                     dayItemList[i].outTime.gameObject.SetActive(true);

@@ -27,11 +27,11 @@ namespace LANVAZA.UI {
         /// Five stat rows, indexed like PropertyValue: 0 Attack, 1 Speed, 2 CriticalStrike, 3 Hp, 4
         /// Defense, as SetUIElement fills them.
         /// </summary>
-        GameObject[] propertyoObjects = new GameObject[5];
+        GameObject[] propertyObjects = new GameObject[(int)SignUpAircraftInfo.property_value_type.num];
 
         Image previewSpine;
         Transform skinModel;
-        Image grilImage;
+        Image girlImage;
         Text descriptionText;
         Image propertyInfoImage;
         List<SignUpAircraftInfo> aircraftInfos;
@@ -65,17 +65,17 @@ namespace LANVAZA.UI {
             {
                 // Every id in init_aircrafts must exist in lanvaza_aircrafts; otherwise Find yields
                 // null and the following lines throw.
-                var airc = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_aircrafts, c => c.id == aircraftsIds[i]);
+                var aircraftConfig = Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_aircrafts, c => c.id == aircraftsIds[i]);
                 var info = new SignUpAircraftInfo();
-                info.SetValue(airc);
-                info.model = LANVAZAUtil.SetAircraftMode(null, airc.default_skin_id);
-                info.girl = LANVAZAUtil.SetAircraftGirl(null, airc.id);
-                info.avatar = LANVAZAUtil.SetAircraftAvatar(null, airc.id);
+                info.SetValue(aircraftConfig);
+                info.model = LANVAZAUtil.SetAircraftMode(null, aircraftConfig.default_skin_id);
+                info.girl = LANVAZAUtil.SetAircraftGirl(null, aircraftConfig.id);
+                info.avatar = LANVAZAUtil.SetAircraftAvatar(null, aircraftConfig.id);
                 aircraftInfos.Add(info);
 
                 // Relies on SetUIElement having found exactly one button per id, so index i is
                 // valid here.
-                LANVAZAUtil.SetAircraftRoleIcon(aircraftSelectButtons[i].GetComponent<Image>(), airc.id);
+                LANVAZAUtil.SetAircraftRoleIcon(aircraftSelectButtons[i].GetComponent<Image>(), aircraftConfig.id);
                 
                 #region button add handler
 
@@ -87,15 +87,15 @@ namespace LANVAZA.UI {
                     Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
                     // The clicked button is taken from the EventSystem's selected object rather
                     // than the loop variable, then mapped back to its index by FindIndex.
-                    var currentServer = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform;
-                    var airInfo = aircraftSelectButtons.FindIndex(c => c == currentServer.GetComponent<Button>());
-                    selectAircraftId = aircraftsIds[airInfo];
+                    var clickedButton = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform;
+                    var clickedIndex = aircraftSelectButtons.FindIndex(c => c == clickedButton.GetComponent<Button>());
+                    selectAircraftId = aircraftsIds[clickedIndex];
                     // Every button is reset to normal size and only the clicked one is enlarged to
                     // 1.1, so exactly one looks selected.
                     foreach (var item in aircraftSelectButtons)
                     {
                         item.transform.localScale = new Vector3(1f, 1f, 1);
-                        if (currentServer == item.transform)
+                        if (clickedButton == item.transform)
                         {
                             item.transform.localScale = new Vector3(1.1f, 1.1f, 1);
                         }
@@ -108,15 +108,15 @@ namespace LANVAZA.UI {
                         // newly chosen model stays.
                         UnityEngine.Object.Destroy(child.gameObject);
                     }
-                    UnityEngine.Object.Instantiate(aircraftInfos[airInfo].model, skinModel);
-                    grilImage.sprite = aircraftInfos[airInfo].girl;
-                    descriptionText.text = aircraftInfos[airInfo].Description;
+                    UnityEngine.Object.Instantiate(aircraftInfos[clickedIndex].model, skinModel);
+                    girlImage.sprite = aircraftInfos[clickedIndex].girl;
+                    descriptionText.text = aircraftInfos[clickedIndex].Description;
                     LANVAZAUtil.SetAircraftProperty(propertyInfoImage, selectAircraftId);
-                    for (int j = 0; j < propertyoObjects.Length; j++)
+                    for (int j = 0; j < propertyObjects.Length; j++)
                     {
-                        int value = aircraftInfos[airInfo].PropertyValue[j];
-                        propertyoObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
-                        propertyoObjects[j].GetComponent<Slider>().value = value / 300f;
+                        int value = aircraftInfos[clickedIndex].PropertyValue[j];
+                        propertyObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
+                        propertyObjects[j].GetComponent<Slider>().value = value / 300f;
                     }
                 });
                 #endregion
@@ -128,15 +128,15 @@ namespace LANVAZA.UI {
                 {
                     aircraftSelectButtons[0].transform.localScale = new Vector3(1.1f, 1.1f, 1);
                     selectAircraftId = aircraftsIds[0];
-                    grilImage.sprite = aircraftInfos[0].girl;
+                    girlImage.sprite = aircraftInfos[0].girl;
                     UnityEngine.Object.Instantiate(aircraftInfos[0].model, skinModel);
                     descriptionText.text = aircraftInfos[0].Description;
                     LANVAZAUtil.SetAircraftProperty(propertyInfoImage, selectAircraftId);
-                    for (int j = 0; j < propertyoObjects.Length; j++)
+                    for (int j = 0; j < propertyObjects.Length; j++)
                     {
                         int value = aircraftInfos[0].PropertyValue[j];
-                        propertyoObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
-                        propertyoObjects[j].GetComponent<Slider>().value = value / 300f;
+                        propertyObjects[j].transform.Find("Value").GetComponent<Text>().text = value.ToString();
+                        propertyObjects[j].GetComponent<Slider>().value = value / 300f;
                     }
                 }
                 #endregion
@@ -180,7 +180,7 @@ namespace LANVAZA.UI {
 
                     // Uses the weighted length, so the limit allows 12 ASCII characters or 6
                     // characters above code 127.
-                    if (NameLenth(signUpNickName) > 12)
+                    if (NameLength(signUpNickName) > 12)
                     {
                         Singleton<UIManager>.Instance.OpenMessageBox("名字大于12个字符，请重新输入",
                         "关闭", Singleton<UIManager>.Instance.CloseMessageBox);
@@ -214,8 +214,7 @@ namespace LANVAZA.UI {
 
                 // Draws from the same shared _rnd as the name that fills the field when the screen
                 // opens.
-                string nickName = LANVAZAUtil.GetRandomName(_rnd);
-                nickNameInput.text = nickName;
+                nickNameInput.text = LANVAZAUtil.GetRandomName(_rnd);
             });
         }
 
@@ -224,7 +223,7 @@ namespace LANVAZA.UI {
             nickNameInput = view.transform.Find("Bottom/InputField").GetComponent<InputField>();
             skinModel = view.transform.Find("Center/Model");
             previewSpine = view.transform.Find("Center/Model/aircraft").GetComponent<Image>();
-            grilImage = view.transform.Find("Bottom/Girl").GetComponent<Image>();
+            girlImage = view.transform.Find("Bottom/Girl").GetComponent<Image>();
             descriptionText = view.transform.Find("Bottom/Description/descriptionText").GetComponent<Text>();
             propertyInfoImage = view.transform.Find("Center/Property/info_tu/info").GetComponent<Image>();
 
@@ -234,22 +233,21 @@ namespace LANVAZA.UI {
                 aircraftSelectButtons.Add(view.transform.Find("Center/Aircrafts/aircraft" + i).GetComponent<Button>());
             }
 
-            propertyoObjects[3] = view.transform.Find("Center/Property/info/Hp").gameObject;
-            propertyoObjects[0] = view.transform.Find("Center/Property/info/Attack").gameObject;
-            propertyoObjects[1] = view.transform.Find("Center/Property/info/Speed").gameObject;
-            propertyoObjects[2] = view.transform.Find("Center/Property/info/CriticalStrike").gameObject;
-            propertyoObjects[4] = view.transform.Find("Center/Property/info/Defense").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.hp] = view.transform.Find("Center/Property/info/Hp").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.att] = view.transform.Find("Center/Property/info/Attack").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.spe] = view.transform.Find("Center/Property/info/Speed").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.crit] = view.transform.Find("Center/Property/info/CriticalStrike").gameObject;
+            propertyObjects[(int)SignUpAircraftInfo.property_value_type.def] = view.transform.Find("Center/Property/info/Defense").gameObject;
 
             // Prefills the field so the player can confirm without typing a name.
-            string nickName = LANVAZAUtil.GetRandomName(_rnd);
-            nickNameInput.text = nickName;
+            nickNameInput.text = LANVAZAUtil.GetRandomName(_rnd);
         }
 
         /// <summary>
         /// Counts characters above code 127 as two and all others as one; for example "飞机ab" gives
         /// 2+2+1+1 = 6. Each UTF-16 code unit is counted, so a surrogate pair counts as 4.
         /// </summary>
-        private int NameLenth(string name)
+        private int NameLength(string name)
         {
             int length = 0;
             for (int i = 0; i < name.Length; i++)

@@ -37,7 +37,7 @@ namespace LANVAZA.UI
 			TcpSendMsgFunc.SendShopBuyCoin(goodsId);
         }
 
-        private void InitTask(List<lanvaza_goods> goodsList)
+        private void InitGoods(List<lanvaza_goods> goodsList)
 		{
 			ZFXDUIUtil.InitPanelCount(ref panelList, goodsList.ToArray(), panelTemp);
 			for (int i = 0; i < goodsList.Count; i++)
@@ -101,14 +101,14 @@ namespace LANVAZA.UI
 			});
 
 			// 子pageButton
-			Button GlodPageButton = view.transform.Find("Center/PanelBg/GoldButton").GetComponent<Button>();
+			Button GoldPageButton = view.transform.Find("Center/PanelBg/GoldButton").GetComponent<Button>();
 			Button DiamondPageButton = view.transform.Find("Center/PanelBg/DiamondButton").GetComponent<Button>();
 			       
             this.pageButtons.Add(DiamondPageButton);
-            this.pageButtons.Add(GlodPageButton);
+            this.pageButtons.Add(GoldPageButton);
 
-            GlodPageButton.onClick.RemoveAllListeners();
-			GlodPageButton.onClick.AddListener(() =>
+            GoldPageButton.onClick.RemoveAllListeners();
+			GoldPageButton.onClick.AddListener(() =>
 			{
 				GameFramework.Singleton<AudioManager>.Instance.PlayAudio("Assets/Resources/Audios/MainMenu/click.wav");
 				this.SelectPage(StorePageType.Gold);
@@ -181,8 +181,8 @@ namespace LANVAZA.UI
             this.curStorePageView = type;
             switch (type)
             {
-                case StorePageType.Diamond:  this.InitTask(this.diamondList); break;
-                case StorePageType.Gold: this.InitTask(this.goldList); break;
+                case StorePageType.Diamond:  this.InitGoods(this.diamondList); break;
+                case StorePageType.Gold: this.InitGoods(this.goldList); break;
             }
             if (this.curSelectPageButton != null)
             {
@@ -195,8 +195,8 @@ namespace LANVAZA.UI
 
         private void RefreshItemProfile()
 		{
-			this.gameGoldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(1).ToString();
-			this.gameDiamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(2).ToString();
+			this.gameGoldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
+			this.gameDiamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.diamond).ToString();
 		}
 
 		public void SetCurStorePage(CustomView view, IMessage message)

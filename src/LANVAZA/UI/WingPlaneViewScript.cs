@@ -30,7 +30,7 @@ namespace LANVAZA.UI
         private Slider bulletSpeed;
         private Slider crit;
 
-        private Text glodNum; //金币数量文本
+        private Text goldNum; //金币数量文本
         private Text diamondNum; //砖石数量文本
 
         private Text skillnameText;     //技能名称
@@ -60,7 +60,7 @@ namespace LANVAZA.UI
         //设置需要的控件和模型(只获取一次)
         public void SetLocalComponentAndTransform(CustomView view)
         {
-            glodNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
+            goldNum = view.transform.Find("Top/BG/Glod/Num").GetComponent<Text>();
             diamondNum = view.transform.Find("Top/BG/Diamond/Num").GetComponent<Text>();
 
             effect_use = view.transform.Find("Effect/use_success");
@@ -224,7 +224,7 @@ namespace LANVAZA.UI
                 Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/WingPlane/Resources/WingPlane/UI_WingPlane.prefab", true);
                 Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
 
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 1);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Gold);
             });
 
             tempButton = view.transform.Find("Top/BG/Diamond/Button").GetComponent<Button>();
@@ -235,7 +235,7 @@ namespace LANVAZA.UI
                 Singleton<UIManager>.Instance.CloseUI("Assets/LANVAZA/UI/WingPlane/Resources/WingPlane/UI_WingPlane.prefab", true);
                 Singleton<UIManager>.Instance.OpenUI("Assets/LANVAZA/UI/Store/Resources/Store/UI_Store.prefab", false);
 
-                Facade.Instance.SendMessageCommand("SetCurStorePage", 0);
+                Facade.Instance.SendMessageCommand("SetCurStorePage", (int)StorePageType.Diamond);
             });
         }
 
@@ -246,14 +246,14 @@ namespace LANVAZA.UI
             {
                 Transform wingPlaneClone = wingPlaneTransforms[i];
 
-                int tempWingPlaneId = SingletonPtr<ConfigData>.Instance.lanvaza_wingplanes[i].id;
-                LANVAZAUtil.SetWingPlane(wingPlaneClone.Find("avatar").GetComponent<Image>(), tempWingPlaneId);
+                int wingPlaneId = SingletonPtr<ConfigData>.Instance.lanvaza_wingplanes[i].id;
+                LANVAZAUtil.SetWingPlane(wingPlaneClone.Find("avatar").GetComponent<Image>(), wingPlaneId);
 
                 if (SingletonPtr<ProfileData>.Instance.ProfilePlayer.wing_plane != null 
                     && LANVAZAUtil.Exists<ProfileWingPlane>(SingletonPtr<ProfileData>.Instance.ProfilePlayer.wing_plane,
                     delegate(ProfileWingPlane c)
                     {
-                        return c.id == tempWingPlaneId;
+                        return c.id == wingPlaneId;
                     }))
                 {
                     wingPlaneClone.Find("Lock").gameObject.SetActive(false);
@@ -262,7 +262,7 @@ namespace LANVAZA.UI
                         && LANVAZAUtil.Exists<ProfileWingPlane>(SingletonPtr<ProfileData>.Instance.ProfilePlayer.cur_wing_plane,
                     delegate(ProfileWingPlane c)
                     {
-                        return c.id == tempWingPlaneId;
+                        return c.id == wingPlaneId;
                     }))
                     {
                         wingPlaneClone.Find("Fight").gameObject.SetActive(true);
@@ -405,8 +405,8 @@ namespace LANVAZA.UI
 
         public void UpdateProfileItem(CustomView view, IMessage message)
         {
-            glodNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(1).ToString();
-            diamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType(2).ToString();
+            goldNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.coin).ToString();
+            diamondNum.text = SingletonPtr<ProfileData>.Instance.GetMoneyNumByType((int)MoneyType.diamond).ToString();
         }
 
         public void UseSuccess(CustomView view, IMessage message)
