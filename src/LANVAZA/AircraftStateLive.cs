@@ -216,7 +216,6 @@ namespace LANVAZA
 								return;
 							}
 							Monster monster = other as Monster;
-							Mathf.Min(this.CharacterData.beforeCollisionAttribute.currHp, monster.CharacterData.beforeCollisionAttribute.currHp);
 							monster.NotifyEvent("CHARACTER_ATTACK_OTHER", this.Character);
 						}
 						else
@@ -226,7 +225,6 @@ namespace LANVAZA
 								return;
 							}
 							Aircraft aircraft = other as Aircraft;
-							Mathf.Min(this.CharacterData.beforeCollisionAttribute.currHp, aircraft.CharacterData.beforeCollisionAttribute.currHp);
 							aircraft.NotifyEvent("CHARACTER_ATTACK_OTHER", this.Character);
 						}
 					}
