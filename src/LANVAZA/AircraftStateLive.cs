@@ -201,13 +201,13 @@ namespace LANVAZA
 			string type = other.CharacterData.type;
 			if (type != null)
 			{
-				if (!(type == "Bullet"))
+				if (type != "Bullet")
 				{
-					if (!(type == "Medicine"))
+					if (type != "Medicine")
 					{
-						if (!(type == "Aircraft"))
+						if (type != "Aircraft")
 						{
-							if (!(type == "Monster"))
+							if (type != "Monster")
 							{
 								return;
 							}
