@@ -204,7 +204,6 @@ namespace LANVAZA.UI
 
         private void SetPreView(lanvaza_goods goodsInfo)
         {
-            Array.Find(SingletonPtr<ConfigData>.Instance.lanvaza_aircraft_bullets, c => c.id == goodsInfo.item_id);
             LANVAZAUtil.SetGoodsIcon(bulletPreview, goodsInfo.asset);
         }
         private void SetContext(int bulletId)
